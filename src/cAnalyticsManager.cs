@@ -523,7 +523,7 @@ public class cAnalyticsManager : MonoBehaviour, IPrivacyListener
 				LogEvent("Results - " + event_name, 	"Stars Earned", Main.m_ResultScreen.m_nStarsWon.ToString(),
 														"Already Passed", "No",
 														"Attempts", Main.SaveDataPlayer.GetAttemptCount(Main.LevelManager.m_iCurrentLevelIndex).ToString(),
-														"Total Attempts", Main.SaveDataPlayer.GetAttemptCount().ToString(),
+														"Total Attempts", Main.SaveDataPlayer.GetAttemptCount(Main.LevelManager.m_iCurrentLevelIndex).ToString(),
 														"Time Taken", GetTimePlayedCategory());
 			}
 			else

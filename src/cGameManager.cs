@@ -116,6 +116,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
         PlayerPrefs.SetInt("prefs_key_runs_per_session", 0);
 
         Main.GameManager = this;
+        cDeepLinkManager.OnDeepLinkReceived += OnHandleDeepLink;
 
         m_RunData = new cRunData();
     }
@@ -191,6 +192,8 @@ public partial class cGameManager : MonoBehaviour, ITweakable
         // deep-link handler is removed in OnDestroy.
         StoreEvents.OnGoodBalanceChanged += OnSoomlaStoreItemChanged;
         StoreEvents.OnItemPurchased += OnSoomlaItemPurchased;
+
+        RegisterForTweakablesUpdate();
     }
 
 

@@ -71,7 +71,7 @@ public class cScoreDisplay : MonoBehaviour
             if (showTimer)
             {
                 float fTime = Mathf.Max(0, Main.GameModeManager.m_fCountdownTimer);
-                cGlobalData.SetFormattedTime(m_TimeValueText, fTime);
+                cGlobalData.SetFormattedTime(m_TimeValueText, fTime, false, true, false);
 
                 // The pulse plays once per enable, when under 5 seconds remain.
                 if (fTime < 5.0f)

@@ -107,7 +107,7 @@ namespace  ElneRex.SaveData
 				{
 					var keyBytes = Convert.FromBase64String(RalsaTro.GetUniqueGameID());
 
-					using (CryptoStream cryptoStream = CreateEncryptionStream(keyBytes, file))
+					using (CryptoStream cryptoStream = StreamEncryption.CreateEncryptionStream(keyBytes, file))
 					{
 						BinaryFormatter formatter = new BinaryFormatter();
 						formatter.Serialize(cryptoStream, SaveData);
@@ -140,7 +140,7 @@ namespace  ElneRex.SaveData
 					{
 						var keyBytes = Convert.FromBase64String(RalsaTro.GetUniqueGameID());
 						
-						using (CryptoStream cryptoStream = CreateDecryptionStream(keyBytes, file))
+						using (CryptoStream cryptoStream = StreamEncryption.CreateDecryptionStream(keyBytes, file))
 						{
 							BinaryFormatter formatter = new BinaryFormatter();
 							object obj = formatter.Deserialize(cryptoStream);
@@ -203,37 +203,6 @@ namespace  ElneRex.SaveData
 		public string GetXMLSerialisationString()
 		{
 			return "Can't get xml serialsation in non editor builds";
-		}
-
-		CryptoStream CreateEncryptionStream(byte[] key, Stream outputStream)
-		{
-			// Generate and store the random IV for this encryption session
-			byte[] iv = new byte[ivSize];
-
-			RNGCryptoServiceProvider rngCryptoServiceProvider = new RNGCryptoServiceProvider();
-			rngCryptoServiceProvider.GetNonZeroBytes(iv);
-			outputStream.Write(iv, 0, iv.Length);
-
-			AesManaged aesManaged = new AesManaged();
-			aesManaged.KeySize = keySize;
-			
-			return new CryptoStream(outputStream,aesManaged.CreateEncryptor(key, iv), CryptoStreamMode.Write);
-		}
-		
-		CryptoStream CreateDecryptionStream(byte[] key, Stream inputStream)
-		{
-			// Read the stored IV for this encryption
-			byte[] iv = new byte[ivSize];
-
-			if (inputStream.Read(iv, 0, iv.Length) != iv.Length)
-			{
-				throw new ApplicationException("Failed to read IV from stream.");
-			}
-			
-			AesManaged aesManaged = new AesManaged();
-			aesManaged.KeySize = keySize;
-			
-			return new CryptoStream(inputStream,aesManaged.CreateDecryptor(key, iv), CryptoStreamMode.Read);
 		}
 
 	}

@@ -146,7 +146,7 @@ namespace ElneRex.Store
 		private void RefreshMarketDetails( RalsaTro.eOnlineStatus status, bool bWasOffline )
 		{
 			//Do this once we become online ( and be less tempremental about it if not )
-			if( status != RalsaTro.eOnlineStatus.OFFLINE && !m_HasRefreshedStoreMarketPrices && m_ReadyForMarketItemRefreshRequest)
+			if( status != RalsaTro.eOnlineStatus.ONLINE_STATUS_NONE && !m_HasRefreshedStoreMarketPrices && m_ReadyForMarketItemRefreshRequest)
 			{
 				try
 				{

@@ -105,6 +105,10 @@ namespace ElneRex.ZendeNor
 		
 		#endregion
 		
+		public abstract bool IsLoggedIn();
+		public abstract string SocialName { get; }
+		public abstract void SubmitAchievements( System.Collections.Generic.Dictionary<string, double> achievements, bool valuesArePercent );
+		
 		
 	}
 }

@@ -1,0 +1,173 @@
+// The host: starts the engine stand-in (which runs the game's start) and reads one command a line
+// from standard input, as Unity would pass a player's taps and button presses to the game.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		Assembly game = typeof(global::Main).Assembly;
+		Engine.Start(game);
+		Engine.Frame();
+		string line;
+		while ((line = Console.In.ReadLine()) != null)
+		{
+			if (!Execute(game, line.Trim()))
+				return 0;
+		}
+		Engine.Quit();
+		return 0;
+	}
+
+	// Runs one command; false when the host should stop.
+	static bool Execute(Assembly game, string line)
+	{
+		if (line.Length == 0 || line.StartsWith("#"))
+			return true;
+		List<string> words = Split(line);
+		string cmd = words[0];
+		switch (cmd)
+		{
+			case "wait":
+				Engine.Run(words.Count > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : Engine.FrameTime);
+				return true;
+			case "touch": Engine.Touch(); return true;
+			case "escape": Engine.Escape(); return true;
+			case "pause": Engine.SendToAll("OnApplicationPause", true); Engine.Frame(); return true;
+			case "resume": Engine.SendToAll("OnApplicationPause", false); Engine.Frame(); return true;
+			case "quit": Engine.Quit(); return false;
+			case "screen": PrintScreen(); return true;
+		}
+		int dot = cmd.LastIndexOf('.');
+		if (dot <= 0)
+		{
+			Console.WriteLine("Unknown command: " + line);
+			return true;
+		}
+		Call(game, cmd.Substring(0, dot), cmd.Substring(dot + 1), words.Skip(1).ToList());
+		Engine.Frame();
+		return true;
+	}
+
+	// <Type>.<Method> args: calls that method on the live component of that type, as a button's onClick would.
+	static void Call(Assembly game, string typeName, string methodName, List<string> args)
+	{
+		Type type = game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
+			?? typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+		if (type == null)
+		{
+			Console.WriteLine("No such type: " + typeName);
+			return;
+		}
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		MethodInfo method = type.GetMethods(all).Where(m => m.Name == methodName)
+			.FirstOrDefault(m => args.Count <= m.GetParameters().Length && m.GetParameters().Skip(args.Count).All(p => p.IsOptional) && args.Count >= m.GetParameters().Count(p => !p.IsOptional));
+		if (method == null)
+		{
+			Console.WriteLine("No such method: " + typeName + "." + methodName + " with " + args.Count + " argument(s)");
+			return;
+		}
+		object target = null;
+		if (!method.IsStatic)
+		{
+			target = FindLive(type);
+			if (target == null)
+			{
+				Console.WriteLine("No live " + typeName);
+				return;
+			}
+		}
+		ParameterInfo[] pars = method.GetParameters();
+		object[] values = new object[pars.Length];
+		for (int i = 0; i < pars.Length; i++)
+			values[i] = i < args.Count ? Convert(args[i], pars[i].ParameterType) : pars[i].DefaultValue;
+		try
+		{
+			object result = method.Invoke(target, values);
+			if (result is IEnumerator routine && target is MonoBehaviour behaviour)
+				behaviour.StartCoroutine(routine);
+			else if (method.ReturnType != typeof(void))
+				Console.WriteLine("= " + Format(result));
+		}
+		catch (TargetInvocationException e)
+		{
+			Debug.LogException(e.InnerException);
+		}
+	}
+
+	static object FindLive(Type type)
+	{
+		List<Component> found = new List<Component>();
+		foreach (GameObject go in Engine.AllLiveGameObjects())
+			found.AddRange(go.GetComponents(type));
+		return found.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
+	}
+
+	static object Convert(string text, Type type)
+	{
+		if (type == typeof(string)) return text;
+		if (type.IsEnum) return Enum.Parse(type, text, true);
+		if (type == typeof(bool)) return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
+		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+	}
+
+	static string Format(object value)
+	{
+		if (value == null) return "null";
+		if (value is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
+		return value.ToString();
+	}
+
+	static List<string> Split(string line)
+	{
+		List<string> words = new List<string>();
+		StringBuilder word = new StringBuilder();
+		bool quoted = false, any = false;
+		foreach (char c in line)
+		{
+			if (c == '"') { quoted = !quoted; any = true; }
+			else if (char.IsWhiteSpace(c) && !quoted)
+			{
+				if (any) words.Add(word.ToString());
+				word.Clear();
+				any = false;
+			}
+			else { word.Append(c); any = true; }
+		}
+		if (any) words.Add(word.ToString());
+		return words;
+	}
+
+	// screen: the active pages under "UI", and the text of each active label on them.
+	static void PrintScreen()
+	{
+		GameObject ui = GameObject.Find("UI");
+		if (ui == null)
+		{
+			Console.WriteLine("screen: no UI");
+			return;
+		}
+		foreach (Transform page in ui.transform)
+		{
+			if (!page.gameObject.activeInHierarchy || page.GetComponent<cPage>() == null)
+				continue;
+			if (page.childCount > 0 && !page.GetChild(0).gameObject.activeSelf)
+				continue;
+			Console.WriteLine("page " + page.name);
+			foreach (Component label in page.GetComponentsInChildren<Component>(false))
+			{
+				string text = label is TMPro.TMP_Text tmp ? tmp.text : label is UnityEngine.UI.Text plain ? plain.text : null;
+				if (!string.IsNullOrEmpty(text))
+					Console.WriteLine("  " + label.name + ": " + text.Replace("\n", " "));
+			}
+		}
+	}
+}

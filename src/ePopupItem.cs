@@ -1,0 +1,8 @@
+/*
+ * The item icon that cGenericPopupScreen shows beside its text.
+ */
+public enum ePopupItem
+{
+    None,
+    BeastPoints
+}

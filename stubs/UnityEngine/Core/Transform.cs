@@ -1,0 +1,741 @@
+// Stand-in for the Unity engine: Transform and RectTransform. The hierarchy (parent, children, sibling order,
+// Find) is real; positions, rotations and scales are stored values combined up the parents (nothing is drawn).
+// A RectTransform keeps anchors, pivot, size and anchored position; its rect follows the parent's rect (the screen
+// for a root).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum Space
+	{
+		World = 0,
+		Self = 1
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform m_Parent;
+		internal List<Transform> m_Children = new List<Transform>();
+		internal Vector3 m_LocalPosition = new Vector3(0f, 0f, 0f);
+		internal Quaternion m_LocalRotation = new Quaternion(0f, 0f, 0f, 1f);
+		internal Vector3 m_LocalScale = new Vector3(1f, 1f, 1f);
+
+		protected Transform()
+		{
+		}
+
+		internal virtual Vector3 GetLocalPosition()
+		{
+			return m_LocalPosition;
+		}
+
+		internal virtual void SetLocalPosition(Vector3 value)
+		{
+			m_LocalPosition = value;
+		}
+
+		internal virtual void CopyFrom(Transform source)
+		{
+			m_LocalPosition = source.m_LocalPosition;
+			m_LocalRotation = source.m_LocalRotation;
+			m_LocalScale = source.m_LocalScale;
+		}
+
+		public Vector3 localPosition
+		{
+			get { return GetLocalPosition(); }
+			set { SetLocalPosition(value); }
+		}
+
+		public Quaternion localRotation
+		{
+			get { return m_LocalRotation; }
+			set { m_LocalRotation = value; }
+		}
+
+		public Vector3 localScale
+		{
+			get { return m_LocalScale; }
+			set { m_LocalScale = value; }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return ToEuler(m_LocalRotation); }
+			set { m_LocalRotation = FromEuler(value); }
+		}
+
+		public Vector3 position
+		{
+			get { return m_Parent == null ? GetLocalPosition() : m_Parent.TransformPoint(GetLocalPosition()); }
+			set { SetLocalPosition(m_Parent == null ? value : m_Parent.InverseTransformPoint(value)); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return m_Parent == null ? m_LocalRotation : Mul(m_Parent.rotation, m_LocalRotation); }
+			set { m_LocalRotation = m_Parent == null ? value : Mul(Inverse(m_Parent.rotation), value); }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return ToEuler(rotation); }
+			set { rotation = FromEuler(value); }
+		}
+
+		public Vector3 lossyScale
+		{
+			get { return m_Parent == null ? m_LocalScale : Scale(m_Parent.lossyScale, m_LocalScale); }
+		}
+
+		public Vector3 forward
+		{
+			get { return RotateVector(rotation, V(0f, 0f, 1f)); }
+			set { rotation = LookRotation(value, V(0f, 1f, 0f)); }
+		}
+
+		public Vector3 up
+		{
+			get { return RotateVector(rotation, V(0f, 1f, 0f)); }
+			set { rotation = FromToRotation(V(0f, 1f, 0f), value); }
+		}
+
+		public Vector3 right
+		{
+			get { return RotateVector(rotation, V(1f, 0f, 0f)); }
+			set { rotation = FromToRotation(V(1f, 0f, 0f), value); }
+		}
+
+		public Vector3 TransformPoint(Vector3 point)
+		{
+			Vector3 p = Add(RotateVector(m_LocalRotation, Scale(m_LocalScale, point)), GetLocalPosition());
+			return m_Parent == null ? p : m_Parent.TransformPoint(p);
+		}
+
+		public Vector3 InverseTransformPoint(Vector3 point)
+		{
+			Vector3 p = m_Parent == null ? point : m_Parent.InverseTransformPoint(point);
+			return Divide(RotateVector(Inverse(m_LocalRotation), Sub(p, GetLocalPosition())), m_LocalScale);
+		}
+
+		public Vector3 TransformDirection(Vector3 direction)
+		{
+			return RotateVector(rotation, direction);
+		}
+
+		public Vector3 InverseTransformDirection(Vector3 direction)
+		{
+			return RotateVector(Inverse(rotation), direction);
+		}
+
+		public void Translate(Vector3 translation)
+		{
+			Translate(translation, Space.Self);
+		}
+
+		public void Translate(Vector3 translation, Space relativeTo)
+		{
+			position = Add(position, relativeTo == Space.Self ? TransformDirection(translation) : translation);
+		}
+
+		public void Translate(float x, float y, float z)
+		{
+			Translate(V(x, y, z), Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers)
+		{
+			Rotate(eulers, Space.Self);
+		}
+
+		public void Rotate(Vector3 eulers, Space relativeTo)
+		{
+			Quaternion q = FromEuler(eulers);
+			if (relativeTo == Space.Self)
+			{
+				m_LocalRotation = Mul(m_LocalRotation, q);
+			}
+			else
+			{
+				rotation = Mul(q, rotation);
+			}
+		}
+
+		public void Rotate(float xAngle, float yAngle, float zAngle)
+		{
+			Rotate(V(xAngle, yAngle, zAngle), Space.Self);
+		}
+
+		public void LookAt(Transform target)
+		{
+			LookAt(target.position, V(0f, 1f, 0f));
+		}
+
+		public void LookAt(Vector3 worldPosition)
+		{
+			LookAt(worldPosition, V(0f, 1f, 0f));
+		}
+
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 d = Sub(worldPosition, position);
+			if (Dot(d, d) > 0f)
+			{
+				rotation = LookRotation(d, worldUp);
+			}
+		}
+
+		// ---- hierarchy ----
+
+		public Transform parent
+		{
+			get { return m_Parent; }
+			set { SetParent(value, true); }
+		}
+
+		public Transform root
+		{
+			get
+			{
+				Transform t = this;
+				while (t.m_Parent != null)
+				{
+					t = t.m_Parent;
+				}
+				return t;
+			}
+		}
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (m_bDestroyed || m_GameObject == null || m_GameObject.m_bDestroyed)
+			{
+				return;
+			}
+			if ((object)p != null && (p.m_bDestroyed || p.IsChildOf(this)))
+			{
+				Debug.LogError("SetParent: '" + name + "' cannot be put under '" + p.name + "'");
+				return;
+			}
+			m_GameObject.m_bHiddenChild = false;
+			if (ReferenceEquals(p, m_Parent))
+			{
+				return;
+			}
+			Vector3 worldPosition = position;
+			Quaternion worldRotation = rotation;
+			Vector3 worldScale = lossyScale;
+			AttachRaw(p);
+			if (worldPositionStays)
+			{
+				rotation = worldRotation;
+				position = worldPosition;
+				m_LocalScale = p == null ? worldScale : Divide(worldScale, p.lossyScale);
+			}
+			GameObject.RefreshTree(m_GameObject);
+		}
+
+		// Moves this transform under p (last child) with no messages and no change of local values.
+		internal void AttachRaw(Transform p)
+		{
+			if (m_Parent != null)
+			{
+				m_Parent.m_Children.Remove(this);
+			}
+			m_Parent = p;
+			if (p != null)
+			{
+				p.m_Children.Add(this);
+			}
+		}
+
+		List<Transform> VisibleChildren()
+		{
+			List<Transform> list = new List<Transform>(m_Children.Count);
+			foreach (Transform t in m_Children)
+			{
+				if (!t.m_GameObject.m_bHiddenChild)
+				{
+					list.Add(t);
+				}
+			}
+			return list;
+		}
+
+		public int childCount { get { return VisibleChildren().Count; } }
+
+		public Transform GetChild(int index)
+		{
+			List<Transform> list = VisibleChildren();
+			if (index < 0 || index >= list.Count)
+			{
+				throw new ArgumentOutOfRangeException("index", "Transform child out of bounds");
+			}
+			return list[index];
+		}
+
+		public int GetSiblingIndex()
+		{
+			if (m_Parent == null)
+			{
+				return 0;
+			}
+			int index = m_Parent.VisibleChildren().IndexOf(this);
+			return index >= 0 ? index : m_Parent.m_Children.IndexOf(this);
+		}
+
+		public void SetSiblingIndex(int index)
+		{
+			if (m_Parent == null)
+			{
+				return;
+			}
+			List<Transform> all = m_Parent.m_Children;
+			all.Remove(this);
+			List<Transform> visible = m_Parent.VisibleChildren();
+			if (index < 0)
+			{
+				index = 0;
+			}
+			if (index >= visible.Count)
+			{
+				all.Add(this);
+			}
+			else
+			{
+				all.Insert(all.IndexOf(visible[index]), this);
+			}
+		}
+
+		public void SetAsFirstSibling()
+		{
+			SetSiblingIndex(0);
+		}
+
+		public void SetAsLastSibling()
+		{
+			SetSiblingIndex(int.MaxValue);
+		}
+
+		// A direct child by name, or a path "a/b" of names down the children.
+		public Transform Find(string n)
+		{
+			if (n == null)
+			{
+				return null;
+			}
+			Transform t = this;
+			foreach (string part in n.Split('/'))
+			{
+				if (part.Length == 0)
+				{
+					continue;
+				}
+				Transform next = null;
+				foreach (Transform child in t.m_Children)
+				{
+					if (!child.m_bDestroyed && child.m_GameObject.m_Name == part)
+					{
+						next = child;
+						break;
+					}
+				}
+				if (next == null)
+				{
+					return null;
+				}
+				t = next;
+			}
+			return t;
+		}
+
+		public bool IsChildOf(Transform parent)
+		{
+			for (Transform t = this; t != null; t = t.m_Parent)
+			{
+				if (ReferenceEquals(t, parent))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		public void DetachChildren()
+		{
+			foreach (Transform child in m_Children.ToArray())
+			{
+				child.SetParent(null, true);
+			}
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return VisibleChildren().GetEnumerator();
+		}
+
+		// ---- vector and rotation arithmetic on the fields (x, y, z, w) ----
+
+		internal static Vector3 V(float x, float y, float z)
+		{
+			return new Vector3(x, y, z);
+		}
+
+		static Vector3 Add(Vector3 a, Vector3 b)
+		{
+			return V(a.x + b.x, a.y + b.y, a.z + b.z);
+		}
+
+		static Vector3 Sub(Vector3 a, Vector3 b)
+		{
+			return V(a.x - b.x, a.y - b.y, a.z - b.z);
+		}
+
+		static Vector3 Scale(Vector3 a, Vector3 b)
+		{
+			return V(a.x * b.x, a.y * b.y, a.z * b.z);
+		}
+
+		static Vector3 Divide(Vector3 a, Vector3 b)
+		{
+			return V(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
+		}
+
+		static float Dot(Vector3 a, Vector3 b)
+		{
+			return a.x * b.x + a.y * b.y + a.z * b.z;
+		}
+
+		static Vector3 Cross(Vector3 a, Vector3 b)
+		{
+			return V(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		}
+
+		static Vector3 Normalize(Vector3 a)
+		{
+			float n = MathF.Sqrt(Dot(a, a));
+			return n > 1e-8f ? V(a.x / n, a.y / n, a.z / n) : V(0f, 0f, 0f);
+		}
+
+		static Quaternion Identity()
+		{
+			return new Quaternion(0f, 0f, 0f, 1f);
+		}
+
+		static Quaternion Mul(Quaternion a, Quaternion b)
+		{
+			return new Quaternion(
+				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
+		}
+
+		static Quaternion Inverse(Quaternion q)
+		{
+			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
+			return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : Identity();
+		}
+
+		static Vector3 RotateVector(Quaternion q, Vector3 v)
+		{
+			float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			if (n <= 0f)
+			{
+				return v;
+			}
+			float x = q.x / n, y = q.y / n, z = q.z / n, w = q.w / n;
+			float tx = 2f * (y * v.z - z * v.y);
+			float ty = 2f * (z * v.x - x * v.z);
+			float tz = 2f * (x * v.y - y * v.x);
+			return V(v.x + w * tx + (y * tz - z * ty), v.y + w * ty + (z * tx - x * tz), v.z + w * tz + (x * ty - y * tx));
+		}
+
+		static Quaternion AxisRotation(float degrees, int axis)
+		{
+			float h = degrees * (MathF.PI / 180f) * 0.5f;
+			float s = MathF.Sin(h);
+			float c = MathF.Cos(h);
+			return axis == 0 ? new Quaternion(s, 0f, 0f, c) : axis == 1 ? new Quaternion(0f, s, 0f, c) : new Quaternion(0f, 0f, s, c);
+		}
+
+		// Unity's order: z, then x, then y.
+		static Quaternion FromEuler(Vector3 e)
+		{
+			return Mul(Mul(AxisRotation(e.y, 1), AxisRotation(e.x, 0)), AxisRotation(e.z, 2));
+		}
+
+		static Vector3 ToEuler(Quaternion q)
+		{
+			float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			if (n <= 0f)
+			{
+				return V(0f, 0f, 0f);
+			}
+			float x = q.x / n, y = q.y / n, z = q.z / n, w = q.w / n;
+			float m00 = 1f - 2f * (y * y + z * z);
+			float m02 = 2f * (x * z + w * y);
+			float m10 = 2f * (x * y + w * z);
+			float m11 = 1f - 2f * (x * x + z * z);
+			float m12 = 2f * (y * z - w * x);
+			float m20 = 2f * (x * z - w * y);
+			float m22 = 1f - 2f * (x * x + y * y);
+			float sx = Math.Clamp(-m12, -1f, 1f);
+			float ex = MathF.Asin(sx);
+			float ey;
+			float ez;
+			if (MathF.Abs(sx) < 0.99999f)
+			{
+				ey = MathF.Atan2(m02, m22);
+				ez = MathF.Atan2(m10, m11);
+			}
+			else
+			{
+				ey = MathF.Atan2(-m20, m00);
+				ez = 0f;
+			}
+			return V(Degrees(ex), Degrees(ey), Degrees(ez));
+		}
+
+		static float Degrees(float radians)
+		{
+			float d = radians * (180f / MathF.PI) % 360f;
+			if (d < 0f)
+			{
+				d += 360f;
+			}
+			return d > 359.9999f || d < 0.0001f ? 0f : d;
+		}
+
+		static Quaternion FromToRotation(Vector3 from, Vector3 to)
+		{
+			Vector3 a = Normalize(from);
+			Vector3 b = Normalize(to);
+			float d = Dot(a, b);
+			if (d >= 1f - 1e-6f)
+			{
+				return Identity();
+			}
+			if (d <= -1f + 1e-6f)
+			{
+				Vector3 axis = Cross(V(1f, 0f, 0f), a);
+				if (Dot(axis, axis) < 1e-6f)
+				{
+					axis = Cross(V(0f, 1f, 0f), a);
+				}
+				axis = Normalize(axis);
+				return new Quaternion(axis.x, axis.y, axis.z, 0f);
+			}
+			Vector3 c = Cross(a, b);
+			float w = 1f + d;
+			float n = MathF.Sqrt(c.x * c.x + c.y * c.y + c.z * c.z + w * w);
+			return new Quaternion(c.x / n, c.y / n, c.z / n, w / n);
+		}
+
+		static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+		{
+			Vector3 f = Normalize(forward);
+			if (Dot(f, f) == 0f)
+			{
+				return Identity();
+			}
+			Vector3 r = Normalize(Cross(upwards, f));
+			if (Dot(r, r) == 0f)
+			{
+				return FromToRotation(V(0f, 0f, 1f), f);
+			}
+			Vector3 u = Cross(f, r);
+			// Rotation matrix with columns r, u, f.
+			float m00 = r.x, m01 = u.x, m02 = f.x;
+			float m10 = r.y, m11 = u.y, m12 = f.y;
+			float m20 = r.z, m21 = u.z, m22 = f.z;
+			float trace = m00 + m11 + m22;
+			float s;
+			if (trace > 0f)
+			{
+				s = MathF.Sqrt(trace + 1f) * 2f;
+				return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
+			}
+			if (m00 > m11 && m00 > m22)
+			{
+				s = MathF.Sqrt(1f + m00 - m11 - m22) * 2f;
+				return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
+			}
+			if (m11 > m22)
+			{
+				s = MathF.Sqrt(1f + m11 - m00 - m22) * 2f;
+				return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
+			}
+			s = MathF.Sqrt(1f + m22 - m00 - m11) * 2f;
+			return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
+		}
+	}
+
+	public sealed class RectTransform : Transform
+	{
+		public enum Axis
+		{
+			Horizontal = 0,
+			Vertical = 1
+		}
+
+		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
+		Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
+		Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
+		Vector2 m_SizeDelta = new Vector2(100f, 100f);
+		Vector2 m_AnchoredPosition = new Vector2(0f, 0f);
+
+		RectTransform()
+		{
+		}
+
+		public Vector2 anchorMin
+		{
+			get { return m_AnchorMin; }
+			set { m_AnchorMin = value; }
+		}
+
+		public Vector2 anchorMax
+		{
+			get { return m_AnchorMax; }
+			set { m_AnchorMax = value; }
+		}
+
+		public Vector2 pivot
+		{
+			get { return m_Pivot; }
+			set { m_Pivot = value; }
+		}
+
+		public Vector2 sizeDelta
+		{
+			get { return m_SizeDelta; }
+			set { m_SizeDelta = value; }
+		}
+
+		public Vector2 anchoredPosition
+		{
+			get { return m_AnchoredPosition; }
+			set { m_AnchoredPosition = value; }
+		}
+
+		public Vector3 anchoredPosition3D
+		{
+			get { return V(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
+			set
+			{
+				m_AnchoredPosition = new Vector2(value.x, value.y);
+				m_LocalPosition.z = value.z;
+			}
+		}
+
+		public Vector2 offsetMin
+		{
+			get { return new Vector2(m_AnchoredPosition.x - m_SizeDelta.x * m_Pivot.x, m_AnchoredPosition.y - m_SizeDelta.y * m_Pivot.y); }
+			set
+			{
+				Vector2 current = offsetMin;
+				float dx = value.x - current.x;
+				float dy = value.y - current.y;
+				m_SizeDelta = new Vector2(m_SizeDelta.x - dx, m_SizeDelta.y - dy);
+				m_AnchoredPosition = new Vector2(m_AnchoredPosition.x + dx * (1f - m_Pivot.x), m_AnchoredPosition.y + dy * (1f - m_Pivot.y));
+			}
+		}
+
+		public Vector2 offsetMax
+		{
+			get { return new Vector2(m_AnchoredPosition.x + m_SizeDelta.x * (1f - m_Pivot.x), m_AnchoredPosition.y + m_SizeDelta.y * (1f - m_Pivot.y)); }
+			set
+			{
+				Vector2 current = offsetMax;
+				float dx = value.x - current.x;
+				float dy = value.y - current.y;
+				m_SizeDelta = new Vector2(m_SizeDelta.x + dx, m_SizeDelta.y + dy);
+				m_AnchoredPosition = new Vector2(m_AnchoredPosition.x + dx * m_Pivot.x, m_AnchoredPosition.y + dy * m_Pivot.y);
+			}
+		}
+
+		// In local space, with the pivot at the origin.
+		public Rect rect
+		{
+			get
+			{
+				Vector2 size = Size();
+				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
+			}
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			Vector2 parentSize = ParentSize();
+			if (axis == Axis.Horizontal)
+			{
+				m_SizeDelta = new Vector2(size - parentSize.x * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y);
+			}
+			else
+			{
+				m_SizeDelta = new Vector2(m_SizeDelta.x, size - parentSize.y * (m_AnchorMax.y - m_AnchorMin.y));
+			}
+		}
+
+		Vector2 ParentSize()
+		{
+			RectTransform p = m_Parent as RectTransform;
+			return p != null ? p.Size() : new Vector2(Screen.width, Screen.height);
+		}
+
+		Vector2 Size()
+		{
+			Vector2 parentSize = ParentSize();
+			return new Vector2(m_SizeDelta.x + parentSize.x * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y + parentSize.y * (m_AnchorMax.y - m_AnchorMin.y));
+		}
+
+		// Where anchoredPosition (0, 0) lies in the parent's space; the origin for a root.
+		Vector2 AnchorReference()
+		{
+			RectTransform p = m_Parent as RectTransform;
+			if (p == null)
+			{
+				return new Vector2(0f, 0f);
+			}
+			Vector2 ps = p.Size();
+			float x = -p.m_Pivot.x * ps.x + ps.x * (m_AnchorMin.x + (m_AnchorMax.x - m_AnchorMin.x) * m_Pivot.x);
+			float y = -p.m_Pivot.y * ps.y + ps.y * (m_AnchorMin.y + (m_AnchorMax.y - m_AnchorMin.y) * m_Pivot.y);
+			return new Vector2(x, y);
+		}
+
+		internal override Vector3 GetLocalPosition()
+		{
+			Vector2 a = AnchorReference();
+			return V(a.x + m_AnchoredPosition.x, a.y + m_AnchoredPosition.y, m_LocalPosition.z);
+		}
+
+		internal override void SetLocalPosition(Vector3 value)
+		{
+			Vector2 a = AnchorReference();
+			m_AnchoredPosition = new Vector2(value.x - a.x, value.y - a.y);
+			m_LocalPosition.z = value.z;
+		}
+
+		internal override void CopyFrom(Transform source)
+		{
+			base.CopyFrom(source);
+			RectTransform r = source as RectTransform;
+			if (r != null)
+			{
+				m_AnchorMin = r.m_AnchorMin;
+				m_AnchorMax = r.m_AnchorMax;
+				m_Pivot = r.m_Pivot;
+				m_SizeDelta = r.m_SizeDelta;
+				m_AnchoredPosition = r.m_AnchoredPosition;
+			}
+		}
+	}
+}

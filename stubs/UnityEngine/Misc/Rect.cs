@@ -1,0 +1,52 @@
+// Stands in for UnityEngine.Rect (Unity engine): a 2D rectangle (x, y, width, height).
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Rect : IEquatable<Rect>
+	{
+		private float m_XMin;
+		private float m_YMin;
+		private float m_Width;
+		private float m_Height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			m_XMin = x;
+			m_YMin = y;
+			m_Width = width;
+			m_Height = height;
+		}
+
+		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
+
+		public float x { get { return m_XMin; } set { m_XMin = value; } }
+		public float y { get { return m_YMin; } set { m_YMin = value; } }
+		public float width { get { return m_Width; } set { m_Width = value; } }
+		public float height { get { return m_Height; } set { m_Height = value; } }
+
+		public Vector2 position { get { return new Vector2(m_XMin, m_YMin); } set { m_XMin = value.x; m_YMin = value.y; } }
+		public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
+		public Vector2 center { get { return new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); } }
+
+		// Setting a min edge keeps the max edge where it was, as in Unity.
+		public float xMin { get { return m_XMin; } set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; } }
+		public float yMin { get { return m_YMin; } set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; } }
+		public float xMax { get { return m_Width + m_XMin; } set { m_Width = value - m_XMin; } }
+		public float yMax { get { return m_Height + m_YMin; } set { m_Height = value - m_YMin; } }
+
+		public bool Contains(Vector2 point)
+		{
+			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+		}
+
+		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
+		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
+
+		public bool Equals(Rect other) { return m_XMin.Equals(other.m_XMin) && m_YMin.Equals(other.m_YMin) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height); }
+		public override bool Equals(object other) { return other is Rect r && Equals(r); }
+		public override int GetHashCode() { return HashCode.Combine(m_XMin, m_YMin, m_Width, m_Height); }
+		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+	}
+}
