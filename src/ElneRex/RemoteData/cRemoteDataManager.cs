@@ -130,10 +130,7 @@ namespace ElneRex.RemoteData
 			Debug.Log("[RemoteData] Fetching " + url);
 
 			WWW request = new WWW(url);
-			while (!request.isDone)
-			{
-				yield return null;
-			}
+			yield return request;
 
 			if (!string.IsNullOrEmpty(request.error))
 			{
