@@ -125,7 +125,7 @@ public class cTopBarScreen : MonoBehaviour, IAwake, IUIBackButtonListener
         while (fTime < m_fTallyDuration)
         {
             int nTo = Main.SaveDataPlayer.GetBeastPoints();
-            cGlobalData.SetFormattedNumber(m_BeastPointsText, Mathf.RoundToInt(Mathf.Lerp(nFrom, nTo, fTime / m_fTallyDuration)));
+            cGlobalData.SetFormattedNumber(m_BeastPointsText, nFrom + (int)((nTo - nFrom) * (fTime / m_fTallyDuration)));
             yield return null;
             fTime += Time.unscaledDeltaTime;
         }

@@ -22,7 +22,7 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
+		private static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			Vector3 n = axis.normalized;
 			if (n.sqrMagnitude == 0f)

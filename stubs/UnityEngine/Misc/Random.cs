@@ -3,12 +3,7 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		private static System.Random s_Generator = new System.Random();
-
-		public static void InitState(int seed)
-		{
-			s_Generator = new System.Random(seed);
-		}
+		private static readonly System.Random s_Generator = new System.Random();
 
 		// A float in 0..1, both ends included.
 		public static float value

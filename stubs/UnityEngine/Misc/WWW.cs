@@ -1,7 +1,8 @@
 // Stands in for UnityEngine.WWW (the old web request). It makes a real request to the URL given:
 // file:// URLs (and absolute file paths) are read from disk, http:// and https:// URLs are fetched
-// with HttpClient; any other URL fails as unsupported. The request runs in the background from the
-// constructor; as a yield instruction it keeps a coroutine waiting until it is done.
+// with HttpClient; any other URL fails as unsupported. The constructor waits for the answer (the
+// engine stand-in runs on game time, so a request takes no frames); as a yield instruction it keeps
+// a coroutine waiting until it is done.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -25,6 +26,7 @@ namespace UnityEngine
 		{
 			m_Url = url;
 			m_Task = Task.Run(() => Fetch(m_Cancel.Token));
+			m_Task.Wait(TimeSpan.FromSeconds(30));
 		}
 
 		public string url
