@@ -202,7 +202,7 @@ namespace UnityEngine
 	// Resources.Load reads text assets from the folder "Resources" beside the assembly; other asset kinds are absent.
 	public static class Resources
 	{
-		static readonly string[] s_Extensions = { ".json", ".txt", ".csv", ".bytes" };
+		static readonly string[] s_Extensions = { ".json", ".txt", ".csv", ".xml", ".bytes" };
 
 		public static T Load<T>(string path) where T : Object
 		{
