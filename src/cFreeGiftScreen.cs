@@ -64,7 +64,7 @@ public class cFreeGiftScreen : MonoBehaviour, IAwake
     {
         if (!Main.FreeGiftManager.IsFreeGiftReady() || m_nGiftIndex < 0)
         {
-            Debug.Log("Free gift not ready: " + Main.FreeGiftManager.GetTimeTillNextFreeGift(true) + " s left");
+            Debug.Log("No free gift to claim: next one in " + Main.FreeGiftManager.GetTimeTillNextFreeGift(true) + " s");
             Main.AudioManager.TryPlaySoundPitched(cAudioManager.eSound.BUTTON_PRESS, 0.6f);
             return;
         }

@@ -54,7 +54,9 @@ public class cLevelSelectScreen : MonoBehaviour, IAwake
 
     public void OnTraitsPressed()
     {
-        if (Main.GameManager.m_State != cGameManager.eState.LEVEL_SELECT || Main.GameManager.IsTransitioning())
+        // A hidden button can't be pressed.
+        if (!m_TraitsButton.activeSelf
+            || Main.GameManager.m_State != cGameManager.eState.LEVEL_SELECT || Main.GameManager.IsTransitioning())
         {
             return;
         }

@@ -70,7 +70,7 @@ namespace ElneRex
 
             if (seconds <= 0)
             {
-                Debug.Log(string.Format("Notification not scheduled (due {0} s ago): {1}", -seconds, title));
+                Debug.Log(string.Format("Notification not scheduled (due time already passed): {0}", title));
                 return;
             }
 

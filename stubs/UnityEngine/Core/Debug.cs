@@ -58,7 +58,8 @@ namespace UnityEngine
 				Write("Exception: ", "null");
 				return;
 			}
-			Write("Exception: ", exception.GetType().FullName + ": " + exception.Message);
+			string at = exception.TargetSite == null ? "" : " (at " + exception.TargetSite.DeclaringType + "." + exception.TargetSite.Name + ")";
+			Write("Exception: ", exception.GetType().FullName + ": " + exception.Message + at);
 		}
 
 		public static void LogException(Exception exception, Object context)
