@@ -258,6 +258,7 @@ public static class MainScene
             if (i % 10 == 0)
                 groups[i / 10] = Node("Group" + (i / 10 + 1), page.transform).AddComponent<RectTransform>();
             GameObject level = Node("Level" + (i + 1), groups[i / 10]);
+            level.AddComponent<RectTransform>();
             cLevelNode node = level.AddComponent<cLevelNode>();
             node.m_Index = i;
             node.m_StarsEmpty = new GameObject[3];
@@ -267,7 +268,9 @@ public static class MainScene
                 node.m_StarsEmpty[star] = Node("StarEmpty" + (star + 1), level.transform);
                 node.m_StarsFull[star] = Node("StarFull" + (star + 1), level.transform);
             }
-            node.m_LineParticles = Node("LineParticles", level.transform).AddComponent<cUIParticleSystem>();
+            GameObject particles = Node("LineParticles", level.transform);
+            particles.AddComponent<RectTransform>();
+            node.m_LineParticles = particles.AddComponent<cUIParticleSystem>();
             nodes[i] = node;
         }
         Set(map, "m_Groups", groups);
