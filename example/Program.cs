@@ -40,6 +40,7 @@ public static class Program
 				Engine.Run(words.Count > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : Engine.FrameTime);
 				return true;
 			case "touch": Engine.Touch(); return true;
+			case "swipe": Swipe(words.Count > 2 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 0f, words.Count > 2 ? float.Parse(words[2], CultureInfo.InvariantCulture) : 0f); return true;
 			case "escape": Engine.Escape(); return true;
 			case "pause": Engine.SendToAll("OnApplicationPause", true); Engine.Frame(); return true;
 			case "resume": Engine.SendToAll("OnApplicationPause", false); Engine.Frame(); return true;
@@ -57,31 +58,78 @@ public static class Program
 		return true;
 	}
 
+	// swipe <dx> <dy>: one finger down at the screen centre, moved by (dx, dy) pixels, then lifted, a frame each
+	// (swipe 0 0 is a tap with its release).
+	static void Swipe(float dx, float dy)
+	{
+		Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+		Vector2 end = start + new Vector2(dx, dy);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+		{
+			Touch t = new Touch();
+			t.fingerId = 0;
+			t.phase = phase;
+			t.position = phase == TouchPhase.Began ? start : end;
+			t.rawPosition = start;
+			t.tapCount = 1;
+			Engine.SetTouches(t);
+			Engine.Frame();
+		}
+	}
+
 	// <Type>.<Method> args: calls that method on the live component of that type, as a button's onClick would.
 	static void Call(Assembly game, string typeName, string methodName, List<string> args)
 	{
-		Type type = game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
-			?? typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+		// <Type>[<object name>].<Method>: the component on the live object of that name, as a
+		// button's onClick names its own object.
+		string objectName = null;
+		int bracket = typeName.IndexOf('[');
+		if (bracket > 0 && typeName.EndsWith("]"))
+		{
+			objectName = typeName.Substring(bracket + 1, typeName.Length - bracket - 2);
+			typeName = typeName.Substring(0, bracket);
+		}
+		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		Type type = FindType(game, typeName);
+		// <Type>.<member>[.<member>...].<Method>: the object that a static field or property leads
+		// to, e.g. Main.SaveDataPlayer.GetPlayerSetting.
+		object reached = null;
+		string[] path = typeName.Split('.');
+		if (type == null && path.Length > 1 && (type = FindType(game, path[0])) != null)
+		{
+			foreach (string member in path.Skip(1))
+			{
+				FieldInfo field = type.GetField(member, all);
+				PropertyInfo property = field == null ? type.GetProperty(member, all) : null;
+				reached = field != null ? field.GetValue(reached) : property != null ? property.GetValue(reached) : null;
+				if (reached == null)
+				{
+					Console.WriteLine("null: " + typeName);
+					return;
+				}
+				type = reached.GetType();
+			}
+		}
 		if (type == null)
 		{
 			Console.WriteLine("No such type: " + typeName);
 			return;
 		}
-		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 		MethodInfo method = type.GetMethods(all).Where(m => m.Name == methodName)
+			.OrderBy(m => m.GetParameters().Take(args.Count).Any(p => !Typed(p.ParameterType)))
 			.FirstOrDefault(m => args.Count <= m.GetParameters().Length && m.GetParameters().Skip(args.Count).All(p => p.IsOptional) && args.Count >= m.GetParameters().Count(p => !p.IsOptional));
 		if (method == null)
 		{
 			Console.WriteLine("No such method: " + typeName + "." + methodName + " with " + args.Count + " argument(s)");
 			return;
 		}
-		object target = null;
-		if (!method.IsStatic)
+		object target = reached;
+		if (!method.IsStatic && target == null)
 		{
-			target = FindLive(type);
+			target = FindLive(type, objectName);
 			if (target == null)
 			{
-				Console.WriteLine("No live " + typeName);
+				Console.WriteLine("No live " + typeName + (objectName != null ? " on " + objectName : ""));
 				return;
 			}
 		}
@@ -103,12 +151,25 @@ public static class Program
 		}
 	}
 
-	static object FindLive(Type type)
+	static Type FindType(Assembly game, string typeName)
+	{
+		return game.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName)
+			?? typeof(Engine).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
+	}
+
+	static object FindLive(Type type, string objectName)
 	{
 		List<Component> found = new List<Component>();
 		foreach (GameObject go in Engine.AllLiveGameObjects())
-			found.AddRange(go.GetComponents(type));
+			if (objectName == null || go.name == objectName)
+				found.AddRange(go.GetComponents(type));
 		return found.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? found.FirstOrDefault();
+	}
+
+	// A parameter type that a typed word converts to (so an overload taking one comes first).
+	static bool Typed(Type type)
+	{
+		return type == typeof(string) || type.IsEnum || type.IsPrimitive;
 	}
 
 	static object Convert(string text, Type type)

@@ -182,12 +182,24 @@ public static class MainScene
 
         GameObject store = Page(uiManager, cPage.ePage.STORE_SCREEN, "Store");
         store.AddComponent<cCoinsDisplay>();
-        store.AddComponent<cTapesDisplay>();
+        // The locker-key row: one icon and one effect a key (at most 3 keys are held).
+        cTapesDisplay keys = store.AddComponent<cTapesDisplay>();
+        keys.m_Icons = new GameObject[3];
+        keys.m_Effects = new ParticleSystem[3];
+        for (int i = 0; i < 3; i++)
+        {
+            keys.m_Icons[i] = Node("KeyIcon" + (i + 1), store.transform);
+            keys.m_Effects[i] = Node("KeyEffect" + (i + 1), store.transform).AddComponent<ParticleSystem>();
+        }
         foreach (string item in new[] { FatStore.COIN_PACK_SMALL_ITEM_ID, FatStore.COIN_PACK_MEDIUM_ITEM_ID, FatStore.COIN_PACK_LARGE_ITEM_ID, FatStore.COIN_PACK_HUGE_ITEM_ID, FatStore.COIN_PACK_HUMONGOUS_ITEM_ID, FatStore.REMOVE_ADVERTS_01_ITEM_ID, FatStore.UNLIMITED_ENERGY_ITEM_ID, FatStore.COMBO_PACK_ITEM_ID })
         {
             GameObject button = Node(item, store.transform);
             button.AddComponent<Button>();
-            button.AddComponent<cStoreItemIAP>().m_SoomlaItemID = item;
+            cStoreItemIAP storeItem = button.AddComponent<cStoreItemIAP>();
+            storeItem.m_SoomlaItemID = item;
+            // The sale badge's text sits on the badge, so it shows only with a sale.
+            storeItem.m_SaleIcon = Node("SaleIcon", button.transform);
+            storeItem.m_SaleText = Node("SaleText", storeItem.m_SaleIcon.transform).AddComponent<TMPro.TextMeshPro>();
         }
         Node("RestorePurchases", store.transform).AddComponent<cRestorePurchases>();
 
@@ -206,7 +218,7 @@ public static class MainScene
         Page(uiManager, cPage.ePage.OBJECTIVE_PROGRESS_SCREEN).AddComponent<cSponsorProgressScreen>();
 
         Page(uiManager, cPage.ePage.REPLAY_SCREEN);
-        Page(uiManager, cPage.ePage.GAME_OVER_SCREEN);
+        Page(uiManager, cPage.ePage.GAME_OVER_SCREEN).AddComponent<cGameOverScreen>();
         GameObject results = Page(uiManager, cPage.ePage.RESULTS_SCREEN, "[stage]");
         cResultScreen resultScreen = results.AddComponent<cResultScreen>();
         cResultScreen.cGoldStar[] stars = new cResultScreen.cGoldStar[3];
@@ -229,7 +241,7 @@ public static class MainScene
         Page(uiManager, cPage.ePage.NARRATIVE_SCREEN).AddComponent<cFtueDialogueScreen>();
         Page(uiManager, cPage.ePage.YOU_WON_SCREEN, "[clear]");
 
-        Page(uiManager, cPage.ePage.LEVEL_UP_SCREEN);
+        Page(uiManager, cPage.ePage.LEVEL_UP_SCREEN).AddComponent<cLevelUpScreen>();
         Page(uiManager, cPage.ePage.OBJECTIVE_COMPLETE_SCREEN).AddComponent<cSponsorCompleteScreen>();
         Page(uiManager, cPage.ePage.RATE_ME_SCREEN).AddComponent<cGenericPopupScreen>();
         Page(uiManager, cPage.ePage.VIDEO_LOADING_SCREEN);

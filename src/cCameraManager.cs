@@ -3,7 +3,7 @@
  * the end zone, the replays), follows a target during gameplay, jumps to the title or gameplay
  * anchors, and keeps the shake, end-zone and tackle flags. The intro camera runs for
  * m_fIntroDuration seconds of the Intro phase (cut short a little after a tap-to-skip) and then
- * moves the run on to its FTUE phase.
+ * moves the run on to its FTUE phase (or to the countdown when the level has no tutorial).
  */
 using System.Collections;
 using UnityEngine;
@@ -79,8 +79,9 @@ public class cCameraManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Ends the intro camera (once): the camera goes to gameplay and the run moves to its FTUE
-    /// phase, which goes straight on to the countdown when the level has no tutorial.
+    /// Ends the intro camera (once): the fade of a tap-to-skip is taken down, the camera goes to
+    /// gameplay and the run moves to its FTUE phase when the level has a tutorial, else straight to
+    /// the countdown.
     /// </summary>
     public void EndIntroCamera()
     {
@@ -89,9 +90,10 @@ public class cCameraManager : MonoBehaviour
             return;
         }
 
+        Main.UIManager.HidePage(cPage.ePage.FADE_TO_BLACK_SCREEN);
         m_Animator.enabled = false;
         SetCameraMode(eCameraMode.InGameCamera);
-        Main.GameModeManager.SetState(cGameModeManager.InGameState.FTUE);
+        Main.GameModeManager.SetState(Main.LevelManager.m_currentLevel.m_bHasFTUEData ? cGameModeManager.InGameState.FTUE : cGameModeManager.InGameState.Countdown);
     }
 
     public eCameraMode GetMode()

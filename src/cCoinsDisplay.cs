@@ -1,7 +1,8 @@
 /*
  * Shows the player's coin balance. It registers with the UI manager when its page is created, so
  * the manager can refresh every coin display at once: RefreshWithoutDelay redraws now,
- * RefreshAfterPurchase redraws after a short pause so the purchase animation is seen first.
+ * RefreshAfterPurchase redraws after a short pause so the purchase animation is seen first (also at
+ * the end of each store purchase).
  */
 using System.Collections;
 using UnityEngine;
@@ -32,7 +33,14 @@ public class cCoinsDisplay : MonoBehaviour, IAwake
         {
             m_bRegistered = true;
             Main.UIManager.RegisterCoinsDisplay(this);
+            // A store purchase (a coin pack) ends here; its coins arrive just after.
+            cFatStoreManager.OnEndMarketPurchase += RefreshAfterPurchase;
         }
+    }
+
+    void OnDestroy()
+    {
+        cFatStoreManager.OnEndMarketPurchase -= RefreshAfterPurchase;
     }
 
     void OnEnable()

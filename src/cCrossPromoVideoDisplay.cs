@@ -140,7 +140,7 @@ public partial class cCrossPromoVideoDisplay : MonoBehaviour
 
 	public void OnRemoveAdsStoreEvent()
 	{
-		if (Main.CrossPromoVideoPlayer.CanShowAds())
+		if (!Main.CrossPromoVideoPlayer.CanShowAds())
 		{
 			Hide(false);
 		}

@@ -203,7 +203,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
 
         int i = Main.LevelManager.m_iCurrentLevelIndex;
 
-        // Only the last level counts: with NUM_LEVELS = 20, index 19 plus a win sets the flag.
+        // Only the last level counts: with NUM_LEVELS = 80, index 79 plus a win sets the flag.
         // Once the game is saved as completed, the early return keeps the flag from being set
         // again.
         if (i + 1 >= cSaveDataComponent_Player.cSaveDataPlayer.NUM_LEVELS && Main.GameModeManager.m_bWon)
@@ -308,10 +308,10 @@ public partial class cGameManager : MonoBehaviour, ITweakable
 
         if (lvl.m_ResultDialogue != null || (prevLvl != null && prevLvl.m_ResultDialogue != null))
         {
-            if (Main.GameManager.m_bResultContinuePressed)
+            if (Main.GameManager.m_bResultContinuePressed && prevLvl.m_ResultDialogue != null)
             {
                 // prevLvl is set only when continue was pressed, so this branch relies on the same
-                // flag that set it.
+                // flag that set it; when only the current level has a dialogue, that one is shown.
                 Main.m_FtueDialogueScreen.Setup(prevLvl.m_ResultDialogue);
             }
             else

@@ -5,7 +5,7 @@
  * shows its pages, starts the run, counts runs, and so on; Update in cGameManager.cs then moves the
  * timed states on. Menu states can be interrupted by waiting sponsor rewards: the requested state is
  * kept, the collection page opens, and StartStateInteruptedByCollection resumes it afterwards.
- * Also here: the results page buttons and the step after the leaderboard or story scene.
+ * Also here: the results and you-won page buttons and the step after the leaderboard or story scene.
  */
 using UnityEngine;
 
@@ -44,7 +44,7 @@ public partial class cGameManager
         eState previousState = m_State;
         if (previousState != state)
         {
-            LeaveState(previousState);
+            LeaveState(previousState, state);
         }
 
         Debug.Log("GameManager: " + previousState + " -> " + state);
@@ -169,6 +169,12 @@ public partial class cGameManager
                 Main.UIManager.HidePage(cPage.ePage.FADE_TO_BLACK_SCREEN);
                 Main.UIManager.HidePage(cPage.ePage.TAP_TO_SKIP_SCREEN);
                 Main.UIManager.ShowPage(cPage.ePage.TOP_BAR_SCREEN);
+                // A lost run that may still be continued offers the game-over page first.
+                if (!Main.GameModeManager.m_bWon && m_nTimesRevivedThisRun < Main.TweakablesManager.m_nWatchToContinueAllowedCount)
+                {
+                    Main.UIManager.ShowPage(cPage.ePage.GAME_OVER_SCREEN);
+                    break;
+                }
                 // The results page does the scoring and saving when it is enabled.
                 Main.UIManager.ShowPage(cPage.ePage.RESULTS_SCREEN);
                 break;
@@ -226,11 +232,22 @@ public partial class cGameManager
         }
     }
 
-    void LeaveState(eState state)
+    void LeaveState(eState state, eState nextState)
     {
         if (state == eState.PAUSED)
         {
             Time.timeScale = 1.0f;
+        }
+
+        // TransitionToState hides these itself; a direct entry (after the interstitial decision)
+        // hides them here. The house message shows over the title screen.
+        if (state == eState.TITLE_SCREEN && nextState != eState.FFMESSAGE_SCREEN)
+        {
+            Main.UIManager.HidePage(cPage.ePage.TITLE_SCREEN);
+        }
+        else if (state == eState.LEVEL_SELECT)
+        {
+            Main.UIManager.HidePage(cPage.ePage.LEVEL_SELECT_SCREEN);
         }
 
         cPage.ePage page = GetStatePage(state);
@@ -291,33 +308,59 @@ public partial class cGameManager
 
     // ---------------------------------------------------------------- Results page buttons
 
+    // The buttons act only while the results page is up (the game-over page may come first) and no
+    // popup (such as the level-up page) is over it.
+    bool CanPressResultsButton()
+    {
+        return m_State == eState.LEVEL_COMPLETE && IsPageShown(cPage.ePage.RESULTS_SCREEN)
+            && !m_LevelUpPopupPending && CanShowPopup();
+    }
+
+    // A level start costs a pip; without one the energy page opens instead.
+    bool HasEnergyToStart()
+    {
+        if (Main.m_EnergyManager.HasEnergy())
+        {
+            return true;
+        }
+
+        Main.UIManager.ShowPage(cPage.ePage.ENERGY_SCREEN);
+        return false;
+    }
+
     public void OnResultsRetryPressed()
     {
-        if (m_State != eState.LEVEL_COMPLETE)
+        if (!CanPressResultsButton())
         {
             return;
         }
 
         Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
-        StartCoroutine(ResultsRetryRoutine(true));
+        if (HasEnergyToStart())
+        {
+            StartCoroutine(ResultsRetryRoutine(true));
+        }
     }
 
     public void OnResultsNextLevelPressed()
     {
-        if (m_State != eState.LEVEL_COMPLETE)
+        if (!CanPressResultsButton())
         {
             return;
         }
 
         Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
-        // The dialogue shown next belongs to the level just finished (see CanShowDialogue).
-        m_bResultContinuePressed = true;
-        StartCoroutine(ResultsNextLevelRoutine());
+        if (HasEnergyToStart())
+        {
+            // The dialogue shown next belongs to the level just finished (see CanShowDialogue).
+            m_bResultContinuePressed = true;
+            StartCoroutine(ResultsNextLevelRoutine());
+        }
     }
 
     public void OnResultsContinuePressed()
     {
-        if (m_State != eState.LEVEL_COMPLETE)
+        if (!CanPressResultsButton())
         {
             return;
         }
@@ -325,5 +368,17 @@ public partial class cGameManager
         Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
         m_bResultContinuePressed = false;
         Main.GameModeManager.EndGameToLevelSelect();
+    }
+
+    // The you-won page's button: the finish screens give way to the title screen.
+    public void OnYouWonContinuePressed()
+    {
+        if (m_State != eState.YOU_WON_THE_GAME)
+        {
+            return;
+        }
+
+        Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
+        StartState(eState.PAUSE_AFTER_LOAD);
     }
 }

@@ -403,8 +403,11 @@ public class cGameModeManager : MonoBehaviour
             m_nScore = 0;
             m_nScoreMultiplier = 1;
             m_ScoreCountTracker.Reset();
-            // A fresh run starts its checkpoint time at the full level limit. The Intro state
-            // later copies it into the live countdown.
+            // A fresh run starts its checkpoint at the level start: no score, multiplier 1 and the
+            // full level limit. The Intro state later copies the time into the live countdown.
+            m_nCheckpointScoreMem = 0;
+            m_nCheckpointScoreMultiplierMem = 1;
+            m_CheckpointScoreCountTrackerMem = m_ScoreCountTracker.GetDeepCopy();
             m_fCheckpointTimer = Main.LevelManager.m_currentLevel.m_fTimeLimit;
             m_fCountdownTimer = m_fCheckpointTimer;
         }
@@ -588,12 +591,12 @@ public class cGameModeManager : MonoBehaviour
 
         Destroy(Main.PlayerManager.m_CharacterHolder);
         Main.GameManager.BackFromGameScene();
+        Main.GameManager.CheckIfGameHasBeenCompleted();
         Main.LevelManager.IncreamentLevelIndex();
 
         cLevelMLBM levelData = Main.LevelManager.m_currentLevel;
 
         Main.AudioManager.ChangeAmbient(cAudioManager.eAmbient.NOT_SET, 0f, cAudioManager.eAmbientTransitionType.FADE_IN_OUT);
-        Main.GameManager.CheckIfGameHasBeenCompleted();
 
         // Unlike EndGameToLevelSelect, the leaderboard is not posted to the map when going on to
         // the next level.

@@ -3,7 +3,8 @@
  * shows the page. Its buttons: OK and Cancel close it (running the close callback, if any); Go
  * closes it and runs the callback it was given; Confirm closes it and completes the purchase that
  * was being confirmed (a trait upgrade on the traits screen or a kit on the kit selector). The back
- * key closes it too.
+ * key closes it too. As the rate-me question, Go rates the game, Cancel (or the back key) asks again
+ * later and Never stops asking; each answer goes to cRateMeManager.
  */
 using System;
 using UnityEngine;
@@ -26,6 +27,7 @@ public class cGenericPopupScreen : MonoBehaviour, IAwake, IUIBackButtonListener
     public GameObject m_GoButton;
     public GameObject m_ConfirmButton;
     public GameObject m_CancelButton;
+    public GameObject m_NeverButton;
 
     Action m_OnGo;
     Action m_OnClose;
@@ -90,6 +92,26 @@ public class cGenericPopupScreen : MonoBehaviour, IAwake, IUIBackButtonListener
         m_Purchase = ePurchase.KIT;
     }
 
+    /// <summary>
+    /// After a run: asks for a rating when cRateMeManager's rules pass (they record the ask).
+    /// </summary>
+    public void TryShowRateMePopup()
+    {
+        if (Main.RateMeManager.TryShowRateMePopupAndClearConditions())
+        {
+            SetupRateMePopup();
+            Main.UIManager.ShowPage(cPage.ePage.RATE_ME_SCREEN);
+        }
+    }
+
+    public void SetupRateMePopup()
+    {
+        Setup("RATE US", "Enjoying the game?\nPlease rate it!", ePopupText.TitleAndText, ePopupItem.None, ePopupButtons.GoCancel);
+        m_NeverButton.SetActive(true);
+        m_OnGo = Main.RateMeManager.PlayerResponse_DoRateMe;
+        m_OnClose = Main.RateMeManager.PlayerResponse_DontRateMe;
+    }
+
     public void SetupInsufficientBeastPoints(string itemName)
     {
         Setup("NOT ENOUGH BEAST POINTS", string.Format("You need more Beast Points for {0}.", itemName), ePopupText.TitleAndText, ePopupItem.BeastPoints, ePopupButtons.Ok);
@@ -111,6 +133,7 @@ public class cGenericPopupScreen : MonoBehaviour, IAwake, IUIBackButtonListener
         m_GoButton.SetActive(buttons == ePopupButtons.GoCancel);
         m_ConfirmButton.SetActive(buttons == ePopupButtons.ConfirmCancel);
         m_CancelButton.SetActive(buttons != ePopupButtons.Ok);
+        m_NeverButton.SetActive(false);
     }
 
     static string TraitName(eTrait trait)
@@ -162,6 +185,14 @@ public class cGenericPopupScreen : MonoBehaviour, IAwake, IUIBackButtonListener
                 Main.m_TraitUniformSelector.ConfirmPurchaseSelectedTeam();
                 break;
         }
+    }
+
+    public void OnNeverPressed()
+    {
+        Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
+        m_OnClose = null;
+        Close();
+        Main.RateMeManager.PlayerResponse_DidNotLike();
     }
 
     public bool BackButtonPressed()

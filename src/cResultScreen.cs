@@ -349,6 +349,10 @@ public class cResultScreen : MonoBehaviour, IAwake
             Main.SaveDataStats.SetNumberOfCompletedRuns(Main.SaveDataStats.GetNumberOfCompletedRuns() + 1);
         }
 
+        // The run's score goes on the leaderboard; the rate-me flags above may bring up the question.
+        Main.SocialPlayerManager.SubmitScore("Main", m_nScore);
+        Main.m_GenericPopupScreen.TryShowRateMePopup();
+
         // Saves once after all save data changes above, including highscore, stars, unlock and run
         // count.
         Main.SaveDataManager.SaveGame();

@@ -53,6 +53,13 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 
     void Start()
     {
+        // We need this 1st boot time value to be saved when the save data is fresh - we'll just check for it on first start
+        if (!PlayerPrefs.HasKey("FirstBootTime"))
+        {
+            // Only the first start on a device records this, and it stays in PlayerPrefs, so
+            // resetting the save data does not clear it.
+            PlayerPrefs.SetString("FirstBootTime", System.DateTime.Now.ToString());
+        }
     }
 
     // Resets the save file if the user has requested it. This does not save the file however so it's HIGHLY important
@@ -83,14 +90,6 @@ public class cSaveDataComponent_Player : cSaveDataComponent
         }
 
         GetSaveData().FixSaveData();
-
-        // We need this 1st boot time value to be saved when the save data is fresh - we'll just check for it on first load
-        if (!PlayerPrefs.HasKey("FirstBootTime"))
-        {
-            // Only the first load on a device records this, and it stays in PlayerPrefs, so
-            // resetting the save data does not clear it.
-            PlayerPrefs.SetString("FirstBootTime", System.DateTime.Now.ToString());
-        }
     }
 
     protected override void BeforeDelete()

@@ -791,10 +791,10 @@ public class cSponsorsManager : MonoBehaviour
             if (IsChallengeComplete(i))
             {
                 m_bDisplayAtNextRequest = true;
-                if (Main.GameModeManager.m_eGameState == cGameModeManager.InGameState.Gameplay)
+                if (Main.GameModeManager.m_eGameState == cGameModeManager.InGameState.Gameover)
                 {
-                    // Progress is saved here only during gameplay, at the moment a challenge
-                    // completes.
+                    // Progress is saved here only at the end of a run, when a challenge has just
+                    // completed.
                     Main.SaveDataPlayer.SetSponsorChallenges(m_CurrentSponsorChallenges);
                     Main.SponsorManager.m_SponsorProgressScreen.SetProgressData(i, true);
 

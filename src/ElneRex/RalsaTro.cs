@@ -664,7 +664,7 @@ namespace ElneRex
 				float right = Convert.ToSingle(safeArea[1]);
 				float bottom = Convert.ToSingle(safeArea[2]);
 				float top = Convert.ToSingle(safeArea[3]);
-				cUIManager.SetSafeAreas(left, right, bottom, top);
+				cUIManager.SetSafeAreas(top, bottom, left, right);
 			}
 		}
 

@@ -210,6 +210,7 @@ namespace ElneRex
 			{
 				UpdateTimeAsked();
 				UpdateVersionAsked();
+				Main.SaveDataStats.SetLastRateMePopupDay(System.DateTime.Now.DayOfYear);
 				return true;
 			}
 			return false;

@@ -171,7 +171,7 @@ namespace ElneRex.SaveData
 			int achievementCount = cAchievements.achievementIDs.Length;
 			for (int i = 0; i < achievementCount; ++i)
 			{
-				if (cachedData.m_AchievementProgressData[i] >= 1.0f)
+				if (cachedData.m_AchievementProgressData[i] >= 100f)
 				{
 					achievements.Add(cAchievements.achievementIDs[i], cachedData.m_AchievementProgressData[i]);
 				}

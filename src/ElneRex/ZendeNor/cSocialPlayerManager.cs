@@ -78,6 +78,17 @@ namespace ElneRex.ZendeNor
 		}
 
 		/// <summary>
+		/// Puts a score of the local player on a board (current week's slot and the all-time best,
+		/// each only when it improves) and logs what changed.
+		/// </summary>
+		public eSetScoreResult SubmitScore( string leaderboardName, int score )
+		{
+			eSetScoreResult result = m_Me.SetScore( score, leaderboardName );
+			Debug.Log( "[Social] Score " + score + " on \"" + leaderboardName + "\": " + result + " (best " + m_Me.GetHighscore( leaderboardName ) + ")" );
+			return result;
+		}
+
+		/// <summary>
 		/// Gives a player one history list (HistoryLength slots) and one highscore per configured
 		/// board.
 		/// </summary>
