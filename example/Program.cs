@@ -191,10 +191,13 @@ public static class Program
 	{
 		List<string> words = new List<string>();
 		StringBuilder word = new StringBuilder();
-		bool quoted = false, any = false;
+		bool quoted = false, any = false, escaped = false;
 		foreach (char c in line)
 		{
-			if (c == '"') { quoted = !quoted; any = true; }
+			// A backslash takes the next character as it is (\" is a quote inside a word, e.g. JSON).
+			if (escaped) { word.Append(c); any = true; escaped = false; }
+			else if (c == '\\') escaped = true;
+			else if (c == '"') { quoted = !quoted; any = true; }
 			else if (char.IsWhiteSpace(c) && !quoted)
 			{
 				if (any) words.Add(word.ToString());

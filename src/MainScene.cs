@@ -86,7 +86,12 @@ public static class MainScene
         gameplay.AddComponent<cLevelManager>();
         gameplay.AddComponent<cSceneManager>();
         gameplay.AddComponent<cAudioManager>();
-        gameplay.AddComponent<cCameraManager>();
+        // The game camera renders a depth texture (forward rendering).
+        cCameraManager cameraManager = gameplay.AddComponent<cCameraManager>();
+        cameraManager.m_CameraHolder = Node("CameraHolder", gameplay.transform);
+        GameObject gameCamera = Node("GameCamera", cameraManager.m_CameraHolder.transform);
+        cameraManager.m_Camera = cameraManager.m_CameraComponent = gameCamera.AddComponent<Camera>();
+        gameCamera.AddComponent<EnableCameraDepthInForward>();
         gameplay.AddComponent<cPlayerManager>();
         gameplay.AddComponent<cReplayManager>();
         gameplay.AddComponent<cEnergyManager>();
@@ -95,6 +100,8 @@ public static class MainScene
         cGameModeManager gameMode = gameplay.AddComponent<cGameModeManager>();
         gameMode.m_FireworksPrefab = Engine.NewPrefab("Fireworks");
         gameMode.m_CheerleadersPrefab = Engine.NewPrefab("Cheerleaders");
+
+        BuildStadium();
 
         GameObject textures = Node("TextureGenerationManager", m_Scene);
         cStringCollection names = textures.AddComponent<cStringCollection>();
@@ -136,6 +143,9 @@ public static class MainScene
         GameObject background = Page(uiManager, cPage.ePage.VIDEO_BACKGROUND_SCREEN);
         background.AddComponent<CanvasGroup>();
         Node("Backdrop", background.transform).AddComponent<cScrollyBackground>();
+        GameObject video = Node("Video", background.transform);
+        video.AddComponent<UnityEngine.Video.VideoPlayer>();
+        Set(video.AddComponent<cVideoPlayer>(), "m_ClipFileName", "MenuBackground.mp4");
 
         GameObject title = Page(uiManager, cPage.ePage.TITLE_SCREEN, "[clear]");
         cTitleScreen titleScreen = title.AddComponent<cTitleScreen>();
@@ -146,6 +156,21 @@ public static class MainScene
         xPro.AddComponent<Animator>();
         Node("Button", xPro.transform).AddComponent<cButton>();
         Node("EnergyBar", title.transform).AddComponent<cEnergyBar>();
+        // The play button pulses; the logo's shine runs on shader time (not below medium quality)
+        // and the sparkles show at high quality only.
+        GameObject playButton = Node("PlayButton", title.transform);
+        cScaleAnimation pulse = playButton.AddComponent<cScaleAnimation>();
+        Set(pulse, "m_ScaleObject", playButton.transform);
+        Set(pulse, "m_TopScale", 1.2f);
+        Set(pulse, "m_Curve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.5f, 1), new Keyframe(1, 0)));
+        GameObject logo = Node("LogoShine", title.transform);
+        cMaterialTimeProperty shine = logo.AddComponent<cMaterialTimeProperty>();
+        shine.m_Image = logo.AddComponent<Image>();
+        logo.AddComponent<cDisableBasedOnQuality>().m_ScriptToDisable = shine;
+        logo.GetComponent<cDisableBasedOnQuality>().m_DisableBelow = cQualityManager.eQuality.MEDIUM;
+        GameObject sparkles = Node("Sparkles", title.transform);
+        sparkles.AddComponent<ParticleSystem>();
+        sparkles.AddComponent<cDisableBasedOnQuality>().m_DisableBelow = cQualityManager.eQuality.HIGH;
 
         Page(uiManager, cPage.ePage.TOP_BAR_SCREEN).AddComponent<cTopBarScreen>();
         Page(uiManager, cPage.ePage.TRANSITION_SCREEN);
@@ -155,10 +180,26 @@ public static class MainScene
 
         GameObject settings = Page(uiManager, cPage.ePage.SETTINGS_SCREEN, "Settings");
         cSettingsScreen settingsScreen = settings.AddComponent<cSettingsScreen>();
-        foreach (string toggle in new[] { "m_MusicToggle", "m_SFXToggle", "m_VOToggle", "m_HapticToggle", "m_EnergySaverToggle", "m_TiltToggle" })
-            Set(settingsScreen, toggle, Node(toggle, settings.transform).AddComponent<cSwitchToggle>());
+        // The switch rows scroll; the haptic row (with its layout height) is hidden where haptics
+        // are unavailable. Each switch shows "On" or "Off".
+        ScrollRect settingsScroll = Node("Scroll", settings.transform).AddComponent<ScrollRect>();
+        RectTransform rows = Node("Rows", settingsScroll.transform).AddComponent<RectTransform>();
+        rows.sizeDelta = new Vector2(1000, 1400);
+        settingsScroll.content = rows;
+        GameObject hapticRow = Node("HapticRow", rows);
+        hapticRow.AddComponent<LayoutElement>().preferredHeight = 200;
+        Set(settingsScreen, "m_HapticHolderGameObject", hapticRow);
+        string[] toggles = { "m_MusicToggle", "Music", "m_SFXToggle", "SFX", "m_VOToggle", "Voice", "m_HapticToggle", "Haptics", "m_EnergySaverToggle", "BatterySaver", "m_TiltToggle", "Tilt" };
+        for (int i = 0; i < toggles.Length; i += 2)
+        {
+            cSwitchToggle toggle = Node(toggles[i + 1] + "Switch", toggles[i] == "m_HapticToggle" ? hapticRow.transform : rows).AddComponent<cSwitchToggle>();
+            toggle.m_OnObject = Node("On", toggle.transform);
+            toggle.m_OffObject = Node("Off", toggle.transform);
+            Label(toggles[i + 1], toggle.m_OnObject.transform, "On");
+            Label(toggles[i + 1], toggle.m_OffObject.transform, "Off");
+            Set(settingsScreen, toggles[i], toggle);
+        }
         Set(settingsScreen, "m_GooglePlayButton", Node("GooglePlayButton", settings.transform).AddComponent<cButton>());
-        Node("Scroll", settings.transform).AddComponent<ScrollRect>();
         GameObject quality = Node("QualitySlider", settings.transform);
         quality.AddComponent<Slider>().maxValue = 2;
         quality.AddComponent<cSlider>().m_Slider = cSlider.eSlider.GRAPHICS_QUALITY;
@@ -172,11 +213,7 @@ public static class MainScene
         }
         Node("FacebookButton", settings.transform).AddComponent<cFacebookLogInOut>();
 
-        GameObject traits = Page(uiManager, cPage.ePage.TRAITS_SCREEN, "Traits");
-        cTraitsScreen traitsScreen = traits.AddComponent<cTraitsScreen>();
-        traitsScreen.m_TraitInfoPopup = Node("TraitInfoPopup", traits.transform).AddComponent<cTraitPupupWindow>();
-        traitsScreen.m_UniformSelector = Node("UniformSelector", traits.transform).AddComponent<cUniformSelector>();
-        Set(traitsScreen, "m_TraitFTUESubScreen", Node("TraitFtue", traits.transform).AddComponent<cTraitFtueSubScreen>());
+        BuildTraits(Page(uiManager, cPage.ePage.TRAITS_SCREEN, "Traits"));
 
         Page(uiManager, cPage.ePage.SPONSORS_SCREEN, "Sponsors").AddComponent<cSponsorChallengeScreen>();
 
@@ -246,42 +283,163 @@ public static class MainScene
         Page(uiManager, cPage.ePage.RATE_ME_SCREEN).AddComponent<cGenericPopupScreen>();
         Page(uiManager, cPage.ePage.VIDEO_LOADING_SCREEN);
         Page(uiManager, cPage.ePage.PURCHASE_IN_PROGRESS_SCREEN);
-        Page(uiManager, cPage.ePage.ELNEREX_MESSAGE_SCREEN);
+        Page(uiManager, cPage.ePage.ELNEREX_MESSAGE_SCREEN).AddComponent<cElneRexMessageScreen>();
         // Drawn over the title screen.
         Page(uiManager, cPage.ePage.PRIVACY_SCREEN).AddComponent<cPrivacyHelper>();
     }
 
+    // The stadium seen behind the menus: the crowd's animated shader (a plain shader at low
+    // quality, no shadows below high), floodlights off at low quality, flags at high quality only.
+    static void BuildStadium()
+    {
+        GameObject stadium = Node("Stadium", m_Scene);
+        GameObject crowd = Node("Crowd", stadium.transform);
+        MeshRenderer crowdRenderer = crowd.AddComponent<MeshRenderer>();
+        crowd.AddComponent<cMaterialTimeProperty>().m_Renderer = crowdRenderer;
+        cDisableOnQuality crowdQuality = crowd.AddComponent<cDisableOnQuality>();
+        crowdQuality.m_bDisableShadowsOnLowEnd = true;
+        Node("Floodlights", stadium.transform).AddComponent<cDisableOnQuality>().m_bDisableOnLow = true;
+        Node("Flags", stadium.transform).AddComponent<cDisableOnQuality>().m_bDisableOnMedium = true;
+    }
+
+    // The traits (skills) page: for each trait its title (the gold one at the top tier), the
+    // unlocked part (tier label, red and gold tier bars, the upgrade button with its cost) and the
+    // locked part; the kit selector with the preview character (shown once a player exists); the
+    // trait info popup and the truck-trait tutorial overlay with the truck's cost.
+    static void BuildTraits(GameObject page)
+    {
+        cTraitsScreen traitsScreen = page.AddComponent<cTraitsScreen>();
+        traitsScreen.m_TraitInfoPopup = Node("TraitInfoPopup", page.transform).AddComponent<cTraitPupupWindow>();
+        cTraitFtueSubScreen ftue = TraitFtue(page.transform);
+        Set(traitsScreen, "m_TraitFTUESubScreen", ftue);
+        Set(traitsScreen, "m_FTUETruckCostText", Label("TraitFtueCost_Text", ftue.m_FtueHolder.transform, string.Empty));
+        foreach (string trait in new[] { "BeastMode", "Truck", "Jump", "Spin" })
+        {
+            GameObject row = Node(trait, page.transform);
+            string title = trait == "BeastMode" ? "BEAST MODE" : trait.ToUpper();
+            Set(traitsScreen, "m_" + trait + "TitleText", Label(trait + "Title_Text", row.transform, title).gameObject);
+            GameObject goldTitle = Label(trait + "GoldTitle_Text", row.transform, title).gameObject;
+            goldTitle.SetActive(false);
+            Set(traitsScreen, "m_" + trait + "GoldTitleText", goldTitle);
+            GameObject unlocked = Node(trait + "Unlocked_Holder", row.transform);
+            GameObject locked = Node(trait + "Locked_Holder", row.transform);
+            Label(trait + "Locked_Text", locked.transform, "LOCKED");
+            Set(traitsScreen, "m_" + trait + "UnlockedHolder", unlocked);
+            Set(traitsScreen, "m_" + trait + "LockedHolder", locked);
+            Set(traitsScreen, "m_" + trait + "LevelText", Label(trait + "Level_Text", unlocked.transform, string.Empty));
+            GameObject[] redBars = new GameObject[cTraitsUpgradeData.TRAIT_TIER_MAX];
+            GameObject[] goldBars = new GameObject[cTraitsUpgradeData.TRAIT_TIER_MAX];
+            for (int i = 0; i < redBars.Length; i++)
+            {
+                redBars[i] = Node(trait + "RedBar" + (i + 1), unlocked.transform);
+                goldBars[i] = Node(trait + "GoldBar" + (i + 1), unlocked.transform);
+                goldBars[i].SetActive(false);
+            }
+            Set(traitsScreen, "m_" + trait + "RedBars", redBars);
+            Set(traitsScreen, "m_" + trait + "GoldBars", goldBars);
+            GameObject upgrade = Node(trait + "Upgrade_Button", unlocked.transform);
+            Set(traitsScreen, "m_" + trait + "UpgradeButton", upgrade);
+            Set(traitsScreen, "m_" + trait + "CostText", Label(trait + "Cost_Text", upgrade.transform, string.Empty));
+        }
+
+        GameObject characterHolder = Node("CharacterHolder", page.transform);
+        Set(traitsScreen, "m_CharacterHolder", characterHolder);
+        cUniformSelector selector = Node("UniformSelector", page.transform).AddComponent<cUniformSelector>();
+        traitsScreen.m_UniformSelector = selector;
+        Set(selector, "m_Character", Node("Character", characterHolder.transform).AddComponent<cCharacterCreationReferences>());
+        Set(selector, "m_TeamNameText", Label("KitName_Text", selector.transform, string.Empty));
+        Set(selector, "m_ArrayIndexText", Label("KitIndex_Text", selector.transform, string.Empty));
+        GameObject kitLocked = Node("KitLocked_Holder", selector.transform);
+        Set(selector, "m_LockedHolder", kitLocked);
+        Set(selector, "m_CostText", Label("KitCost_Text", kitLocked.transform, string.Empty));
+    }
+
     // The level map: a node for each level in groups of ten, the side panel, and the line-node
     // prefabs (the trait unlocks in eTraitUnlock order, then beast points, then the star gate).
+    // The map scrolls sideways: a viewport one screen wide shows the map content, on which the
+    // groups sit side by side (1000 wide each, a level every 100). A level's number label sits on
+    // its button inside the unlocked holder, so only unlocked levels show it.
     static void BuildLevelMap(GameObject page)
     {
         cLevelSelectScreen levelSelect = page.AddComponent<cLevelSelectScreen>();
-        cLevelScrollMap map = page.AddComponent<cLevelScrollMap>();
+        GameObject traitsButton = Node("TraitsButton", page.transform);
+        Label("TraitsButton_Text", traitsButton.transform, "SKILLS");
+        levelSelect.m_TraitsButton = traitsButton;
+
+        ScrollRect scroller = Node("Scroll", page.transform).AddComponent<ScrollRect>();
+        RectTransform viewport = Node("Viewport", scroller.transform).AddComponent<RectTransform>();
+        viewport.sizeDelta = new Vector2(1080, 1920);
+        GameObject content = Node("Map", viewport);
+        RectTransform contentRect = content.AddComponent<RectTransform>();
+        scroller.content = contentRect;
+        cLevelScrollMap map = content.AddComponent<cLevelScrollMap>();
+        Set(map, "m_Scroller", scroller);
+        Set(map, "m_ViewportRect", viewport);
+        Set(map, "m_ContentRect", contentRect);
+        Set(map, "m_ContentSizeFitter", content.AddComponent<ContentSizeFitter>());
+        Set(map, "m_LayoutGroup", content.AddComponent<HorizontalLayoutGroup>());
         Set(map, "m_LevelSelectScreen", levelSelect);
         Set(map, "m_LevelSidePanel", Node("SidePanel", page.transform).AddComponent<cLevelSelectSidePanel>());
-        Set(map, "m_TraitFTUESubScreen", Node("TraitFtue", page.transform).AddComponent<cTraitFtueSubScreen>());
+        Set(map, "m_TraitFTUESubScreen", TraitFtue(page.transform));
         Set(map, "m_TraitsUpgradeData", new cTraitsUpgradeData());
+        map.m_TraitUpgradeFtueDialogue = new cFtueDialogue
+        {
+            m_Type = cFtueDialogue.eType.TRAIT_UPGRADE,
+            m_SpeakerName = "Coach",
+            m_Lines = new[] { "The defense is getting tougher, rookie!", "Upgrade your Truck skill to tier 2 on the skill screen." },
+        };
 
         int levels = cSaveDataComponent_Player.cSaveDataPlayer.NUM_LEVELS;
+        contentRect.pivot = new Vector2(0, 0.5f);
+        contentRect.sizeDelta = new Vector2(levels * 100, 1920);
         RectTransform[] groups = new RectTransform[levels / 10];
         cLevelNode[] nodes = new cLevelNode[levels];
         for (int i = 0; i < levels; i++)
         {
             if (i % 10 == 0)
-                groups[i / 10] = Node("Group" + (i / 10 + 1), page.transform).AddComponent<RectTransform>();
+            {
+                RectTransform group = Node("Group" + (i / 10 + 1), content.transform).AddComponent<RectTransform>();
+                group.anchorMin = group.anchorMax = group.pivot = new Vector2(0, 0.5f);
+                group.sizeDelta = new Vector2(1000, 1920);
+                group.anchoredPosition = new Vector2(i * 100, 0);
+                groups[i / 10] = group;
+            }
             GameObject level = Node("Level" + (i + 1), groups[i / 10]);
-            level.AddComponent<RectTransform>();
+            RectTransform levelRect = level.AddComponent<RectTransform>();
+            levelRect.anchorMin = levelRect.anchorMax = new Vector2(0, 0.5f);
+            levelRect.anchoredPosition = new Vector2(i % 10 * 100 + 50, 0);
             cLevelNode node = level.AddComponent<cLevelNode>();
             node.m_Index = i;
+            node.m_Animation = level.AddComponent<Animation>();
+
+            node.m_Root = Node("Root", level.transform).transform;
+            node.m_UnlockedHolder = Node("Unlocked_Holder", node.m_Root).transform;
+            node.m_LockedHolder = Node("Locked_Holder", node.m_Root).transform;
+            GameObject button = Node("Level_" + (i + 1) + "_Button", node.m_UnlockedHolder);
+            node.m_Button = button.AddComponent<Button>();
+            node.m_ButtonAnimator = button.AddComponent<Animator>();
+            node.m_LabelDefault = Label("ButtonDefault_Text", button.transform, (i + 1).ToString());
+            node.m_LabelGold = Label("ButtonGold_Text", button.transform, (i + 1).ToString());
+            Transform stars = Node("StarsHolder", node.m_UnlockedHolder).transform;
             node.m_StarsEmpty = new GameObject[3];
             node.m_StarsFull = new GameObject[3];
             for (int star = 0; star < 3; star++)
             {
-                node.m_StarsEmpty[star] = Node("StarEmpty" + (star + 1), level.transform);
-                node.m_StarsFull[star] = Node("StarFull" + (star + 1), level.transform);
+                node.m_StarsEmpty[star] = Node("StarEmpty" + (star + 1) + "_Sprite", stars);
+                node.m_StarsFull[star] = Node("StarFull" + (star + 1) + "_Holder", stars);
             }
-            GameObject particles = Node("LineParticles", level.transform);
+            node.m_MiniNodeHolder = Node("MiniNode_Holder", node.m_Root);
+            node.m_MiniNodeImage = Node("MiniNode_Image", node.m_MiniNodeHolder.transform).AddComponent<Image>();
+
+            // The path on to the next level: the background line with the filling line on it, and
+            // the particles that run along it while it fills.
+            GameObject path = Node("Path", level.transform);
+            path.AddComponent<RectTransform>();
+            node.m_BackgroundLine = Node("BackgroundLine", path.transform).AddComponent<Image>();
+            node.m_UnlockLine = Node("UnlockLine", node.m_BackgroundLine.transform).AddComponent<Image>();
+            GameObject particles = Node("LineParticles", path.transform);
             particles.AddComponent<RectTransform>();
+            Node("Sparks", particles.transform).AddComponent<ParticleSystem>().emissionRate = 30;
             node.m_LineParticles = particles.AddComponent<cUIParticleSystem>();
             nodes[i] = node;
         }
@@ -292,10 +450,38 @@ public static class MainScene
         cLevelSelectLineNode[] lineNodes = new cLevelSelectLineNode[types.Length];
         for (int i = 0; i < types.Length; i++)
         {
-            lineNodes[i] = Engine.NewPrefab(types[i].ToString()).AddComponent<cLevelSelectLineNode>();
-            lineNodes[i].m_Type = types[i];
+            GameObject prefab = Engine.NewPrefab(types[i].ToString());
+            prefab.AddComponent<RectTransform>();
+            cLevelSelectLineNode lineNode = prefab.AddComponent<cLevelSelectLineNode>();
+            lineNode.m_Type = types[i];
+            lineNode.m_Animation = prefab.AddComponent<Animation>();
+            lineNode.m_LockedHolder = Node("Locked", prefab.transform);
+            lineNode.m_UnlockedHolder = Node("Unlocked", prefab.transform);
+            // The gate's tap button and the stars it needs.
+            lineNode.m_StargateButton = Node("TapButton", lineNode.m_UnlockedHolder.transform).AddComponent<Button>();
+            lineNode.m_Text = Label(types[i] + "_Text", prefab.transform, string.Empty);
+            lineNodes[i] = lineNode;
         }
         Set(map, "m_LineNodesPrefabs", lineNodes);
+    }
+
+    // The truck-trait tutorial overlay (one on the map, one on the traits screen).
+    static cTraitFtueSubScreen TraitFtue(Transform parent)
+    {
+        cTraitFtueSubScreen ftue = Node("TraitFtue", parent).AddComponent<cTraitFtueSubScreen>();
+        ftue.m_FtueHolder = Node("FtueHolder", ftue.transform);
+        Label("TraitFtue_Text", ftue.m_FtueHolder.transform, "Upgrade your Truck skill!");
+        return ftue;
+    }
+
+    // A text label, as the scene's art would hold one.
+    static TMPro.TextMeshProUGUI Label(string name, Transform parent, string text)
+    {
+        GameObject label = Node(name, parent);
+        label.AddComponent<RectTransform>();
+        TMPro.TextMeshProUGUI tmp = label.AddComponent<TMPro.TextMeshProUGUI>();
+        tmp.text = text;
+        return tmp;
     }
 
     static IEnumerable<cSponsorsManager.sSponsorChallenge> SponsorChallenges()
@@ -309,6 +495,8 @@ public static class MainScene
         yield return Challenge(cSponsorsManager.eChallengeTypes.KNOCKOUT_DEFENDERS, 15, cSponsorsManager.eDifficulty.MEDIUM, cSponsorsManager.eRewardType.XP, 800, false);
         yield return Challenge(cSponsorsManager.eChallengeTypes.TRUCK_UNDER_BARS, 20, cSponsorsManager.eDifficulty.HARD, cSponsorsManager.eRewardType.BeastPoints, 20, false);
         yield return Challenge(cSponsorsManager.eChallengeTypes.TOTAL_POINT_SCORE, 25000, cSponsorsManager.eDifficulty.HARD, cSponsorsManager.eRewardType.Energy, 3, false);
+        // Open from the first level (juke unlock level 1), so a new player's set has a medium challenge.
+        yield return Challenge(cSponsorsManager.eChallengeTypes.JUKE_DODGE_TACKLES, 8, cSponsorsManager.eDifficulty.MEDIUM, cSponsorsManager.eRewardType.XP, 400, false);
     }
 
     static cSponsorsManager.sSponsorChallenge Challenge(cSponsorsManager.eChallengeTypes type, int quantity, cSponsorsManager.eDifficulty difficulty, cSponsorsManager.eRewardType reward, int amount, bool tutorial)

@@ -49,7 +49,7 @@ public class RalsaTroTrunkInterface
 			{
 				gResumed = false;
 				// Sent before STOP_UNITY so the trunk is marked paused before it stops.
-				trunk.CallStatic("q"/*SET_PAUSED*/, false);
+				trunk.CallStatic("q"/*SET_PAUSED*/, true);
 			}
 			trunk.CallStatic("r"/*STOP_UNITY*/);
 		}

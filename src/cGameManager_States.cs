@@ -288,6 +288,11 @@ public partial class cGameManager
     /// </summary>
     public void ContinueAfterLeaderboard()
     {
+        if (m_State != eState.LEADERBOARD)
+        {
+            return;
+        }
+
         Main.UIManager.HidePage(cPage.ePage.LEADERBOARD_SCREEN);
         Main.UIManager.HidePage(cPage.ePage.NARRATIVE_SCREEN);
         m_bResultContinuePressed = false;
@@ -344,7 +349,8 @@ public partial class cGameManager
 
     public void OnResultsNextLevelPressed()
     {
-        if (!CanPressResultsButton())
+        // The results page hides this button when the map must be seen first or on the last level.
+        if (!CanPressResultsButton() || !Main.m_ResultScreen.m_NextLevelButton.gameObject.activeSelf)
         {
             return;
         }

@@ -670,11 +670,12 @@ public class cGameModeManager : MonoBehaviour
             // The win flag must be set before SetState(Gameover), because that branch uses it to
             // pick the replay camera and the UpdateHolder argument.
             m_bWon = true;
+            // Counted before SetState(Gameover), where the sponsor challenges take this run's totals.
+            Main.GameManager.m_RunData.AddTouchdown();
             SetState(InGameState.Gameover);
             m_fGameOverTimer = m_fGameWonDelay;
             m_fCameraCutTimer = m_fCameraCutDelay;
             m_fFireworksTimer = m_fFireworksDelay;
-            Main.GameManager.m_RunData.AddTouchdown();
             // The game timer is reset on entering Gameplay, so the bonus is based only on time
             // since the run started, not on intro or countdown time.
             int timeBonus = Main.LevelManager.m_currentLevel.GetTimeBonus(GetGameTime());

@@ -37,16 +37,10 @@ public class cSponsorChallengeScreen : MonoBehaviour, IAwake
     {
         cSponsorsManager sponsors = Main.SponsorManager;
 
-        // Both the tutorial set (first visit) and a new random set replace the slot array.
-        Point3[] previousSet = sponsors.m_CurrentSponsorChallenges;
         sponsors.DisplaySponsorChallengeScreen();
         if (sponsors.SponsorChallengeRefreshRequired())
         {
             sponsors.ResetTotalSponsorChallenges();
-        }
-        if (sponsors.m_CurrentSponsorChallenges != previousSet)
-        {
-            ClearSlotFlags();
         }
 
         sponsors.m_bDisplayAtNextRequest = false;
@@ -123,14 +117,8 @@ public class cSponsorChallengeScreen : MonoBehaviour, IAwake
         }
 
         Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
-
-        // The reward of a finished challenge is no longer waiting once its progress is gone.
-        cSponsorsManager sponsors = Main.SponsorManager;
-        sponsors.m_vWaitingToBeCollected[challenge - 1] = false;
-        Main.SaveDataPlayer.SetChallengeWaiting(sponsors.m_vWaitingToBeCollected);
-
         // Sets the progress to 0, saves and refreshes this page.
-        sponsors.ResetChallenge(challenge);
+        Main.SponsorManager.ResetChallenge(challenge);
     }
 
     // ---------------------------------------------------------------- Helpers
@@ -158,22 +146,6 @@ public class cSponsorChallengeScreen : MonoBehaviour, IAwake
         }
 
         collectButton.SetActive(sponsors.m_vWaitingToBeCollected[slot]);
-    }
-
-    // A new set starts with nothing collected, finished or waiting (saved).
-    private void ClearSlotFlags()
-    {
-        cSponsorsManager sponsors = Main.SponsorManager;
-        for (int i = 0; i < sponsors.m_vHasCollectedChallenge.Length; i++)
-        {
-            sponsors.m_vHasCollectedChallenge[i] = false;
-            sponsors.m_vWaitingToBeCollected[i] = false;
-            sponsors.m_vCompletedChallenge[i] = false;
-        }
-
-        Main.SaveDataPlayer.SetChallengeComplete(sponsors.m_vHasCollectedChallenge);
-        Main.SaveDataPlayer.SetChallengeWaiting(sponsors.m_vWaitingToBeCollected);
-        Main.SaveDataManager.SaveGame();
     }
 
     private bool IsValidChallenge(int challenge)

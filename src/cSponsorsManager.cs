@@ -132,19 +132,8 @@ public class cSponsorsManager : MonoBehaviour
         // challenges appended later.
         m_nSponsorChallengeCount = m_SponsorChallenges.Count;
 
-        m_SponsorChallengeExpireTime = Main.SaveDataPlayer.GetCurrentSponsorChallengeExpireDate();
-        m_SponsorChallengeExpireTicks = m_SponsorChallengeExpireTime.Ticks;
-
-        m_CurrentSponsorChallenges = Main.SaveDataPlayer.GetSponsorChallenges();
-
-        // Set Challenge Code Flags
-        m_vHasCollectedChallenge = Main.SaveDataPlayer.GetChallengeCompleted();
-        m_vWaitingToBeCollected = Main.SaveDataPlayer.GetChallengeWaitingToBeCollected();
-        // This reads m_SponsorChallenges, so the saved slot indices must still lie within the
-        // challenge list when Awake runs.
-        for (int n = 0; n < m_CurrentSponsorChallenges.Length; n++)
-            m_CurrentSponsorChallengesFlags = m_CurrentSponsorChallengesFlags + (1 << (int)m_SponsorChallenges[m_CurrentSponsorChallenges[n].x].m_ChallengeType);
-
+        // The saved challenges are read once the save data has loaded (cSaveDataManager.Start).
+        ElneRex.SaveData.cSaveDataManager.OnGameDataStart += LoadFromSaveData;
 
         m_dDescriptions.Add(eChallengeTypes.AVOID_TACKLES, ScriptLocalization.UI_SponsorChallenge.AvoidTackleTotal);
         m_dDescriptions.Add(eChallengeTypes.TRUCK_UNDER_BARS, ScriptLocalization.UI_SponsorChallenge.TruckUnderBarsTotal);
@@ -172,6 +161,23 @@ public class cSponsorsManager : MonoBehaviour
     void OnDestroy()
     {
         cRemoteDataManager.UnregisterComponent(onRemoteDataProcessed);
+        ElneRex.SaveData.cSaveDataManager.OnGameDataStart -= LoadFromSaveData;
+    }
+
+    void LoadFromSaveData()
+    {
+        m_SponsorChallengeExpireTime = Main.SaveDataPlayer.GetCurrentSponsorChallengeExpireDate();
+        m_SponsorChallengeExpireTicks = m_SponsorChallengeExpireTime.Ticks;
+
+        m_CurrentSponsorChallenges = Main.SaveDataPlayer.GetSponsorChallenges();
+
+        // Set Challenge Code Flags
+        m_vHasCollectedChallenge = Main.SaveDataPlayer.GetChallengeCompleted();
+        m_vWaitingToBeCollected = Main.SaveDataPlayer.GetChallengeWaitingToBeCollected();
+        // This reads m_SponsorChallenges, so the saved slot indices must still lie within the
+        // challenge list when the save data loads.
+        for (int n = 0; n < m_CurrentSponsorChallenges.Length; n++)
+            m_CurrentSponsorChallengesFlags = m_CurrentSponsorChallengesFlags + (1 << (int)m_SponsorChallenges[m_CurrentSponsorChallenges[n].x].m_ChallengeType);
     }
 
 	// Use this for initialization
@@ -556,6 +562,10 @@ public class cSponsorsManager : MonoBehaviour
             // or if the fresh selection remains empty because we've already seen the only challenge available of this difficulty
             else
             {
+                // No challenge of this difficulty can be picked at all (all gated by progress):
+                // the slot keeps its default, the list's first entry.
+                if (newChallengeSelectionTemp.Count == 0)
+                    continue;
                 // pick a random challenge type of the current difficulty
                 randomIndex = newChallengeSelectionTemp[UnityEngine.Random.Range(0, newChallengeSelectionTemp.Count)];
                 // This means we have seen the challenge recently without replacement so we're just playing the hand we've been delt
@@ -612,6 +622,11 @@ public class cSponsorsManager : MonoBehaviour
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[0].x].m_ChallengeType);
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[1].x].m_ChallengeType);
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[2].x].m_ChallengeType);
+        // The new set starts with nothing collected or waiting.
+        m_vHasCollectedChallenge = new bool[3];
+        m_vWaitingToBeCollected = new bool[3];
+        Main.SaveDataPlayer.SetChallengeComplete(m_vHasCollectedChallenge);
+        Main.SaveDataPlayer.SetChallengeWaiting(m_vWaitingToBeCollected);
         Main.SaveDataPlayer.SetSponsorChallengeRewardCollected(false);
 
         // The expiry is read back from save data rather than taken from newExpireTime, so memory
@@ -633,6 +648,10 @@ public class cSponsorsManager : MonoBehaviour
             case eChallengeTypes.RUSH_YARDS:
             case eChallengeTypes.SCORE_TOUCHDOWNS:
                 return true;
+
+            // Showboating has no description and no run total, so it could never be read or done.
+            case eChallengeTypes.SHOWBOAT_FOR_SECONDS:
+                return false;
 
             // Cap the maximum star challenge to avoid getting close to the final star count while in the sponsor challenge
             case eChallengeTypes.EARN_STARS:
@@ -692,6 +711,9 @@ public class cSponsorsManager : MonoBehaviour
     {
         // challenge is one-based here, as in the accessors.
         m_CurrentSponsorChallenges[challenge - 1].y = 0;
+        // A reward that was waiting is gone with the progress.
+        m_vWaitingToBeCollected[challenge - 1] = false;
+        Main.SaveDataPlayer.SetChallengeWaiting(m_vWaitingToBeCollected);
         Main.SaveDataPlayer.SetSponsorChallenges(m_CurrentSponsorChallenges);
 
         m_SponsorChallengeScreen.RefreshPage();

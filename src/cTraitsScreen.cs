@@ -198,8 +198,8 @@ public class cTraitsScreen : MonoBehaviour, IAwake
             Main.m_TopBarScreen.ShowHomeButton();
         }
 
-        // Stats are committed, with achievement checks, before the screen redraws.
-        Main.SaveDataStats.CommitStatsToSaveDataWithAchievements();
+        // Stats are committed (and saved) before the screen redraws; a purchase is not a run.
+        Main.SaveDataStats.CommitStatsToSaveData();
 
         OnUpgradeButtonPressed();
     }

@@ -222,9 +222,12 @@ namespace UnityEngine
 			}
 		}
 
+		// As Unity quits: OnApplicationQuit to every component, then every object is destroyed (OnDisable /
+		// OnDestroy), then PlayerPrefs are written.
 		public static void Quit()
 		{
 			SendToAll("OnApplicationQuit");
+			DestroyAll();
 			PlayerPrefs.Save();
 		}
 
@@ -232,6 +235,28 @@ namespace UnityEngine
 		// clears time, input, screen size, coroutines, Invoke timers and the PlayerPrefs cache (written first if
 		// changed).
 		public static void Reset()
+		{
+			DestroyAll();
+			s_GameObjects.Clear();
+			s_Components.Clear();
+			s_PendingStart.Clear();
+			s_PendingDestroy.Clear();
+			CoreScheduler.Clear();
+			Time.Reset();
+			Input.Reset();
+			Screen.Reset();
+			try
+			{
+				PlayerPrefs.ResetCache();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+			QuitRequested = false;
+		}
+
+		static void DestroyAll()
 		{
 			for (int pass = 0; pass < 4; pass++)
 			{
@@ -259,23 +284,6 @@ namespace UnityEngine
 					}
 				}
 			}
-			s_GameObjects.Clear();
-			s_Components.Clear();
-			s_PendingStart.Clear();
-			s_PendingDestroy.Clear();
-			CoreScheduler.Clear();
-			Time.Reset();
-			Input.Reset();
-			Screen.Reset();
-			try
-			{
-				PlayerPrefs.ResetCache();
-			}
-			catch (Exception e)
-			{
-				Debug.LogException(e);
-			}
-			QuitRequested = false;
 		}
 
 		// As the native side's UnitySendMessage: the live active GameObject of that name gets the message.
