@@ -591,8 +591,8 @@ public class cGameModeManager : MonoBehaviour
 
         Destroy(Main.PlayerManager.m_CharacterHolder);
         Main.GameManager.BackFromGameScene();
-        Main.GameManager.CheckIfGameHasBeenCompleted();
         Main.LevelManager.IncreamentLevelIndex();
+        Main.GameManager.CheckIfGameHasBeenCompleted();
 
         cLevelMLBM levelData = Main.LevelManager.m_currentLevel;
 

@@ -144,7 +144,7 @@ public class SponsorsTests
 		string output = run.Play(Cmds(Title, OpenSponsors,
 			"cSponsorChallengeScreen.OnSkipPressed 1", "cSponsorChallengeScreen.OnCollectPressed 1", "cSponsorChallengeScreen.OnCollectPressed 1",
 			"cSponsorChallengeScreen.OnSkipPressed 2", "cSponsorsManager.CheckChallengeWaitingCount", "screen",
-			"cSponsorChallengeScreen.OnResetPressed 2", "cSponsorsManager.CheckChallengeWaitingCount", "screen", Home));
+			"cSponsorChallengeScreen.OnResetPressed 2", "cSponsorsManager.CheckChallengeWaitingCount", "wait 2", "screen", Home));
 
 		Assert.Equal(new[] { "1", "0" }, Values(output));
 		Assert.Equal(1, Count(output, "Sponsor challenge 1 collected: 5 BeastPoints"));
