@@ -591,8 +591,8 @@ public class cGameModeManager : MonoBehaviour
 
         Destroy(Main.PlayerManager.m_CharacterHolder);
         Main.GameManager.BackFromGameScene();
-        Main.LevelManager.IncreamentLevelIndex();
         Main.GameManager.CheckIfGameHasBeenCompleted();
+        Main.LevelManager.IncreamentLevelIndex();
 
         cLevelMLBM levelData = Main.LevelManager.m_currentLevel;
 

@@ -623,8 +623,6 @@ public class cSponsorsManager : MonoBehaviour
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[1].x].m_ChallengeType);
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[2].x].m_ChallengeType);
         // The new set starts with nothing collected or waiting.
-        m_vHasCollectedChallenge = new bool[3];
-        m_vWaitingToBeCollected = new bool[3];
         Main.SaveDataPlayer.SetChallengeComplete(m_vHasCollectedChallenge);
         Main.SaveDataPlayer.SetChallengeWaiting(m_vWaitingToBeCollected);
         Main.SaveDataPlayer.SetSponsorChallengeRewardCollected(false);
