@@ -1,7 +1,7 @@
 /*
  * The sponsor banner shown during a run (OBJECTIVE_PROGRESS_SCREEN): one challenge's description
  * and progress. The run setup points it at the challenge closest to completion; the sponsor
- * manager points it at a challenge the moment it is completed in play, which also marks that
+ * manager points it at a challenge that the run just ended has completed, which also marks that
  * challenge as waiting to be collected. Any finished, uncollected challenge is marked so whenever
  * the banner is set up.
  */

@@ -133,7 +133,7 @@ public class cSponsorsManager : MonoBehaviour
         m_nSponsorChallengeCount = m_SponsorChallenges.Count;
 
         // The saved challenges are read once the save data has loaded (cSaveDataManager.Start).
-        ElneRex.SaveData.cSaveDataManager.OnGameDataStart += LoadFromSaveData;
+        LoadFromSaveData();
 
         m_dDescriptions.Add(eChallengeTypes.AVOID_TACKLES, ScriptLocalization.UI_SponsorChallenge.AvoidTackleTotal);
         m_dDescriptions.Add(eChallengeTypes.TRUCK_UNDER_BARS, ScriptLocalization.UI_SponsorChallenge.TruckUnderBarsTotal);
@@ -623,6 +623,8 @@ public class cSponsorsManager : MonoBehaviour
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[1].x].m_ChallengeType);
         Main.SaveDataPlayer.AddRecentSponsorChallenge((int)m_SponsorChallenges[m_CurrentSponsorChallenges[2].x].m_ChallengeType);
         // The new set starts with nothing collected or waiting.
+        m_vHasCollectedChallenge = new bool[3];
+        m_vWaitingToBeCollected = new bool[3];
         Main.SaveDataPlayer.SetChallengeComplete(m_vHasCollectedChallenge);
         Main.SaveDataPlayer.SetChallengeWaiting(m_vWaitingToBeCollected);
         Main.SaveDataPlayer.SetSponsorChallengeRewardCollected(false);

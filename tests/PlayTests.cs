@@ -100,7 +100,7 @@ public class PlayTests
 			"wait 3", "cGameModeManager.TriggerTouchdown", "cGameModeManager.TriggerOutOfBounds", "cGameModeManager.TriggerCheerleaders",
 			"wait 5", "# the celebration and the camera cut", "cEnergyManager.GetPips", "wait 2", "screen",
 			"cLevelUpScreen.OnContinuePressed", "cGameManager.OnResultsRetryPressed", "wait 3", "touch", "wait 4", "cGameModeManager.TriggerPlayerDied", "wait 3.2",
-			"screen", "touch", "wait 1", "screen"));
+			"screen", "wait 1", "screen"));
 		InOrder(output, "= 4", "PLAYING -> LEVEL_COMPLETE", "page RESULTS_SCREEN", "m_TimeBonusScoreText: 1050/1050",
 			"LEVEL_COMPLETE -> LEVEL_STARTING", "page TAP_TO_SKIP_SCREEN", "page REPLAY_SCREEN", "PLAYING -> LEVEL_COMPLETE",
 			"page GAME_OVER_SCREEN");
