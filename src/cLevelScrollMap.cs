@@ -293,7 +293,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
                     bool bStargateWaitForTapButton = nNumStarsCollected >= nNumStarsRequired;
 
                     // Update the fill status of the line in the node
-                    if ( nCurrLevelStars <= 0 ) {
+                    if ( nCurrStars <= 0 ) {
                         currNode.m_LineState = cLevelNode.eLineState.Empty;
                         currNode.SetLineProgress(0f);
                     } else if (bStargateWaitForTapButton && bStargateActive != false ) {
@@ -308,7 +308,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
                     }
 
                     // Animate line filling up if the latest level was just unlocked or stars were collected
-                    if(bAnimateLine && nCurrLevelStars > 0 && node != null) {
+                    if(bAnimateLine && nCurrStars > 0 && node != null) {
                         if(m_FillRoutine != null)
                             StopCoroutine(m_FillRoutine);
                         // Only one fill animation runs at a time. A new refresh stops the previous

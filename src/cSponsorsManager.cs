@@ -133,7 +133,7 @@ public class cSponsorsManager : MonoBehaviour
         m_nSponsorChallengeCount = m_SponsorChallenges.Count;
 
         // The saved challenges are read once the save data has loaded (cSaveDataManager.Start).
-        LoadFromSaveData();
+        ElneRex.SaveData.cSaveDataManager.OnGameDataStart += LoadFromSaveData;
 
         m_dDescriptions.Add(eChallengeTypes.AVOID_TACKLES, ScriptLocalization.UI_SponsorChallenge.AvoidTackleTotal);
         m_dDescriptions.Add(eChallengeTypes.TRUCK_UNDER_BARS, ScriptLocalization.UI_SponsorChallenge.TruckUnderBarsTotal);

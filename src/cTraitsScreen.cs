@@ -199,7 +199,7 @@ public class cTraitsScreen : MonoBehaviour, IAwake
         }
 
         // Stats are committed (and saved) before the screen redraws; a purchase is not a run.
-        Main.SaveDataStats.CommitStatsToSaveDataWithAchievements();
+        Main.SaveDataStats.CommitStatsToSaveData();
 
         OnUpgradeButtonPressed();
     }

@@ -127,6 +127,9 @@ public class ScreensTests
 		List<string> screens = Screens(output);
 		Assert.Contains("You'll need tier 2 in your truck skill! Go to the skill screen?", screens[0]);
 		Assert.DoesNotContain("m_LevelNumberText", screens[0]);
+		// Scrolled to the unlocked level: only the groups near it are shown.
+		Assert.Contains("ButtonGold_Text: 30", screens[0]);
+		Assert.DoesNotContain("ButtonGold_Text: 1\n", screens[0]);
 		Assert.Contains("page TRAITS_SCREEN", screens[1]);
 		Assert.Contains("TruckLevel_Text: Level 1", screens[1]);
 		Assert.Contains("page LEVEL_SELECT_SCREEN", screens[2]);
@@ -280,7 +283,11 @@ public class ScreensTests
 		Transform stadium = GameObject.Find("Stadium").transform;
 		Assert.False(stadium.Find("Flags").gameObject.activeSelf);
 		Assert.True(stadium.Find("Floodlights").gameObject.activeSelf);
-		Assert.True(stadium.Find("Crowd").GetComponent<cMaterialTimeProperty>().enabled);
+		cMaterialTimeProperty crowdTime = stadium.Find("Crowd").GetComponent<cMaterialTimeProperty>();
+		Assert.True(crowdTime.enabled);
+		Engine.Run(0.5f);
+		Assert.InRange(crowdTime.m_CurrentTime, 0.01f, crowdTime.m_TimeMax);
+		Assert.Equal(crowdTime.m_CurrentTime, crowdTime.GetComponent<Renderer>().material.GetFloat(Shader.PropertyToID(crowdTime.m_PropertyName)));
 
 		PlayerPrefs.SetInt(cGlobalData.PREF_KEY_QUALITY_LEVEL, (int)cQualityManager.eQuality.LOW);
 		Engine.Quit();

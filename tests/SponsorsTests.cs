@@ -12,8 +12,8 @@ public class SponsorsTests
 	static readonly string[] OpenSponsors = { "cTitleScreen.OnSponsorsPressed", "wait 1.5" };
 	static readonly string[] Home = { "cTopBarScreen.OnHomeButtonPressed", "wait 1.5" };
 
-	// From the map: starts level 1, skips the intro and its tutorial dialogue, scores in the
-	// countdown-free part of the run and runs out of bounds; the game-over page is skipped to results.
+	// From the map: starts level 1 and skips its intro (a tap) and its tutorial dialogue; the
+	// countdown then runs.
 	static readonly string[] StartLevel1 = { "cLevelScrollMap.OnLevelButtonPressed 1", "cLevelSelectSidePanel.OnPlayPressed", "wait 3", "touch", "wait 1",
 		"cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed" };
 
