@@ -63,8 +63,8 @@ namespace UnityEngine
 
 		public Vector3 localEulerAngles
 		{
-			get { return ToEuler(m_LocalRotation); }
-			set { m_LocalRotation = FromEuler(value); }
+			get { return m_LocalRotation.eulerAngles; }
+			set { m_LocalRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 position
@@ -75,14 +75,14 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return m_Parent == null ? m_LocalRotation : Mul(m_Parent.rotation, m_LocalRotation); }
-			set { m_LocalRotation = m_Parent == null ? value : Mul(Inverse(m_Parent.rotation), value); }
+			get { return m_Parent == null ? m_LocalRotation : (m_Parent.rotation * m_LocalRotation); }
+			set { m_LocalRotation = m_Parent == null ? value : (Quaternion.Inverse(m_Parent.rotation) * value); }
 		}
 
 		public Vector3 eulerAngles
 		{
-			get { return ToEuler(rotation); }
-			set { rotation = FromEuler(value); }
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -92,42 +92,42 @@ namespace UnityEngine
 
 		public Vector3 forward
 		{
-			get { return RotateVector(rotation, V(0f, 0f, 1f)); }
+			get { return (rotation * V(0f, 0f, 1f)); }
 			set { rotation = LookRotation(value, V(0f, 1f, 0f)); }
 		}
 
 		public Vector3 up
 		{
-			get { return RotateVector(rotation, V(0f, 1f, 0f)); }
+			get { return (rotation * V(0f, 1f, 0f)); }
 			set { rotation = FromToRotation(V(0f, 1f, 0f), value); }
 		}
 
 		public Vector3 right
 		{
-			get { return RotateVector(rotation, V(1f, 0f, 0f)); }
+			get { return (rotation * V(1f, 0f, 0f)); }
 			set { rotation = FromToRotation(V(1f, 0f, 0f), value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
-			Vector3 p = Add(RotateVector(m_LocalRotation, Scale(m_LocalScale, point)), GetLocalPosition());
+			Vector3 p = Add((m_LocalRotation * Scale(m_LocalScale, point)), GetLocalPosition());
 			return m_Parent == null ? p : m_Parent.TransformPoint(p);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 p = m_Parent == null ? point : m_Parent.InverseTransformPoint(point);
-			return Divide(RotateVector(Inverse(m_LocalRotation), Sub(p, GetLocalPosition())), m_LocalScale);
+			return Divide((Quaternion.Inverse(m_LocalRotation) * Sub(p, GetLocalPosition())), m_LocalScale);
 		}
 
 		public Vector3 TransformDirection(Vector3 direction)
 		{
-			return RotateVector(rotation, direction);
+			return (rotation * direction);
 		}
 
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
-			return RotateVector(Inverse(rotation), direction);
+			return (Quaternion.Inverse(rotation) * direction);
 		}
 
 		public void Translate(Vector3 translation)
@@ -152,14 +152,14 @@ namespace UnityEngine
 
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
-			Quaternion q = FromEuler(eulers);
+			Quaternion q = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self)
 			{
-				m_LocalRotation = Mul(m_LocalRotation, q);
+				m_LocalRotation = (m_LocalRotation * q);
 			}
 			else
 			{
-				rotation = Mul(q, rotation);
+				rotation = (q * rotation);
 			}
 		}
 
@@ -424,96 +424,6 @@ namespace UnityEngine
 			return n > 1e-8f ? V(a.x / n, a.y / n, a.z / n) : V(0f, 0f, 0f);
 		}
 
-		static Quaternion Identity()
-		{
-			return new Quaternion(0f, 0f, 0f, 1f);
-		}
-
-		static Quaternion Mul(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-
-		static Quaternion Inverse(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			return n > 0f ? new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n) : Identity();
-		}
-
-		static Vector3 RotateVector(Quaternion q, Vector3 v)
-		{
-			float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			if (n <= 0f)
-			{
-				return v;
-			}
-			float x = q.x / n, y = q.y / n, z = q.z / n, w = q.w / n;
-			float tx = 2f * (y * v.z - z * v.y);
-			float ty = 2f * (z * v.x - x * v.z);
-			float tz = 2f * (x * v.y - y * v.x);
-			return V(v.x + w * tx + (y * tz - z * ty), v.y + w * ty + (z * tx - x * tz), v.z + w * tz + (x * ty - y * tx));
-		}
-
-		static Quaternion AxisRotation(float degrees, int axis)
-		{
-			float h = degrees * (MathF.PI / 180f) * 0.5f;
-			float s = MathF.Sin(h);
-			float c = MathF.Cos(h);
-			return axis == 0 ? new Quaternion(s, 0f, 0f, c) : axis == 1 ? new Quaternion(0f, s, 0f, c) : new Quaternion(0f, 0f, s, c);
-		}
-
-		// Unity's order: z, then x, then y.
-		static Quaternion FromEuler(Vector3 e)
-		{
-			return Mul(Mul(AxisRotation(e.y, 1), AxisRotation(e.x, 0)), AxisRotation(e.z, 2));
-		}
-
-		static Vector3 ToEuler(Quaternion q)
-		{
-			float n = MathF.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			if (n <= 0f)
-			{
-				return V(0f, 0f, 0f);
-			}
-			float x = q.x / n, y = q.y / n, z = q.z / n, w = q.w / n;
-			float m00 = 1f - 2f * (y * y + z * z);
-			float m02 = 2f * (x * z + w * y);
-			float m10 = 2f * (x * y + w * z);
-			float m11 = 1f - 2f * (x * x + z * z);
-			float m12 = 2f * (y * z - w * x);
-			float m20 = 2f * (x * z - w * y);
-			float m22 = 1f - 2f * (x * x + y * y);
-			float sx = Math.Clamp(-m12, -1f, 1f);
-			float ex = MathF.Asin(sx);
-			float ey;
-			float ez;
-			if (MathF.Abs(sx) < 0.99999f)
-			{
-				ey = MathF.Atan2(m02, m22);
-				ez = MathF.Atan2(m10, m11);
-			}
-			else
-			{
-				ey = MathF.Atan2(-m20, m00);
-				ez = 0f;
-			}
-			return V(Degrees(ex), Degrees(ey), Degrees(ez));
-		}
-
-		static float Degrees(float radians)
-		{
-			float d = radians * (180f / MathF.PI) % 360f;
-			if (d < 0f)
-			{
-				d += 360f;
-			}
-			return d > 359.9999f || d < 0.0001f ? 0f : d;
-		}
-
 		static Quaternion FromToRotation(Vector3 from, Vector3 to)
 		{
 			Vector3 a = Normalize(from);
@@ -521,7 +431,7 @@ namespace UnityEngine
 			float d = Dot(a, b);
 			if (d >= 1f - 1e-6f)
 			{
-				return Identity();
+				return Quaternion.identity;
 			}
 			if (d <= -1f + 1e-6f)
 			{
@@ -544,7 +454,7 @@ namespace UnityEngine
 			Vector3 f = Normalize(forward);
 			if (Dot(f, f) == 0f)
 			{
-				return Identity();
+				return Quaternion.identity;
 			}
 			Vector3 r = Normalize(Cross(upwards, f));
 			if (Dot(r, r) == 0f)
