@@ -286,6 +286,7 @@ public static class MainScene
         Page(uiManager, cPage.ePage.VIDEO_LOADING_SCREEN);
         Page(uiManager, cPage.ePage.PURCHASE_IN_PROGRESS_SCREEN);
         Page(uiManager, cPage.ePage.ELNEREX_MESSAGE_SCREEN).AddComponent<cElneRexMessageScreen>();
+        Page(uiManager, cPage.ePage.ADS_POPUP_SCREEN).AddComponent<cAdsPopupScreen>();
         // Drawn over the title screen.
         Page(uiManager, cPage.ePage.PRIVACY_SCREEN).AddComponent<cPrivacyHelper>();
     }

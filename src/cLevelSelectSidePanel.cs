@@ -3,8 +3,9 @@
  * with the level index). It shows the level number, the stars won and the best score, and its play
  * button starts that level the way the game starts any level: the level manager is pointed at it and
  * the game manager enters LEVEL_LOADING (the loading page, then the run). Without energy the energy
- * page opens instead. The panel is open while its object is active; a short slide (on unscaled
- * time) runs when it opens and before it closes.
+ * page opens instead; the panel's video button asks for the quick energy video. The panel is open
+ * while its object is active; a short slide (on unscaled time) runs when it opens and before it
+ * closes.
  */
 using UnityEngine;
 using TMPro;
@@ -115,6 +116,13 @@ public class cLevelSelectSidePanel : MonoBehaviour, IAwake
         Main.LevelManager.SetCurrentLevel(m_nNodeIndex);
         Hide(true);
         Main.GameManager.StartState(cGameManager.eState.LEVEL_LOADING);
+    }
+
+    // The video ads manager pays the reward to the energy manager (OnQuickAdSuccess).
+    public void OnWatchVideoPressed()
+    {
+        Main.AudioManager.TryPlaySound(cAudioManager.eSound.BUTTON_PRESS);
+        Main.VideoAdsManager.AttemptToWatchVideo(cVideoAdsManager.eAdType.ENERGY_GAIN_QUICK, cGameManager.eState.NONE, cPage.ePage.NONE);
     }
 
     public void OnClosePressed()

@@ -57,7 +57,8 @@ public class cPage : MonoBehaviour
         RATE_ME_SCREEN,
         VIDEO_LOADING_SCREEN,
         PURCHASE_IN_PROGRESS_SCREEN,
-        ELNEREX_MESSAGE_SCREEN
+        ELNEREX_MESSAGE_SCREEN,
+        ADS_POPUP_SCREEN
     }
 
     enum eTransition

@@ -278,4 +278,30 @@ public class ServicesTests
 			"AdFramework: kill", "Java: com.elnerex.fatapptrunk.a.q(True)", "Java: com.elnerex.fatapptrunk.a.r()");
 		Assert.Equal(3, Count(output, "fatapptrunk.a.q("));
 	}
+
+	// J27: the ads popup's video is unavailable, its purchase answers unpaid, keeping the ads closes it.
+	[Fact]
+	public void TheAdsPopupChoicesEndAsTheCodeSays()
+	{
+		using GameRun run = new GameRun();
+		string output = run.Play("cPrivacyHelper.OnAcceptPressed", "cUIManager.ShowPage ADS_POPUP_SCREEN", "wait 1",
+			"cAdsPopupScreen.OnWatchVideoPressed", "wait 1", "cAdsPopupScreen.OnBuyNoAdsPressed", "wait 1",
+			"cUIManager.IsPageActive ADS_POPUP_SCREEN", "cAdsPopupScreen.OnKeepAdsPressed", "wait 1",
+			"cUIManager.IsPageActive ADS_POPUP_SCREEN", "quit");
+		InOrder(output, "Video:Unavailable:AdsPopup", "setTitle(Video Unavailable)", "Video:Requested:AdsPopup",
+			"AdsPopup:Choice:IAP", "is cancelled unpaid", "= True", "AdsPopup:Choice:Enable", "= False");
+		Assert.DoesNotContain("AdsPopup:Choice:Video", output);
+	}
+
+	// J27: out of energy, the level panel's video asks for the quick energy video.
+	[Fact]
+	public void TheQuickEnergyVideoFromTheLevelPanelEndsInTheUnavailableAlert()
+	{
+		using GameRun run = new GameRun();
+		string output = run.Play("cPrivacyHelper.OnAcceptPressed", "cEnergyManager.AddPips -5", "cGameManager.StartState LEVEL_SELECT",
+			"wait 1", "cLevelSelectSidePanel.Show 0", "wait 1", "cLevelSelectSidePanel.OnPlayPressed", "wait 1",
+			"cLevelSelectSidePanel.OnWatchVideoPressed", "wait 1", "cEnergyManager.GetPips", "cVideoAdsManager.IsBusy", "quit");
+		InOrder(output, "Video:Unavailable:Energy_Vid", "setTitle(Video Unavailable)", "Video:Requested:Energy_Vid", "= 0", "= False");
+		Assert.DoesNotContain("page VIDEO_LOADING_SCREEN", output);
+	}
 }
