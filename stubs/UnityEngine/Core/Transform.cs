@@ -75,8 +75,8 @@ namespace UnityEngine
 
 		public Quaternion rotation
 		{
-			get { return m_Parent == null ? m_LocalRotation : (m_Parent.rotation * m_LocalRotation); }
-			set { m_LocalRotation = m_Parent == null ? value : (Quaternion.Inverse(m_Parent.rotation) * value); }
+			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
 		public Vector3 eulerAngles
@@ -87,47 +87,47 @@ namespace UnityEngine
 
 		public Vector3 lossyScale
 		{
-			get { return m_Parent == null ? m_LocalScale : Scale(m_Parent.lossyScale, m_LocalScale); }
+			get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
 		}
 
 		public Vector3 forward
 		{
-			get { return (rotation * V(0f, 0f, 1f)); }
+			get { return rotation * V(0f, 0f, 1f); }
 			set { rotation = LookRotation(value, V(0f, 1f, 0f)); }
 		}
 
 		public Vector3 up
 		{
-			get { return (rotation * V(0f, 1f, 0f)); }
+			get { return rotation * V(0f, 1f, 0f); }
 			set { rotation = FromToRotation(V(0f, 1f, 0f), value); }
 		}
 
 		public Vector3 right
 		{
-			get { return (rotation * V(1f, 0f, 0f)); }
+			get { return rotation * V(1f, 0f, 0f); }
 			set { rotation = FromToRotation(V(1f, 0f, 0f), value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
-			Vector3 p = Add((m_LocalRotation * Scale(m_LocalScale, point)), GetLocalPosition());
+			Vector3 p = m_LocalRotation * Vector3.Scale(m_LocalScale, point) + GetLocalPosition();
 			return m_Parent == null ? p : m_Parent.TransformPoint(p);
 		}
 
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			Vector3 p = m_Parent == null ? point : m_Parent.InverseTransformPoint(point);
-			return Divide((Quaternion.Inverse(m_LocalRotation) * Sub(p, GetLocalPosition())), m_LocalScale);
+			return Divide(Quaternion.Inverse(m_LocalRotation) * (p - GetLocalPosition()), m_LocalScale);
 		}
 
 		public Vector3 TransformDirection(Vector3 direction)
 		{
-			return (rotation * direction);
+			return rotation * direction;
 		}
 
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
-			return (Quaternion.Inverse(rotation) * direction);
+			return Quaternion.Inverse(rotation) * direction;
 		}
 
 		public void Translate(Vector3 translation)
@@ -137,7 +137,7 @@ namespace UnityEngine
 
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
-			position = Add(position, relativeTo == Space.Self ? TransformDirection(translation) : translation);
+			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
 		}
 
 		public void Translate(float x, float y, float z)
@@ -180,7 +180,7 @@ namespace UnityEngine
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
-			Vector3 d = Sub(worldPosition, position);
+			Vector3 d = worldPosition - position;
 			if (Dot(d, d) > 0f)
 			{
 				rotation = LookRotation(d, worldUp);
@@ -388,21 +388,6 @@ namespace UnityEngine
 			return new Vector3(x, y, z);
 		}
 
-		static Vector3 Add(Vector3 a, Vector3 b)
-		{
-			return V(a.x + b.x, a.y + b.y, a.z + b.z);
-		}
-
-		static Vector3 Sub(Vector3 a, Vector3 b)
-		{
-			return V(a.x - b.x, a.y - b.y, a.z - b.z);
-		}
-
-		static Vector3 Scale(Vector3 a, Vector3 b)
-		{
-			return V(a.x * b.x, a.y * b.y, a.z * b.z);
-		}
-
 		static Vector3 Divide(Vector3 a, Vector3 b)
 		{
 			return V(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);
@@ -411,11 +396,6 @@ namespace UnityEngine
 		static float Dot(Vector3 a, Vector3 b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z;
-		}
-
-		static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return V(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 
 		static Vector3 Normalize(Vector3 a)
@@ -435,15 +415,15 @@ namespace UnityEngine
 			}
 			if (d <= -1f + 1e-6f)
 			{
-				Vector3 axis = Cross(V(1f, 0f, 0f), a);
+				Vector3 axis = Vector3.Cross(V(1f, 0f, 0f), a);
 				if (Dot(axis, axis) < 1e-6f)
 				{
-					axis = Cross(V(0f, 1f, 0f), a);
+					axis = Vector3.Cross(V(0f, 1f, 0f), a);
 				}
 				axis = Normalize(axis);
 				return new Quaternion(axis.x, axis.y, axis.z, 0f);
 			}
-			Vector3 c = Cross(a, b);
+			Vector3 c = Vector3.Cross(a, b);
 			float w = 1f + d;
 			float n = MathF.Sqrt(c.x * c.x + c.y * c.y + c.z * c.z + w * w);
 			return new Quaternion(c.x / n, c.y / n, c.z / n, w / n);
@@ -456,12 +436,12 @@ namespace UnityEngine
 			{
 				return Quaternion.identity;
 			}
-			Vector3 r = Normalize(Cross(upwards, f));
+			Vector3 r = Normalize(Vector3.Cross(upwards, f));
 			if (Dot(r, r) == 0f)
 			{
 				return FromToRotation(V(0f, 0f, 1f), f);
 			}
-			Vector3 u = Cross(f, r);
+			Vector3 u = Vector3.Cross(f, r);
 			// Rotation matrix with columns r, u, f.
 			float m00 = r.x, m01 = u.x, m02 = f.x;
 			float m10 = r.y, m11 = u.y, m12 = f.y;
