@@ -266,12 +266,6 @@ public class cAudioManager : MonoBehaviour
         return m_PlayingSounds.ContainsKey(sound);
     }
 
-    public float GetSoundPitch(eSound sound)
-    {
-        float pitch;
-        return m_SoundPitches.TryGetValue(sound, out pitch) ? pitch : 1.0f;
-    }
-
     /// <summary>
     /// The track is remembered even while music is switched off, so it plays when switched on.
     /// </summary>
@@ -280,27 +274,12 @@ public class cAudioManager : MonoBehaviour
         m_CurrentMusic = music;
     }
 
-    public eMusic GetCurrentMusic()
-    {
-        return m_CurrentMusic;
-    }
-
-    public bool IsMusicPlaying()
-    {
-        return m_bMusicEnabled && m_CurrentMusic != eMusic.NOT_SET;
-    }
-
     /// <summary>
     /// Moves to another ambience (the fade takes the given time); NOT_SET ends the ambience.
     /// </summary>
     public void ChangeAmbient(eAmbient ambient, float time, eAmbientTransitionType transitionType)
     {
         m_CurrentAmbient = ambient;
-    }
-
-    public eAmbient GetCurrentAmbient()
-    {
-        return m_CurrentAmbient;
     }
 
     /// <summary>
@@ -344,21 +323,6 @@ public class cAudioManager : MonoBehaviour
         {
             StopAll(true);
         }
-    }
-
-    public bool IsMusicEnabled()
-    {
-        return m_bMusicEnabled;
-    }
-
-    public bool IsSoundsEnabled()
-    {
-        return m_bSoundsEnabled;
-    }
-
-    public bool IsVOEnabled()
-    {
-        return m_bVOEnabled;
     }
 
     // Stops every voice line (bVoice) or every sound effect.

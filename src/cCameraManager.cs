@@ -125,19 +125,9 @@ public class cCameraManager : MonoBehaviour
         m_TrackTarget = target;
     }
 
-    public cPawn GetTrackTarget()
-    {
-        return m_TrackTarget;
-    }
-
     public void EnableCameraShake(bool on)
     {
         m_bCameraShake = on;
-    }
-
-    public bool IsCameraShakeEnabled()
-    {
-        return m_bCameraShake;
     }
 
     public void SetCameraToEndZone()
@@ -150,16 +140,6 @@ public class cCameraManager : MonoBehaviour
     {
         m_bTackleMode = true;
         m_bAtEndZone = false;
-    }
-
-    public bool IsAtEndZone()
-    {
-        return m_bAtEndZone;
-    }
-
-    public bool IsInTackleMode()
-    {
-        return m_bTackleMode;
     }
 
     /// <summary>

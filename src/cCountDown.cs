@@ -33,11 +33,6 @@ public class cCountDown : MonoBehaviour, IAwake
         Main.m_GameplayScreenCountDown = this;
     }
 
-    public eState GetCountdownState()
-    {
-        return m_State;
-    }
-
     public void SetCountdownState(eState state)
     {
         m_State = state;

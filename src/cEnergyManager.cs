@@ -140,18 +140,6 @@ public class cEnergyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills the energy up to the limit.
-    /// </summary>
-    public void RefillPips()
-    {
-        int nMissing = GetLimit() - GetPips();
-        if (nMissing > 0)
-        {
-            AddPips(nMissing);
-        }
-    }
-
-    /// <summary>
     /// The quick energy video was watched: its reward is added.
     /// </summary>
     public void OnQuickAdSuccess(int n)

@@ -49,16 +49,6 @@ public class cExperienceManager : MonoBehaviour
         m_nLevelUpScreenToLevel = m_nLevel;
     }
 
-    public int GetLevel()
-    {
-        return m_nLevel;
-    }
-
-    public int GetPoints()
-    {
-        return m_nPoints;
-    }
-
     public int GetPointsToNextLevel()
     {
         return m_ExperienceRewards.GetPointsToNextLevel(m_nLevel);

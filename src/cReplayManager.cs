@@ -82,11 +82,6 @@ public class cReplayManager : MonoBehaviour
         }
     }
 
-    public bool IsPlaying()
-    {
-        return m_bPlaying;
-    }
-
     public bool IsComplete()
     {
         return m_bComplete;

@@ -60,11 +60,6 @@ public class cSceneManager : MonoBehaviour
         m_ActiveScene = name;
     }
 
-    public string GetActiveScene()
-    {
-        return m_ActiveScene;
-    }
-
     /// <summary>
     /// The root object of a loaded scene, or null.
     /// </summary>

@@ -140,9 +140,7 @@ public class cSponsorChallengeScreen : MonoBehaviour, IAwake
         }
         else
         {
-            int nQuantity = sponsors.GetChallengeQuantity(slot + 1);
-            int nProgress = nQuantity - (int)sponsors.GetChallengeProgressQuantityRemaining(slot + 1);
-            progress.SetText(string.Format("{0}/{1}", nProgress, nQuantity));
+            progress.SetText(cSponsorProgressScreen.GetProgressString(slot));
         }
 
         collectButton.SetActive(sponsors.m_vWaitingToBeCollected[slot]);

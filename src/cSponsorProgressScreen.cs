@@ -35,12 +35,18 @@ public class cSponsorProgressScreen : MonoBehaviour, IAwake
 
         Main.m_SponsorCompleteScreen.MarkWaitingChallenges();
 
-        int nChallenge = slot + 1;
-        int nQuantity = sponsors.GetChallengeQuantity(nChallenge);
-        int nProgress = nQuantity - (int)sponsors.GetChallengeProgressQuantityRemaining(nChallenge);
-
         m_DescriptionText.SetText(sponsors.GetChallengeDescription(slot));
-        m_ProgressText.SetText(string.Format("{0}/{1}", nProgress, nQuantity));
+        m_ProgressText.SetText(GetProgressString(slot));
         m_CompletedObject.SetActive(justCompleted || sponsors.IsChallengeComplete(slot));
+    }
+
+    /// <summary>
+    /// The progress of the challenge in slot (0-based) as done/needed, e.g. "3/5".
+    /// </summary>
+    public static string GetProgressString(int slot)
+    {
+        int nQuantity = Main.SponsorManager.GetChallengeQuantity(slot + 1);
+        int nProgress = nQuantity - (int)Main.SponsorManager.GetChallengeProgressQuantityRemaining(slot + 1);
+        return string.Format("{0}/{1}", nProgress, nQuantity);
     }
 }

@@ -65,12 +65,6 @@ namespace UnityEngine.UI
 		[SerializeField]
 		private SliderEvent m_OnValueChanged = new SliderEvent();
 
-		public float minValue
-		{
-			get { return m_MinValue; }
-			set { m_MinValue = value; }
-		}
-
 		public float maxValue
 		{
 			get { return m_MaxValue; }
@@ -78,7 +72,7 @@ namespace UnityEngine.UI
 		}
 
 		/// <summary>
-		/// Clamped to [minValue, maxValue]; a change raises onValueChanged with the new value.
+		/// Clamped to [m_MinValue, maxValue]; a change raises onValueChanged with the new value.
 		/// </summary>
 		public virtual float value
 		{

@@ -25,11 +25,6 @@ namespace UnityEngine.Events
 			ms_Calls.GetOrCreateValue(this).Add(call);
 		}
 
-		protected void RemoveCall(Delegate call)
-		{
-			ms_Calls.GetOrCreateValue(this).Remove(call);
-		}
-
 		/// <summary>
 		/// A copy of the listeners, so a listener may add or remove listeners while the event runs.
 		/// </summary>
@@ -52,11 +47,6 @@ namespace UnityEngine.Events
 			AddCall(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			RemoveCall(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (Delegate l_Call in GetCalls())
@@ -72,11 +62,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			AddCall(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			RemoveCall(call);
 		}
 
 		public void Invoke(T0 arg0)

@@ -32,15 +32,6 @@ namespace ElneRex.ZendeNor
 		}
 
 		/// <summary>
-		/// A sign-in attempt: it fails, since there is no sign-in service.
-		/// </summary>
-		public void SignIn()
-		{
-			Debug.Log( "[NativeSocial] Sign-in to " + m_SocialName + " failed: no sign-in service" );
-			OnAuthenticatedFailed();
-		}
-
-		/// <summary>
 		/// Keeps the highest progress per achievement and logs each submission. Values are percent
 		/// (0..100) when valuesArePercent, else fractions (0..1).
 		/// </summary>

@@ -49,19 +49,9 @@ namespace UnityEngine
 			get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
 		}
 
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar); }
-		}
-
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string identifier { get { return "com.example.game"; } }
-		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 
 		public static NetworkReachability internetReachability
 		{
@@ -75,27 +65,6 @@ namespace UnityEngine
 		{
 			Debug.Log("Application.OpenURL: " + url);
 		}
-
-		public static void Quit()
-		{
-			Engine.QuitRequested = true;
-		}
-	}
-
-	public enum ScreenOrientation
-	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public struct Resolution
@@ -112,55 +81,29 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		static int s_Width = 1080;
-		static int s_Height = 1920;
+		const int c_Width = 1080;
+		const int c_Height = 1920;
 
-		public static int width { get { return s_Width; } }
-		public static int height { get { return s_Height; } }
+		public static int width { get { return c_Width; } }
+		public static int height { get { return c_Height; } }
 		public static float dpi { get { return 440f; } }
-		public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool fullScreen { get; set; } = true;
 
 		public static Resolution currentResolution
 		{
 			get
 			{
 				Resolution r = new Resolution();
-				r.width = s_Width;
-				r.height = s_Height;
+				r.width = c_Width;
+				r.height = c_Height;
 				r.refreshRate = 60;
 				return r;
 			}
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			s_Width = width;
-			s_Height = height;
-			fullScreen = fullscreen;
-		}
-
-		internal static void Reset()
-		{
-			s_Width = 1080;
-			s_Height = 1920;
-			fullScreen = true;
-			orientation = ScreenOrientation.Portrait;
-			sleepTimeout = SleepTimeout.SystemSetting;
 		}
 	}
 
 	public static class SystemInfo
 	{
 		public static string operatingSystem { get { return "Linux 6.0"; } }
-		public static string deviceUniqueIdentifier { get { return "stub-device"; } }
-		public static string deviceModel { get { return "Desktop"; } }
-		public static string deviceName { get { return "Desktop"; } }
-		public static int systemMemorySize { get { return 8192; } }
-		public static int graphicsMemorySize { get { return 2048; } }
-		public static int processorCount { get { return 4; } }
 	}
 
 	public class TextAsset : Object

@@ -33,12 +33,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject == null ? null : m_GameObject.m_Transform; } }
 
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
-
 		internal override string GetObjectName()
 		{
 			return m_GameObject != null ? m_GameObject.m_Name : m_Name;
@@ -58,11 +52,6 @@ namespace UnityEngine
 
 		internal virtual bool IsEnabledFlag { get { return true; } }
 
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -71,11 +60,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			return m_GameObject.GetComponent(type);
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			return m_GameObject.TryGetComponent<T>(out component);
 		}
 
 		public T[] GetComponents<T>()
@@ -116,26 +100,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
 			return m_GameObject.GetComponentInParent<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			m_GameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_GameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, options);
 		}
 
 		// OnDisable (if enabled), OnDestroy (if it had its Awake), then gone from its GameObject.
@@ -187,9 +151,6 @@ namespace UnityEngine
 				CoreMessages.Refresh(this);
 			}
 		}
-
-		// True between OnEnable and OnDisable.
-		public bool isActiveAndEnabled { get { return m_bEnabledState; } }
 
 		internal override bool IsEnabledFlag { get { return m_bEnabled; } }
 	}
@@ -286,20 +247,6 @@ namespace UnityEngine
 			CoreScheduler.CancelInvoke(this, methodName);
 		}
 
-		public bool IsInvoking()
-		{
-			return CoreScheduler.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return CoreScheduler.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
 	internal sealed class CoreMessageSet

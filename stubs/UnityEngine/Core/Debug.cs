@@ -31,11 +31,6 @@ namespace UnityEngine
 			Write("Warning: ", message);
 		}
 
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write("Warning: ", string.Format(format, args));
-		}
-
 		public static void LogError(object message)
 		{
 			Write("Error: ", message);
@@ -65,22 +60,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception, Object context)
 		{
 			LogException(exception);
-		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-			{
-				Write("Error: ", "Assertion failed");
-			}
-		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-			{
-				Write("Error: ", message);
-			}
 		}
 
 		static void Write(string prefix, object message)

@@ -24,9 +24,6 @@ namespace UnityEngine
 		// Game time of one frame, in seconds.
 		public static float FrameTime { get; set; } = 1f / 30f;
 
-		// Set by Application.Quit; the host ends when it sees it.
-		public static bool QuitRequested { get; internal set; }
-
 		// Reset, then every static method marked [RuntimeInitializeOnLoadMethod] in the assemblies (BeforeSceneLoad
 		// and earlier load types first, then AfterSceneLoad). With no assembly given: every loaded assembly that
 		// references this one.
@@ -175,7 +172,7 @@ namespace UnityEngine
 			while (Time.s_UnscaledTime - start < seconds - 1e-6);
 		}
 
-		// One tap: a touch that begins at the screen centre (and mouse button 0 down) for one frame.
+		// One tap: a touch that begins at the screen centre for one frame.
 		public static void Touch()
 		{
 			UnityEngine.Touch t = new UnityEngine.Touch();
@@ -195,7 +192,7 @@ namespace UnityEngine
 			Frame();
 		}
 
-		// The touches that the next frame sees (Input.touchCount / GetTouch); the first one also drives mouse button 0.
+		// The touches that the next frame sees (Input.touchCount / GetTouch).
 		public static void SetTouches(params UnityEngine.Touch[] touches)
 		{
 			Input.SetNextTouches(touches);
@@ -244,7 +241,6 @@ namespace UnityEngine
 			CoreScheduler.Clear();
 			Time.Reset();
 			Input.Reset();
-			Screen.Reset();
 			try
 			{
 				PlayerPrefs.ResetCache();
@@ -253,7 +249,6 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
-			QuitRequested = false;
 		}
 
 		static void DestroyAll()

@@ -139,11 +139,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return m_Tag == tag;
-		}
-
 		public void SetActive(bool value)
 		{
 			if (m_bDestroyed || m_bActiveSelf == value)
@@ -275,12 +270,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> results = new List<T>();
@@ -387,24 +376,9 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName)
-		{
-			Send(methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			Send(methodName, value, true, SendMessageOptions.RequireReceiver);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Send(methodName, value, true, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			Send(methodName, null, false, options);
 		}
 
 		// Calls the method on every MonoBehaviour of this object (disabled ones too); inactive objects get nothing.
@@ -471,17 +445,6 @@ namespace UnityEngine
 				}
 			}
 			return results.ToArray();
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
 		}
 
 		internal static void CollectTree(GameObject root, List<GameObject> list)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Input (touches, keys, mouse buttons). There is no device: the Engine
+// Stand-in for the Unity engine: UnityEngine.Input (touches, keys). There is no device: the Engine
 // sets the input for exactly one frame (Engine.Touch, Engine.Escape, Engine.SetTouches), and it is cleared after it.
 using System;
 using System.Collections.Generic;
@@ -19,8 +19,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -88,14 +86,8 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_NextKeys = new HashSet<KeyCode>();
 		static Touch[] s_Touches = new Touch[0];
 		static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		static readonly bool[] s_MouseDown = new bool[3];
-		static readonly bool[] s_MouseHeld = new bool[3];
-		static readonly bool[] s_MouseUp = new bool[3];
-		static Vector3 s_MousePosition;
 
 		public static int touchCount { get { return s_Touches.Length; } }
-		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
-		public static Vector3 mousePosition { get { return s_MousePosition; } }
 
 		public static Touch GetTouch(int index)
 		{
@@ -111,32 +103,6 @@ namespace UnityEngine
 			return s_KeysDown.Contains(key);
 		}
 
-		// A key is held for exactly the one frame in which it is pressed.
-		public static bool GetKey(KeyCode key)
-		{
-			return s_KeysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return false;
-		}
-
-		public static bool GetMouseButtonDown(int button)
-		{
-			return button >= 0 && button < 3 && s_MouseDown[button];
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return button >= 0 && button < 3 && s_MouseHeld[button];
-		}
-
-		public static bool GetMouseButtonUp(int button)
-		{
-			return button >= 0 && button < 3 && s_MouseUp[button];
-		}
-
 		internal static void SetNextTouches(Touch[] touches)
 		{
 			s_NextTouches = touches ?? new Touch[0];
@@ -147,7 +113,7 @@ namespace UnityEngine
 			s_NextKeys.Add(key);
 		}
 
-		// Moves the input set for the next frame into the current frame; the first touch also drives mouse button 0.
+		// Moves the input set for the next frame into the current frame.
 		internal static void BeginFrame()
 		{
 			s_Touches = s_NextTouches;
@@ -155,23 +121,12 @@ namespace UnityEngine
 			s_KeysDown.Clear();
 			s_KeysDown.UnionWith(s_NextKeys);
 			s_NextKeys.Clear();
-			if (s_Touches.Length > 0)
-			{
-				Touch t = s_Touches[0];
-				s_MousePosition = new Vector3(t.position.x, t.position.y, 0f);
-				s_MouseDown[0] = t.phase == TouchPhase.Began;
-				s_MouseHeld[0] = t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled;
-				s_MouseUp[0] = t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled;
-			}
 		}
 
 		internal static void EndFrame()
 		{
 			s_Touches = new Touch[0];
 			s_KeysDown.Clear();
-			Array.Clear(s_MouseDown, 0, 3);
-			Array.Clear(s_MouseHeld, 0, 3);
-			Array.Clear(s_MouseUp, 0, 3);
 		}
 
 		internal static void Reset()
@@ -179,7 +134,6 @@ namespace UnityEngine
 			EndFrame();
 			s_NextTouches = new Touch[0];
 			s_NextKeys.Clear();
-			s_MousePosition = new Vector3(0f, 0f, 0f);
 		}
 	}
 }

@@ -40,11 +40,6 @@ namespace UnityEngine
 			m_Name = value ?? "";
 		}
 
-		public int GetInstanceID()
-		{
-			return m_InstanceID;
-		}
-
 		public override int GetHashCode()
 		{
 			return m_InstanceID;
@@ -120,11 +115,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			DestroyImmediate(obj);
-		}
-
 		// There is one scene and nothing unloads it.
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -140,21 +130,6 @@ namespace UnityEngine
 			return CoreSerializer.Instantiate(original, parent, true, false, false, default(Vector3), default(Quaternion));
 		}
 
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return CoreSerializer.Instantiate(original, parent, true, instantiateInWorldSpace, false, default(Vector3), default(Quaternion));
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return CoreSerializer.Instantiate(original, null, false, false, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return CoreSerializer.Instantiate(original, parent, true, false, true, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Instantiate((Object)original);
@@ -163,21 +138,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Instantiate((Object)original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Instantiate((Object)original, parent, worldPositionStays);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Instantiate((Object)original, position, rotation, parent);
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -196,11 +156,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return Engine.FindLive(type, false, false).ToArray();
-		}
-
 		public static T FindObjectOfType<T>() where T : Object
 		{
 			return FindObjectOfType<T>(false);
@@ -210,12 +165,6 @@ namespace UnityEngine
 		{
 			List<Object> found = Engine.FindLive(typeof(T), includeInactive, true);
 			return found.Count > 0 ? (T)found[0] : null;
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			List<Object> found = Engine.FindLive(type, false, true);
-			return found.Count > 0 ? found[0] : null;
 		}
 	}
 }

@@ -99,12 +99,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			s_bDirty = true;
-		}
-
 		public static void Save()
 		{
 			Load();

@@ -11,27 +11,18 @@ namespace UnityEngine
 		static float s_UnscaledDeltaTime;
 		static int s_FrameCount;
 		static float s_TimeScale = 1f;
-		static float s_FixedDeltaTime = 0.02f;
 
 		public static float time { get { return (float)s_Time; } }
-		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)s_Time; } }
 		public static float deltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
+		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
 		public static int frameCount { get { return s_FrameCount; } }
 
 		public static float timeScale
 		{
 			get { return s_TimeScale; }
 			set { s_TimeScale = value < 0f ? 0f : value; }
-		}
-
-		public static float fixedDeltaTime
-		{
-			get { return s_FixedDeltaTime; }
-			set { s_FixedDeltaTime = value; }
 		}
 
 		internal static void BeginFrame(float step)
@@ -51,7 +42,6 @@ namespace UnityEngine
 			s_UnscaledDeltaTime = 0f;
 			s_FrameCount = 0;
 			s_TimeScale = 1f;
-			s_FixedDeltaTime = 0.02f;
 		}
 	}
 }

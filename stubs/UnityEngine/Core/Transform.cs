@@ -8,12 +8,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
@@ -49,12 +43,6 @@ namespace UnityEngine
 			set { SetLocalPosition(value); }
 		}
 
-		public Quaternion localRotation
-		{
-			get { return m_LocalRotation; }
-			set { m_LocalRotation = value; }
-		}
-
 		public Vector3 localScale
 		{
 			get { return m_LocalScale; }
@@ -79,33 +67,15 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale
 		{
 			get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
-		}
-
-		public Vector3 forward
-		{
-			get { return rotation * V(0f, 0f, 1f); }
-			set { rotation = LookRotation(value, V(0f, 1f, 0f)); }
 		}
 
 		public Vector3 up
 		{
 			get { return rotation * V(0f, 1f, 0f); }
 			set { rotation = FromToRotation(V(0f, 1f, 0f), value); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * V(1f, 0f, 0f); }
-			set { rotation = FromToRotation(V(1f, 0f, 0f), value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 point)
@@ -120,97 +90,12 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(m_LocalRotation) * (p - GetLocalPosition()), m_LocalScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(V(x, y, z), Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				m_LocalRotation = (m_LocalRotation * q);
-			}
-			else
-			{
-				rotation = (q * rotation);
-			}
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(V(xAngle, yAngle, zAngle), Space.Self);
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, V(0f, 1f, 0f));
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, V(0f, 1f, 0f));
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 d = worldPosition - position;
-			if (Dot(d, d) > 0f)
-			{
-				rotation = LookRotation(d, worldUp);
-			}
-		}
-
 		// ---- hierarchy ----
 
 		public Transform parent
 		{
 			get { return m_Parent; }
 			set { SetParent(value, true); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.m_Parent != null)
-				{
-					t = t.m_Parent;
-				}
-				return t;
-			}
-		}
-
-		public void SetParent(Transform p)
-		{
-			SetParent(p, true);
 		}
 
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -314,16 +199,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
 		// A direct child by name, or a path "a/b" of names down the children.
 		public Transform Find(string n)
 		{
@@ -366,14 +241,6 @@ namespace UnityEngine
 				}
 			}
 			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
 		}
 
 		public IEnumerator GetEnumerator()
@@ -428,54 +295,10 @@ namespace UnityEngine
 			float n = MathF.Sqrt(c.x * c.x + c.y * c.y + c.z * c.z + w * w);
 			return new Quaternion(c.x / n, c.y / n, c.z / n, w / n);
 		}
-
-		static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = Normalize(forward);
-			if (Dot(f, f) == 0f)
-			{
-				return Quaternion.identity;
-			}
-			Vector3 r = Normalize(Vector3.Cross(upwards, f));
-			if (Dot(r, r) == 0f)
-			{
-				return FromToRotation(V(0f, 0f, 1f), f);
-			}
-			Vector3 u = Vector3.Cross(f, r);
-			// Rotation matrix with columns r, u, f.
-			float m00 = r.x, m01 = u.x, m02 = f.x;
-			float m10 = r.y, m11 = u.y, m12 = f.y;
-			float m20 = r.z, m21 = u.z, m22 = f.z;
-			float trace = m00 + m11 + m22;
-			float s;
-			if (trace > 0f)
-			{
-				s = MathF.Sqrt(trace + 1f) * 2f;
-				return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
-			}
-			if (m00 > m11 && m00 > m22)
-			{
-				s = MathF.Sqrt(1f + m00 - m11 - m22) * 2f;
-				return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-			}
-			if (m11 > m22)
-			{
-				s = MathF.Sqrt(1f + m11 - m00 - m22) * 2f;
-				return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
-			}
-			s = MathF.Sqrt(1f + m22 - m00 - m11) * 2f;
-			return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
-		}
 	}
 
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis
-		{
-			Horizontal = 0,
-			Vertical = 1
-		}
-
 		Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 		Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
@@ -516,42 +339,6 @@ namespace UnityEngine
 			set { m_AnchoredPosition = value; }
 		}
 
-		public Vector3 anchoredPosition3D
-		{
-			get { return V(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-			set
-			{
-				m_AnchoredPosition = new Vector2(value.x, value.y);
-				m_LocalPosition.z = value.z;
-			}
-		}
-
-		public Vector2 offsetMin
-		{
-			get { return new Vector2(m_AnchoredPosition.x - m_SizeDelta.x * m_Pivot.x, m_AnchoredPosition.y - m_SizeDelta.y * m_Pivot.y); }
-			set
-			{
-				Vector2 current = offsetMin;
-				float dx = value.x - current.x;
-				float dy = value.y - current.y;
-				m_SizeDelta = new Vector2(m_SizeDelta.x - dx, m_SizeDelta.y - dy);
-				m_AnchoredPosition = new Vector2(m_AnchoredPosition.x + dx * (1f - m_Pivot.x), m_AnchoredPosition.y + dy * (1f - m_Pivot.y));
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return new Vector2(m_AnchoredPosition.x + m_SizeDelta.x * (1f - m_Pivot.x), m_AnchoredPosition.y + m_SizeDelta.y * (1f - m_Pivot.y)); }
-			set
-			{
-				Vector2 current = offsetMax;
-				float dx = value.x - current.x;
-				float dy = value.y - current.y;
-				m_SizeDelta = new Vector2(m_SizeDelta.x + dx, m_SizeDelta.y + dy);
-				m_AnchoredPosition = new Vector2(m_AnchoredPosition.x + dx * m_Pivot.x, m_AnchoredPosition.y + dy * m_Pivot.y);
-			}
-		}
-
 		// In local space, with the pivot at the origin.
 		public Rect rect
 		{
@@ -559,19 +346,6 @@ namespace UnityEngine
 			{
 				Vector2 size = Size();
 				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
-			}
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Vector2 parentSize = ParentSize();
-			if (axis == Axis.Horizontal)
-			{
-				m_SizeDelta = new Vector2(size - parentSize.x * (m_AnchorMax.x - m_AnchorMin.x), m_SizeDelta.y);
-			}
-			else
-			{
-				m_SizeDelta = new Vector2(m_SizeDelta.x, size - parentSize.y * (m_AnchorMax.y - m_AnchorMin.y));
 			}
 		}
 

@@ -1,5 +1,5 @@
-// Stands in for UnityEngine.Animator (Mecanim). State only: parameters and the last state asked
-// for are kept; no state machine runs and nothing is animated.
+// Stands in for UnityEngine.Animator (Mecanim). State only: parameters are kept; no state machine
+// runs and nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,17 +8,10 @@ namespace UnityEngine
 	{
 		private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
 		private readonly HashSet<string> m_Triggers = new HashSet<string>();
-		private string m_StateName;
 
 		public void SetBool(string name, bool value)
 		{
 			m_Bools[name] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			bool value;
-			return m_Bools.TryGetValue(name, out value) && value;
 		}
 
 		// A set trigger stays set, as no transition consumes it here.
@@ -32,15 +25,8 @@ namespace UnityEngine
 			m_Triggers.Remove(name);
 		}
 
-		// The state last asked for by Play (not Unity API; for inspection).
-		internal string currentStateName
-		{
-			get { return m_StateName; }
-		}
-
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
-			m_StateName = stateName;
 		}
 	}
 }

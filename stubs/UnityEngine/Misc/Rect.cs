@@ -25,13 +25,10 @@ namespace UnityEngine
 		public float height { get { return m_Height; } set { m_Height = value; } }
 
 		public Vector2 position { get { return new Vector2(m_XMin, m_YMin); } set { m_XMin = value.x; m_YMin = value.y; } }
-		public Vector2 size { get { return new Vector2(m_Width, m_Height); } set { m_Width = value.x; m_Height = value.y; } }
 
 		// Setting a min edge keeps the max edge where it was, as in Unity.
 		public float xMin { get { return m_XMin; } set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; } }
-		public float yMin { get { return m_YMin; } set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; } }
 		public float xMax { get { return m_Width + m_XMin; } set { m_Width = value - m_XMin; } }
-		public float yMax { get { return m_Height + m_YMin; } set { m_Height = value - m_YMin; } }
 
 		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
 		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }

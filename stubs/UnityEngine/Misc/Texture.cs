@@ -86,20 +86,6 @@ namespace UnityEngine
 			get { return m_Format; }
 		}
 
-		public Color[] GetPixels()
-		{
-			return (Color[])m_Pixels.Clone();
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			if (colors == null || colors.Length != m_Pixels.Length)
-			{
-				throw new ArgumentException("Array size must be at least width*height");
-			}
-			Array.Copy(colors, m_Pixels, m_Pixels.Length);
-		}
-
 		// Copies the source rectangle of the active RenderTexture to (destX, destY); pixels outside
 		// either texture are skipped. With no active RenderTexture (the screen) nothing is copied.
 		public void ReadPixels(Rect source, int destX, int destY)
