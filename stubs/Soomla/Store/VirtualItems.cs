@@ -34,6 +34,24 @@ namespace Soomla.Store
 		internal abstract int Take(int amount);
 
 		internal abstract int GetBalance();
+
+		/// <summary>
+		/// Adds to the balance kept by StoreStorage (never below 0), tells raise the new balance and
+		/// the amount really added, and answers the new balance. Nothing changes for 0.
+		/// </summary>
+		protected int ChangeStoredBalance(int amountAdded, System.Action<int, int> raise)
+		{
+			int balance = GetBalance();
+			if (amountAdded == 0)
+			{
+				return balance;
+			}
+
+			int newBalance = Mathf.Max(0, balance + amountAdded);
+			StoreStorage.SetBalance(ItemId, newBalance);
+			raise(newBalance, newBalance - balance);
+			return newBalance;
+		}
 	}
 
 	public abstract class PurchasableVirtualItem : VirtualItem
@@ -80,16 +98,7 @@ namespace Soomla.Store
 
 		private int ChangeBalance(int amountAdded)
 		{
-			int balance = GetBalance();
-			if (amountAdded == 0)
-			{
-				return balance;
-			}
-
-			int newBalance = Mathf.Max(0, balance + amountAdded);
-			StoreStorage.SetBalance(ItemId, newBalance);
-			StoreEvents.OnCurrencyBalanceChanged?.Invoke(this, newBalance, newBalance - balance);
-			return newBalance;
+			return ChangeStoredBalance(amountAdded, (balance, added) => StoreEvents.OnCurrencyBalanceChanged?.Invoke(this, balance, added));
 		}
 	}
 
@@ -151,16 +160,7 @@ namespace Soomla.Store
 
 		protected int ChangeBalance(int amountAdded)
 		{
-			int balance = GetBalance();
-			if (amountAdded == 0)
-			{
-				return balance;
-			}
-
-			int newBalance = Mathf.Max(0, balance + amountAdded);
-			StoreStorage.SetBalance(ItemId, newBalance);
-			StoreEvents.OnGoodBalanceChanged?.Invoke(this, newBalance, newBalance - balance);
-			return newBalance;
+			return ChangeStoredBalance(amountAdded, (balance, added) => StoreEvents.OnGoodBalanceChanged?.Invoke(this, balance, added));
 		}
 	}
 
