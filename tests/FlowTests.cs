@@ -21,16 +21,7 @@ public class FlowTests
 
 	static string Play(GameRun run, params object[] commands)
 	{
-		List<string> lines = new List<string>();
-		foreach (object c in commands)
-		{
-			if (c is string[] many)
-				lines.AddRange(many);
-			else
-				lines.Add((string)c);
-		}
-		lines.Add("quit");
-		return run.Play(lines.ToArray());
+		return run.Play(GameRun.Commands(commands));
 	}
 
 	// The pages of each `screen` print, in order.
@@ -246,18 +237,9 @@ public class FlowTests
 		string folder = Path.Combine(run.DataDir, "remote");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "tweakables.json"), "{\"tweakables\":{\"RemovedAds\":30,\"numberOfRunsBeforeFirstInterstitial\":0}}");
-		Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_URL", new Uri(folder + "/").AbsoluteUri);
-		string output;
-		try
-		{
-			output = Play(run, "wait 1", Accept,
-				"cTweakablesManager.IsItemOnSale mlpff_noads", "cTweakablesManager.IsItemOnSale coin_doubler_01",
-				"cGameManager.StartStateAfterAds Title_Int LEVEL_SELECT", "wait 1", "screen");
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_URL", null);
-		}
+		string output = run.PlayWith("GAME_REMOTE_DATA_URL", new Uri(folder + "/").AbsoluteUri, GameRun.Commands("wait 1", Accept,
+			"cTweakablesManager.IsItemOnSale mlpff_noads", "cTweakablesManager.IsItemOnSale coin_doubler_01",
+			"cGameManager.StartStateAfterAds Title_Int LEVEL_SELECT", "wait 1", "screen"));
 
 		Assert.Contains("[RemoteData] Data set \"tweakables\" processed", output);
 		Assert.Equal(new[] { "30", "0" }, Values(output));

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Diagnostics;
 using System.IO;
 using Xunit;
@@ -18,6 +19,12 @@ public sealed class GameRun : IDisposable
 	// Types the commands (one a line) into a fresh start of the game and returns what it printed.
 	public string Play(params string[] commands)
 	{
+		return PlayWith(null, null, commands);
+	}
+
+	// The same, with a setting (an environment variable that the README names) for this start alone.
+	public string PlayWith(string setting, string value, params string[] commands)
+	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
 		{
 			RedirectStandardInput = true,
@@ -27,6 +34,8 @@ public sealed class GameRun : IDisposable
 			WorkingDirectory = DataDir,
 		};
 		info.Environment["GAME_DATA_DIR"] = DataDir;
+		if (setting != null)
+			info.Environment[setting] = value;
 		using Process process = Process.Start(info);
 		process.StandardInput.Write(string.Join("\n", commands) + "\n");
 		process.StandardInput.Close();
@@ -34,6 +43,24 @@ public sealed class GameRun : IDisposable
 		string output = process.StandardOutput.ReadToEnd();
 		Assert.True(process.WaitForExit(120000), "the game did not stop");
 		return output + error.Result;
+	}
+
+	// The commands and lists of commands given, in one list ending in "quit".
+	public static string[] Commands(params object[] parts)
+	{
+		return parts.SelectMany(p => p is string s ? new[] { s } : (string[])p).Append("quit").ToArray();
+	}
+
+	// Each part is in the output, after the one before it.
+	public static void InOrder(string output, params string[] parts)
+	{
+		int at = 0;
+		foreach (string part in parts)
+		{
+			int found = output.IndexOf(part, at, StringComparison.Ordinal);
+			Assert.True(found >= 0, "missing in order: " + part + "\n" + output);
+			at = found + part.Length;
+		}
 	}
 
 	public void Dispose()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // Playing a level (J6-J11) and energy (J13): the level's world is not written, so its events are
 // typed as commands on cGameModeManager (AddScore, TriggerTouchdown, ...).
@@ -30,32 +31,16 @@ public class PlayTests
 
 	static readonly string[] Tutorial1 = { "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed" };
 
-	static string[] Cmds(params object[] parts)
-	{
-		return parts.SelectMany(p => p is string s ? new[] { s } : (string[])p).Append("quit").ToArray();
-	}
-
 	static List<int> Values(string output)
 	{
 		return output.Split('\n').Where(l => l.StartsWith("= ")).Select(l => int.Parse(l.Substring(2).Trim())).ToList();
-	}
-
-	static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (string part in parts)
-		{
-			int found = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing in order: " + part);
-			at = found + part.Length;
-		}
 	}
 
 	[Fact]
 	public void ALevelLoadsAtLeastTwoSecondsThenPlaysIntroTutorialCountdownAndGameplay()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(ToMap, "cLevelScrollMap.OnLevelButtonPressed 1", "cLevelSelectSidePanel.OnPlayPressed",
+		string output = run.Play(Commands(ToMap, "cLevelScrollMap.OnLevelButtonPressed 1", "cLevelSelectSidePanel.OnPlayPressed",
 			"wait 1", "screen", "wait 1.5", "cEnergyManager.GetPips",
 			"wait 4.5", "screen", Tutorial1, "screen", "wait 4", "screen"));
 		// After 1 s the scene is loaded but the loading page stays: loading lasts 2 s.
@@ -70,7 +55,7 @@ public class PlayTests
 	public void ATapSkipsTheIntroBehindAFadeAndALevelWithoutTutorialGoesStraightToTheCountdown()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(ToMap, "cLevelScrollMap.OnLevelButtonPressed 3", "cLevelSelectSidePanel.OnPlayPressed",
+		string output = run.Play(Commands(ToMap, "cLevelScrollMap.OnLevelButtonPressed 3", "cLevelSelectSidePanel.OnPlayPressed",
 			"wait 2.5", "touch", "screen", "wait 0.6", "screen"));
 		string[] screens = output.Split("GAMEPLAY_SCREEN");
 		InOrder(output, "LEVEL_STARTING -> PLAYING", "page FADE_TO_BLACK_SCREEN", "GameModeManager-StartGame", "m_CountdownText: 3");
@@ -82,7 +67,7 @@ public class PlayTests
 	public void ScoreEventsShowOnTheHudAndRunningOutOfTimeEndsTheRun()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(ToMap, Start(3), "wait 3", "cGameModeManager.AddScore JUKE 500",
+		string output = run.Play(Commands(ToMap, Start(3), "wait 3", "cGameModeManager.AddScore JUKE 500",
 			"cGameModeManager.IncreaseScoreMultiplier", "cGameModeManager.AddScore ZONE 400", "cGameModeManager.AddScore COUNT 50",
 			"wait 1.5", "screen", "wait 33", "cGameOverScreen.OnSkipPressed", "wait 3", "screen"));
 		InOrder(output, "m_ScoreValueText: 950", "m_ScoreMultiplierText: x2", "m_TimeValueText: 00:2", "m_RedScoreText: +",
@@ -96,7 +81,7 @@ public class PlayTests
 	public void ATouchdownEndsTheRunAfterTheCameraCutAndADeathGoesThroughTheReplay()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(ToMap, Start(3), "# ignored during the countdown", "cGameModeManager.TriggerTouchdown",
+		string output = run.Play(Commands(ToMap, Start(3), "# ignored during the countdown", "cGameModeManager.TriggerTouchdown",
 			"wait 3", "cGameModeManager.TriggerTouchdown", "cGameModeManager.TriggerOutOfBounds", "cGameModeManager.TriggerCheerleaders",
 			"wait 5", "# the celebration and the camera cut", "cEnergyManager.GetPips", "wait 2", "screen",
 			"cLevelUpScreen.OnContinuePressed", "cGameManager.OnResultsRetryPressed", "wait 3", "touch", "wait 4", "cGameModeManager.TriggerPlayerDied", "wait 3.2",
@@ -112,12 +97,12 @@ public class PlayTests
 	public void ResultsSaveTheHighscoreStarsXpAndTheUnlock()
 	{
 		using GameRun run = new GameRun();
-		string first = run.Play(Cmds(ToMap, Start(1), Tutorial1, "wait 3", "cGameModeManager.AddScore ZONE 1500",
+		string first = run.Play(Commands(ToMap, Start(1), Tutorial1, "wait 3", "cGameModeManager.AddScore ZONE 1500",
 			"cGameModeManager.TriggerTouchdown", "wait 13", "screen", "cLevelUpScreen.OnContinuePressed"));
 		InOrder(first, "page RESULTS_SCREEN", "m_TotalScoreText: 2500", "page LEVEL_UP_SCREEN", "m_LevelText: LEVEL 2");
 		Assert.Contains("Gameplay:Success:Stage_1:2500:2", first);
 
-		string second = run.Play(Cmds("cLevelManager.GetCurrentSceneName", ToMap, "cLevelScrollMap.OnLevelButtonPressed 1", "screen"));
+		string second = run.Play(Commands("cLevelManager.GetCurrentSceneName", ToMap, "cLevelScrollMap.OnLevelButtonPressed 1", "screen"));
 		InOrder(second, "= Level_02", "m_StarsText: 2/3", "m_HighscoreText: 2,500");
 	}
 
@@ -126,7 +111,7 @@ public class PlayTests
 	{
 		using GameRun run = new GameRun();
 		// Level 9 (no gate) unlocks level 10; level 10 needs 20 stars for level 11 and 6 are won.
-		run.Play(Cmds(ToMap, Start(9), Win(6000), "cGameManager.OnResultsContinuePressed", "wait 1",
+		run.Play(Commands(ToMap, Start(9), Win(6000), "cGameManager.OnResultsContinuePressed", "wait 1",
 			Start(10), Win(6000), "cGameManager.OnResultsContinuePressed", "wait 1", "cGameManager.ContinueAfterLeaderboard"));
 		Assert.Contains("= Level_10", run.Play("cLevelManager.GetCurrentSceneName", "quit"));
 	}
@@ -135,7 +120,7 @@ public class PlayTests
 	public void ALostRunOffersOneReviveThatGivesItsPipBackThenARetryCostsOne()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(ToMap, Start(3), Lose, "screen", "cEnergyManager.GetPips",
+		string output = run.Play(Commands(ToMap, Start(3), Lose, "screen", "cEnergyManager.GetPips",
 			"# no rewarded video is ever available", "cGameOverScreen.OnWatchVideoPressed",
 			"cGameManager.OnResultsRetryPressed", "cGameOverScreen.OnRetryPressed", "wait 1", "cEnergyManager.GetPips",
 			"touch", "wait 1", Lose, "screen", "cGameManager.OnResultsRetryPressed", "wait 1", "cEnergyManager.GetPips"));
@@ -152,7 +137,7 @@ public class PlayTests
 	public void NextLevelLoadsItsSceneAndTheResultsContinueGoesBackToTheMap()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(ToMap, Start(1), Tutorial1, Win(1500), "cGameManager.OnResultsNextLevelPressed",
+		string output = run.Play(Commands(ToMap, Start(1), Tutorial1, Win(1500), "cGameManager.OnResultsNextLevelPressed",
 			"wait 1", "cEnergyManager.GetPips", "wait 2", "wait 4.5", "screen",
 			"cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", Lose, "cGameOverScreen.OnSkipPressed",
 			"cGameManager.OnResultsContinuePressed", "wait 1", "screen"));
@@ -169,7 +154,7 @@ public class PlayTests
 		List<string> traits = new List<string> { "cTopBarScreen.AddBeastPoints 100000" };
 		foreach (string trait in new[] { "JUMP", "JUMP", "JUMP", "JUMP", "BEAST_MODE", "BEAST_MODE", "BEAST_MODE", "BEAST_MODE", "TRUCK", "TRUCK", "TRUCK", "TRUCK", "TRUCK" })
 			traits.AddRange(new[] { "cTraitsScreen.TryUpgradeTrait " + trait, "cGenericPopupScreen.OnConfirmPressed" });
-		string output = run.Play(Cmds(ToMap, "cLevelScrollMap.OnLevelButtonPressed 80", "screen", "cGenericPopupScreen.OnCancelPressed",
+		string output = run.Play(Commands(ToMap, "cLevelScrollMap.OnLevelButtonPressed 80", "screen", "cGenericPopupScreen.OnCancelPressed",
 			traits.ToArray(), Start(79), Win(9000), "cGameManager.OnResultsNextLevelPressed", "wait 1", "screen",
 			"cGameManager.ContinueAfterLeaderboard", "wait 3", "touch", "wait 1", Win(9000), "cGameManager.OnResultsContinuePressed",
 			"wait 1", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed",
@@ -180,7 +165,7 @@ public class PlayTests
 			"YOU_WON_THE_GAME -> PAUSE_AFTER_LOAD", "PAUSE_AFTER_LOAD -> TITLE_SCREEN");
 
 		// Saved as completed: winning the last level again goes back to the map.
-		string again = run.Play(Cmds(ToMap, Start(80), Win(9000), "# the rate-me popup", "cGenericPopupScreen.OnCancelPressed",
+		string again = run.Play(Commands(ToMap, Start(80), Win(9000), "# the rate-me popup", "cGenericPopupScreen.OnCancelPressed",
 			"cGameManager.OnResultsContinuePressed", "wait 1"));
 		InOrder(again, "Gameplay:Success:Stage_80", "LEVEL_COMPLETE -> LEVEL_SELECT");
 		Assert.DoesNotContain("YOU_WON", again);
@@ -193,7 +178,7 @@ public class PlayTests
 		List<string> retries = new List<string>();
 		for (int i = 0; i < 4; i++)
 			retries.AddRange(new[] { "cGameManager.OnResultsRetryPressed", "wait 1", "touch", "wait 1" }.Concat(Lose).Append("cGameOverScreen.OnSkipPressed"));
-		string output = run.Play(Cmds(ToMap, Start(3), Lose, "cGameOverScreen.OnSkipPressed", retries.ToArray(),
+		string output = run.Play(Commands(ToMap, Start(3), Lose, "cGameOverScreen.OnSkipPressed", retries.ToArray(),
 			"cEnergyManager.GetPips", "cGameManager.OnResultsRetryPressed", "wait 1", "screen"));
 		Assert.Equal(5, output.Split("-> LEVEL_STARTING").Length - 1);
 		InOrder(output, "\n= 0", "page ENERGY_SCREEN");

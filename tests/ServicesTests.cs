@@ -7,40 +7,16 @@ using ElneRex.Store;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
+using static GameRun;
 
 // Ads, the house message, analytics, AppsFlyer and the native services (issue 10, J26-J32), on
 // the native ads stand-in (no ad is ever available; it prints what it is sent) and the inert Java
 // bridge (it prints the calls that act).
 public class ServicesTests
 {
-	static void InOrder(string output, params string[] parts)
-	{
-		int at = 0;
-		foreach (string part in parts)
-		{
-			int found = output.IndexOf(part, at, StringComparison.Ordinal);
-			Assert.True(found >= 0, "missing in order: " + part + "\n" + output);
-			at = found + part.Length;
-		}
-	}
-
 	static int Count(string output, string part)
 	{
 		return Regex.Matches(output, Regex.Escape(part)).Count;
-	}
-
-	// One start with an environment setting (the host inherits this process's environment).
-	static string PlayWith(GameRun run, string setting, string value, params string[] commands)
-	{
-		Environment.SetEnvironmentVariable(setting, value);
-		try
-		{
-			return run.Play(commands);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable(setting, null);
-		}
 	}
 
 	// J26
@@ -99,7 +75,7 @@ public class ServicesTests
 		Directory.CreateDirectory(remote);
 		string config = "{\"ads\":{\"locations\":[\"Title_Int\",\"Retry_Int\"],\"networks\":[\"house\"],\"adsstart\":0,\"adstimer\":10,\"noadspaid\":1}}";
 		File.WriteAllText(Path.Combine(remote, "ads.json"), config);
-		string output = PlayWith(run, "GAME_REMOTE_DATA_URL", new Uri(remote + "/").AbsoluteUri, "wait 1", "quit");
+		string output = run.PlayWith("GAME_REMOTE_DATA_URL", new Uri(remote + "/").AbsoluteUri, "wait 1", "quit");
 		InOrder(output, "Registering for remote data callback", "Data set \"ads\" processed", "AdFramework: setNewData " + config);
 	}
 
@@ -140,12 +116,12 @@ public class ServicesTests
 		Directory.CreateDirectory(remote);
 		string url = new Uri(remote + "/").AbsoluteUri;
 		File.WriteAllText(Path.Combine(remote, "ffmessage.json"), "{\"message\":\"one\"}");
-		string first = PlayWith(run, "GAME_REMOTE_DATA_URL", url, "cPrivacyHelper.OnAcceptPressed", "wait 1",
+		string first = run.PlayWith("GAME_REMOTE_DATA_URL", url, "cPrivacyHelper.OnAcceptPressed", "wait 1",
 			"FFMessageManager.GetSessionNumber", "FFMessageManager.CanShowInterstitial", "quit");
 		InOrder(first, "Data set \"ffmessage\" processed (changed)", "= 0", "= False");
 
 		File.WriteAllText(Path.Combine(remote, "ffmessage.json"), "{\"message\":\"two\"}");
-		string second = PlayWith(run, "GAME_REMOTE_DATA_URL", url, "wait 1", "FFMessageManager.GetSessionNumber",
+		string second = run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 1", "FFMessageManager.GetSessionNumber",
 			"FFMessageManager.CanShowInterstitial", "cGameManager.StartState FFMESSAGE_SCREEN", "wait 2", "screen",
 			"escape", "wait 1", "FFMessageManager.CanShowInterstitial", "quit");
 		InOrder(second, "= 1", "= True", "TITLE_SCREEN -> FFMESSAGE_SCREEN", "AdFramework: showFFMessage 0",
@@ -220,7 +196,7 @@ public class ServicesTests
 	public void NativeServicesGiveOnlineStatusVersionAndStoreAndShareLinks()
 	{
 		using GameRun run = new GameRun();
-		string output = PlayWith(run, "GAME_ONLINE", "1", "RalsaTro.GetOnlineStatus", "wait 3.5", "RalsaTro.IsOnline",
+		string output = run.PlayWith("GAME_ONLINE", "1", "RalsaTro.GetOnlineStatus", "wait 3.5", "RalsaTro.IsOnline",
 			"RalsaTro.GetOnlineStatus", "RalsaTro.GetBundleVersion", "RalsaTro.GetP4Version", "RalsaTro.get_SHARE_APP_URL",
 			"RalsaTro.get_RATE_APP_URL", "ElneRex.RalsaTro.OpenElneRexOnAppStore", "quit");
 		InOrder(output, "= ONLINE_STATUS_NONE", "= True", "= ONLINE_STATUS_WIFI", "= 1.0 (0)", "= 1",

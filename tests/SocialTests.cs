@@ -21,26 +21,13 @@ public class SocialTests
 		return "file://" + folder + "/";
 	}
 
-	static string PlayWithRemote(GameRun run, string url, params string[] commands)
-	{
-		Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_URL", url);
-		try
-		{
-			return run.Play(commands);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_URL", null);
-		}
-	}
-
 	[Fact]
 	public void CrossPromoIsDownloadedShownOnTitleAndLoadedFromTheCopyNextStart()
 	{
 		using GameRun run = new GameRun();
 		string url = RemoteData(Path.Combine(run.DataDir, "remote"), "xpro", XPro, "crosspromo", CrossPromo);
 
-		string first = PlayWithRemote(run, url, "wait 3", "cCrossPromoVideoDisplay.IsShowing", "cPrivacyHelper.OnAcceptPressed",
+		string first = run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 3", "cCrossPromoVideoDisplay.IsShowing", "cPrivacyHelper.OnAcceptPressed",
 			"cGameManager.TransitionToState SPONSORS", "wait 2", "escape", "wait 3", "quit");
 		Assert.Contains("[CrossPromo] No file exists with filename", first);
 		Assert.Contains("[CrossPromo] Downloading CrossPromo crc from: " + url + "crosspromo.json", first);
@@ -63,10 +50,10 @@ public class SocialTests
 		using GameRun run = new GameRun();
 		string folder = Path.Combine(run.DataDir, "remote");
 		string url = RemoteData(folder, "xpro", XPro, "crosspromo", CrossPromo);
-		PlayWithRemote(run, url, "wait 2", "quit");
+		run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 2", "quit");
 
 		File.Delete(Path.Combine(folder, "crosspromo.json"));
-		string failed = PlayWithRemote(run, url, "wait 2", "cRemoteCrossPromoData.IsDownloading", "cRemoteCrossPromoData.GetJsonString", "quit");
+		string failed = run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 2", "cRemoteCrossPromoData.IsDownloading", "cRemoteCrossPromoData.GetJsonString", "quit");
 		Assert.Contains("[CrossPromo] Error in request to " + url + "crosspromo.json", failed);
 		Assert.Contains("= False", failed);
 		Assert.Contains("= " + CrossPromo, failed);

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameRun;
 
 // Sponsor challenges (J17), the free gift screen that the "FreeGift" deep link opens (J4) and the
 // local reminders scheduled on pause (J33, P9), through the start and the host.
@@ -16,11 +17,6 @@ public class SponsorsTests
 	// countdown then runs.
 	static readonly string[] StartLevel1 = { "cLevelScrollMap.OnLevelButtonPressed 1", "cLevelSelectSidePanel.OnPlayPressed", "wait 3", "touch", "wait 1",
 		"cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed" };
-
-	static string[] Cmds(params object[] parts)
-	{
-		return parts.SelectMany(p => p is string s ? new[] { s } : (string[])p).Append("quit").ToArray();
-	}
 
 	// The values that the host printed for the calls that return one ("= value"), in order.
 	static string[] Values(string output)
@@ -39,15 +35,7 @@ public class SponsorsTests
 		string folder = Path.Combine(run.DataDir, "remote");
 		Directory.CreateDirectory(folder);
 		File.WriteAllText(Path.Combine(folder, "tweakables.json"), json);
-		Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_URL", new Uri(folder + "/").AbsoluteUri);
-		try
-		{
-			return run.Play(commands);
-		}
-		finally
-		{
-			Environment.SetEnvironmentVariable("GAME_REMOTE_DATA_URL", null);
-		}
+		return run.PlayWith("GAME_REMOTE_DATA_URL", new Uri(folder + "/").AbsoluteUri, commands);
 	}
 
 	// J17: the first visit seeds the three tutorial challenges with 24 h to go.
@@ -55,7 +43,7 @@ public class SponsorsTests
 	public void FirstVisitShowsTheTutorialSet()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(Title, OpenSponsors, "screen"));
+		string output = run.Play(Commands(Title, OpenSponsors, "screen"));
 
 		Assert.Contains("TRANSITION -> SPONSORS", output);
 		Assert.Contains("m_Challenge1DescriptionText: Score 1000 points", output);
@@ -75,10 +63,10 @@ public class SponsorsTests
 	public void NewSetOnceTheSavedExpiryHasPassed()
 	{
 		using GameRun run = new GameRun();
-		run.Play(Cmds(Title, OpenSponsors, "cSponsorChallengeScreen.OnSkipPressed 1", "cSponsorChallengeScreen.OnCollectPressed 1"));
-		string kept = run.Play(Cmds("wait 1.5", OpenSponsors, "screen",
+		run.Play(Commands(Title, OpenSponsors, "cSponsorChallengeScreen.OnSkipPressed 1", "cSponsorChallengeScreen.OnCollectPressed 1"));
+		string kept = run.Play(Commands("wait 1.5", OpenSponsors, "screen",
 			"Main.SaveDataPlayer.SetSponsorChallengeExpireDate \"2000-01-01 00:00:00\"", "cSaveDataManager.SaveGame"));
-		string renewed = run.Play(Cmds("wait 1.5", OpenSponsors, "screen"));
+		string renewed = run.Play(Commands("wait 1.5", OpenSponsors, "screen"));
 
 		Assert.Contains("m_Challenge1ProgressText: Collected", kept);
 		Assert.Contains("m_Challenge2DescriptionText: Jump 3 obstacles", kept);
@@ -98,7 +86,7 @@ public class SponsorsTests
 	public void ProgressFromTwoRunsIsCollectedOnTheWayToTheMap()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(Title, OpenSponsors, Home, "cGameManager.TransitionToState LEVEL_SELECT", "wait 1.5",
+		string output = run.Play(Commands(Title, OpenSponsors, Home, "cGameManager.TransitionToState LEVEL_SELECT", "wait 1.5",
 			StartLevel1, "wait 3", "cGameModeManager.AddScore ZONE 600", "cGameModeManager.TriggerOutOfBounds", "wait 3.5",
 			"cSponsorsManager.GetChallengeProgressNormalised 1", "cSponsorsManager.CheckChallengeWaitingCount",
 			"cGameOverScreen.OnSkipPressed", "cGameManager.OnResultsContinuePressed", "wait 1.5",
@@ -126,7 +114,7 @@ public class SponsorsTests
 		using GameRun run = new GameRun();
 		string[] win = { "wait 3", "cGameModeManager.AddScore ZONE 100", "cGameModeManager.TriggerTouchdown", "wait 13",
 			"cLevelUpScreen.OnContinuePressed", "cGameManager.OnResultsContinuePressed", "wait 1.5" };
-		string output = run.Play(Cmds(Title, OpenSponsors, Home, "cGameManager.TransitionToState LEVEL_SELECT", "wait 1.5",
+		string output = run.Play(Commands(Title, OpenSponsors, Home, "cGameManager.TransitionToState LEVEL_SELECT", "wait 1.5",
 			StartLevel1, win, "cLevelScrollMap.OnLevelButtonPressed 1", "cLevelSelectSidePanel.OnPlayPressed", "wait 3", "touch", "wait 1", win,
 			"cSponsorCompleteScreen.OnCollectPressed", "cSponsorCompleteScreen.OnCollectPressed", "wait 1.5", Home, OpenSponsors, "screen"));
 
@@ -141,7 +129,7 @@ public class SponsorsTests
 	public void SkipCollectAndResetOnTheSponsorPage()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(Title, OpenSponsors,
+		string output = run.Play(Commands(Title, OpenSponsors,
 			"cSponsorChallengeScreen.OnSkipPressed 1", "cSponsorChallengeScreen.OnCollectPressed 1", "cSponsorChallengeScreen.OnCollectPressed 1",
 			"cSponsorChallengeScreen.OnSkipPressed 2", "cSponsorsManager.CheckChallengeWaitingCount", "screen",
 			"cSponsorChallengeScreen.OnResetPressed 2", "cSponsorsManager.CheckChallengeWaitingCount", "wait 2", "screen", Home));
@@ -166,7 +154,7 @@ public class SponsorsTests
 	{
 		using GameRun run = new GameRun();
 		string output = PlayWithTweakables(run, "{\"SponsorChallenges\":\"3,5,10,false,false|9,6,8,false,false\"}",
-			Cmds(Title, OpenSponsors, "cSponsorsManager.ResetTotalSponsorChallenges", Home, OpenSponsors, "screen"));
+			Commands(Title, OpenSponsors, "cSponsorsManager.ResetTotalSponsorChallenges", Home, OpenSponsors, "screen"));
 
 		Assert.Contains("Data set \"tweakables\" processed", output);
 		string page = output.Substring(output.LastIndexOf("page SPONSORS_SCREEN"));
@@ -182,7 +170,7 @@ public class SponsorsTests
 	public void FreeGiftGivenThenRefusedWhileNotReady()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(Title, "cFatStoreManager.GetItemBalance currency_coins",
+		string output = run.Play(Commands(Title, "cFatStoreManager.GetItemBalance currency_coins",
 			"cDeepLinkManager.OnDeepLink FreeGift", "wait 1", "screen", "cFreeGiftScreen.OnClaimPressed", "wait 1.5",
 			"cFatStoreManager.GetItemBalance currency_coins", "cDeepLinkManager.OnDeepLink FreeGift", "wait 1", "screen",
 			"cFreeGiftScreen.OnClaimPressed", "cFreeGiftScreen.OnClosePressed", "wait 1.5",
@@ -204,7 +192,7 @@ public class SponsorsTests
 	public void RemindersScheduledOnPauseAndCancelledOnResume()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(Title, "cDeepLinkManager.OnDeepLink FreeGift", "wait 1", "cFreeGiftScreen.OnClaimPressed", "wait 1.5",
+		string output = run.Play(Commands(Title, "cDeepLinkManager.OnDeepLink FreeGift", "wait 1", "cFreeGiftScreen.OnClaimPressed", "wait 1.5",
 			OpenSponsors, "pause", "resume"));
 
 		Assert.Matches("Notification scheduled in 14[34][0-9][0-9] s: \"Your free gift is ready!\"", output);
@@ -219,7 +207,7 @@ public class SponsorsTests
 	public void PauseWithGiftReadyAndNoSponsorSet()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play(Cmds(Title, "pause"));
+		string output = run.Play(Commands(Title, "pause"));
 
 		Assert.Equal(1, Count(output, "Notification scheduled"));
 		Assert.Contains("Notification scheduled in 10800 s: \"Your free gift is ready!\"", output);
