@@ -289,8 +289,8 @@ public partial class cGameManager : MonoBehaviour, ITweakable
         var lvl = Main.LevelManager.m_currentLevel;
         cLevelMLBM prevLvl = null;
 
-        // If we press "continue" on the results screen,
-        // play the dialogue for the next level.
+        // If we press "continue" on the results screen, the leaderboard and dialogue are those of
+        // the level just finished.
         if (m_bResultContinuePressed)
         {
             // Continue has already moved the current index to the next level, so the previous one
@@ -298,6 +298,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
             // levels and index 10 it stays at 9.
             var prevLvlInd = Mathf.Min(Main.LevelManager.m_iLevelCount - 1, Main.LevelManager.m_iCurrentLevelIndex - 1);
             prevLvl = Main.LevelManager.m_LevelList.m_Levels[prevLvlInd];
+            lvl = prevLvl;
         }
 
         if (lvl.m_bShowLeaderboard)
@@ -308,10 +309,10 @@ public partial class cGameManager : MonoBehaviour, ITweakable
 
         if (lvl.m_ResultDialogue != null || (prevLvl != null && prevLvl.m_ResultDialogue != null))
         {
-            if (Main.GameManager.m_bResultContinuePressed && prevLvl.m_ResultDialogue != null)
+            if (Main.GameManager.m_bResultContinuePressed)
             {
                 // prevLvl is set only when continue was pressed, so this branch relies on the same
-                // flag that set it; when only the current level has a dialogue, that one is shown.
+                // flag that set it.
                 Main.m_FtueDialogueScreen.Setup(prevLvl.m_ResultDialogue);
             }
             else
@@ -366,6 +367,16 @@ public partial class cGameManager : MonoBehaviour, ITweakable
                 {
                     Main.UIManager.HidePage(cPage.ePage.TRANSITION_SCREEN);
                     StartState(m_TransitionToState);
+                }
+                break;
+
+            case eState.TITLE_SCREEN:
+                // The house message shows over the title screen once FFMessageManager allows it
+                // (its remote set may arrive after the title screen is up), when the privacy
+                // question is already answered.
+                if (!cPrivacyHelper.GetConsentRequired() && Main.FFMessageManager.CanShowInterstitial())
+                {
+                    StartState(eState.FFMESSAGE_SCREEN);
                 }
                 break;
 

@@ -61,18 +61,6 @@ public partial class cGameManager
                     EnterMenus();
                     Main.UIManager.ShowPage(cPage.ePage.TITLE_SCREEN);
                 }
-
-                // The house message may show once, on the first title screen of the session, when
-                // the privacy question is already answered.
-                if (m_bTitleScreenfirstTimeThisSession)
-                {
-                    m_bTitleScreenfirstTimeThisSession = false;
-
-                    if (!cPrivacyHelper.GetConsentRequired() && Main.FFMessageManager.CanShowInterstitial())
-                    {
-                        StartState(eState.FFMESSAGE_SCREEN);
-                    }
-                }
                 break;
 
             case eState.FFMESSAGE_SCREEN:

@@ -592,9 +592,10 @@ public class cGameModeManager : MonoBehaviour
         Destroy(Main.PlayerManager.m_CharacterHolder);
         Main.GameManager.BackFromGameScene();
         Main.GameManager.CheckIfGameHasBeenCompleted();
-        Main.LevelManager.IncreamentLevelIndex();
 
+        // The level just finished: its leaderboard and story come before the next level loads.
         cLevelMLBM levelData = Main.LevelManager.m_currentLevel;
+        Main.LevelManager.IncreamentLevelIndex();
 
         Main.AudioManager.ChangeAmbient(cAudioManager.eAmbient.NOT_SET, 0f, cAudioManager.eAmbientTransitionType.FADE_IN_OUT);
 

@@ -147,6 +147,24 @@ public class PlayTests
 			"m_DialogueText: The faster you score", "LEVEL_COMPLETE -> LEVEL_SELECT", "page LEVEL_SELECT_SCREEN");
 	}
 
+	// J11: Next brings the leaderboard and story of the level just finished, then loads the next.
+	[Fact]
+	public void NextShowsTheFinishedLevelsLeaderboardAndStoryNotTheNextOnes()
+	{
+		using GameRun run = new GameRun();
+		List<string> commands = Enumerable.Range(0, 21).Select(i => "Main.SaveDataPlayer.SetLevelStars " + i + " 3").ToList();
+		commands.AddRange(new[] { "Main.SaveDataPlayer.SetLevelUnlockedIndex 21", "Main.SaveDataPlayer.CalculateTotalCollectedStars" });
+		foreach (int level in new[] { 9, 19, 20 })
+			commands.AddRange(ToMap.Concat(Start(level)).Concat(Win(9000)).Concat(new[] { "cEnergyManager.AddPips 5",
+				"cGameManager.OnResultsNextLevelPressed", "wait 1", "screen", "cGameManager.ContinueAfterLeaderboard", "wait 3" }));
+		string output = run.Play(Commands(commands.ToArray()));
+		InOrder(output, "Scene loaded: Level_09", "LEVEL_COMPLETE -> LEVEL_LOADING", "Scene loaded: Level_10",
+			"Scene loaded: Level_19", "LEVEL_COMPLETE -> LEVEL_LOADING", "Scene loaded: Level_20",
+			"Scene loaded: Level_20", "LEVEL_COMPLETE -> LEADERBOARD", "page LEADERBOARD_SCREEN", "page NARRATIVE_SCREEN",
+			"m_DialogueText: That's the first half of the season done.", "LEADERBOARD -> LEVEL_LOADING", "Scene loaded: Level_21");
+		Assert.Single(output.Split('\n'), l => l.EndsWith("-> LEADERBOARD"));
+	}
+
 	[Fact]
 	public void WinningTheLastLevelCompletesTheGameOnce()
 	{
@@ -155,13 +173,13 @@ public class PlayTests
 		foreach (string trait in new[] { "JUMP", "JUMP", "JUMP", "JUMP", "BEAST_MODE", "BEAST_MODE", "BEAST_MODE", "BEAST_MODE", "TRUCK", "TRUCK", "TRUCK", "TRUCK", "TRUCK" })
 			traits.AddRange(new[] { "cTraitsScreen.TryUpgradeTrait " + trait, "cGenericPopupScreen.OnConfirmPressed" });
 		string output = run.Play(Commands(ToMap, "cLevelScrollMap.OnLevelButtonPressed 80", "screen", "cGenericPopupScreen.OnCancelPressed",
-			traits.ToArray(), Start(79), Win(9000), "cGameManager.OnResultsNextLevelPressed", "wait 1", "screen",
-			"cGameManager.ContinueAfterLeaderboard", "wait 3", "touch", "wait 1", Win(9000), "cGameManager.OnResultsContinuePressed",
-			"wait 1", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed",
+			traits.ToArray(), Start(79), Win(9000), "cGameManager.OnResultsNextLevelPressed", "wait 3", "touch", "wait 1",
+			Win(9000), "cGameManager.OnResultsContinuePressed", "wait 1", "screen",
+			"cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed",
 			"cGameManager.ContinueAfterLeaderboard", "wait 1", "screen", "cGameManager.OnYouWonContinuePressed", "wait 2"));
-		InOrder(output, "You'll need tier 3 in your jump skill!", "Scene loaded: Level_79",
-			"LEVEL_COMPLETE -> LEADERBOARD", "page LEADERBOARD_SCREEN", "page NARRATIVE_SCREEN", "m_DialogueText: Champions!",
-			"Scene loaded: Level_80", "Gameplay:Success:Stage_80", "LEADERBOARD -> YOU_WON_THE_GAME", "page YOU_WON_SCREEN",
+		InOrder(output, "You'll need tier 3 in your jump skill!", "Scene loaded: Level_79", "LEVEL_COMPLETE -> LEVEL_LOADING",
+			"Scene loaded: Level_80", "Gameplay:Success:Stage_80", "LEVEL_COMPLETE -> LEADERBOARD", "page LEADERBOARD_SCREEN",
+			"page NARRATIVE_SCREEN", "m_DialogueText: Champions!", "LEADERBOARD -> YOU_WON_THE_GAME", "page YOU_WON_SCREEN",
 			"YOU_WON_THE_GAME -> PAUSE_AFTER_LOAD", "PAUSE_AFTER_LOAD -> TITLE_SCREEN");
 
 		// Saved as completed: winning the last level again goes back to the map.

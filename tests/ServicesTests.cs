@@ -120,12 +120,17 @@ public class ServicesTests
 			"FFMessageManager.GetSessionNumber", "FFMessageManager.CanShowInterstitial", "quit");
 		InOrder(first, "Data set \"ffmessage\" processed (changed)", "= 0", "= False");
 
+		Assert.DoesNotContain("FFMESSAGE_SCREEN", first);
+
 		File.WriteAllText(Path.Combine(remote, "ffmessage.json"), "{\"message\":\"two\"}");
-		string second = run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 1", "FFMessageManager.GetSessionNumber",
-			"FFMessageManager.CanShowInterstitial", "cGameManager.StartState FFMESSAGE_SCREEN", "wait 2", "screen",
+		// The message arrives after the title screen is up and shows on its own, once.
+		string second = run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 2", "screen",
 			"escape", "wait 1", "FFMessageManager.CanShowInterstitial", "quit");
-		InOrder(second, "= 1", "= True", "TITLE_SCREEN -> FFMESSAGE_SCREEN", "AdFramework: showFFMessage 0",
+		InOrder(second, "LOADING -> TITLE_SCREEN", "processed (changed)", "TITLE_SCREEN -> FFMESSAGE_SCREEN", "AdFramework: showFFMessage 0",
 			"page ELNEREX_MESSAGE_SCREEN", "FFMESSAGE_SCREEN -> TITLE_SCREEN", "= False");
+		Assert.Single(second.Split('\n'), l => l.EndsWith("-> FFMESSAGE_SCREEN"));
+		// The same message again: not shown.
+		Assert.DoesNotContain("FFMESSAGE_SCREEN", run.PlayWith("GAME_REMOTE_DATA_URL", url, "wait 2", "quit"));
 	}
 
 	// J29: the sessions after an update are counted apart
