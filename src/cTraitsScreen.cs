@@ -198,8 +198,9 @@ public class cTraitsScreen : MonoBehaviour, IAwake
             Main.m_TopBarScreen.ShowHomeButton();
         }
 
-        // Stats are committed (and saved) before the screen redraws; a purchase is not a run.
-        Main.SaveDataStats.CommitStatsToSaveData();
+        // Stats are committed, with achievement checks, before the screen redraws: this counts a
+        // completed run and resubmits completed achievements to the social agent.
+        Main.SaveDataStats.CommitStatsToSaveDataWithAchievements();
 
         OnUpgradeButtonPressed();
     }

@@ -34,11 +34,11 @@ public class SaveTests
 	public void CompletedAchievementsReachTheNativeSocialAgentAndAreKept()
 	{
 		using GameRun run = new GameRun();
-		// Two jump upgrades: the trait unlocks (UNLOCK_JUMP, 100%) and MAX_UPGRADES reaches 1/20 (5%).
+		// Two jump upgrades: the trait unlocks (UNLOCK_JUMP, 100%) and MAX_UPGRADES reaches 1/20 (5%);
+		// the upgrade itself submits it.
 		string first = run.Play("cTopBarScreen.AddBeastPoints 100",
 			"cTraitsScreen.TryUpgradeTrait JUMP", "cTraitsScreen.OnPurchaseConfirm",
-			"cTraitsScreen.TryUpgradeTrait JUMP", "cTraitsScreen.OnPurchaseConfirm",
-			"cSaveDataComponent_Stats.CommitStatsToSaveDataWithAchievements", "quit");
+			"cTraitsScreen.TryUpgradeTrait JUMP", "cTraitsScreen.OnPurchaseConfirm", "quit");
 		Assert.Contains("[NativeSocial] Achievement ACHIEVEMENT_ID_07 submitted at 100%", first);
 		// Only completed achievements are resubmitted: MAX_UPGRADES (ID_14) is at 5%.
 		Assert.DoesNotContain("ACHIEVEMENT_ID_14", first);

@@ -153,15 +153,15 @@ public class ScreensTests
 		Assert.Equal("True", Values(output).Last());
 	}
 
-	// J14: a confirmed upgrade spends the beast points, raises and saves the tier, and is not
-	// counted as a run; the info popup and the interstitial visit counter follow.
+	// J14: a confirmed upgrade spends the beast points, raises and saves the tier; the info popup
+	// and the interstitial visit counter follow.
 	[Fact]
-	public void TraitUpgradeSpendsBeastPointsAndIsNotARun()
+	public void TraitUpgradeSpendsBeastPoints()
 	{
 		using GameRun run = new GameRun();
 		string output = Play(run, Cmd(Accept, "wait 1", "Main.SaveDataPlayer.SetBeastPoints 40", "Main.SaveDataPlayer.SetSpinTier 1"), OpenTraits,
 			Cmd("screen", "cTraitsScreen.UpgradeSpin", "screen", "cGenericPopupScreen.OnConfirmPressed", "wait 1", "screen",
-				"cTraitsScreen.ShowTraitInfoPopup SPIN", "cTraitsScreen.ShowTraitInfoPopup JUMP", "screen", "Main.SaveDataStats.GetNumberOfCompletedRuns",
+				"cTraitsScreen.ShowTraitInfoPopup SPIN", "cTraitsScreen.ShowTraitInfoPopup JUMP", "screen",
 				"cTopBarScreen.OnHomeButtonPressed", "wait 3"), OpenTraits, Cmd("Main.FreemiumGameConfig.m_nTraitsInterstitialVisitCounter.ToString"));
 		List<string> screens = Screens(output);
 		Assert.Contains("SpinCost_Text: 15", screens[0]);
@@ -170,7 +170,7 @@ public class ScreensTests
 		Assert.Contains("SpinLevel_Text: Level 2", screens[2]);
 		Assert.Contains("m_BeastPointsText: 25", screens[2]);
 		Assert.Contains("m_InfoText: Unlocks at level 13", screens[3]);
-		Assert.Equal(new[] { "0", "2" }, Values(output));
+		Assert.Equal(new[] { "2" }, Values(output));
 
 		Assert.Equal(new[] { "2", "25" }, Values(Play(run, Cmd("wait 1", "Main.SaveDataPlayer.GetSpinTier", "Main.SaveDataPlayer.GetBeastPoints"))));
 	}
