@@ -20,8 +20,17 @@ public static class Program
 		string line;
 		while ((line = Console.In.ReadLine()) != null)
 		{
-			if (!Execute(game, line.Trim()))
-				return 0;
+			try
+			{
+				if (!Execute(game, line.Trim()))
+					return 0;
+			}
+			catch (Exception e)
+			{
+				// A word that can't be converted, or a path through an instance member: the game's own
+				// exceptions are caught where it is called.
+				Console.WriteLine("Cannot run " + line.Trim() + ": " + e.Message);
+			}
 		}
 		Engine.Quit();
 		return 0;

@@ -6,8 +6,9 @@ public class BootTests
 	public void BootsToTitleScreenAndRunsFrames()
 	{
 		using GameRun run = new GameRun();
-		string output = run.Play("wait 1", "screen", "quit");
-		Assert.Contains("page ", output);
+		// A mistyped command prints one line and the host reads on.
+		string output = run.Play("cLevelScrollMap.OnLevelButtonPressed abc", "cGameManager.m_State.ToString", "wait 1", "screen", "quit");
+		GameRun.InOrder(output, "Cannot run cLevelScrollMap.OnLevelButtonPressed abc: ", "Cannot run cGameManager.m_State.ToString: ", "page ");
 		Assert.DoesNotContain("Exception", output);
 	}
 }

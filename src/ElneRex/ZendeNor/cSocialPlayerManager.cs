@@ -164,7 +164,7 @@ namespace ElneRex.ZendeNor
 			Dictionary<string, object> gameData = m_Me.GetPlayerGameData().GetDataForSync();
 
 			++m_nUploadRequests;
-			Debug.Log( "[Social] Upload " + m_nUploadRequests + " of the player data (" + ids.Count + " linked account(s), " + gameData.Count + " synced value(s)): no online database in this build, kept on this device" );
+			Debug.Log( "[Social] Upload " + m_nUploadRequests + " of the player data (" + ids.Count + " linked account(s), " + gameData.Count + " synced value(s)): no online database in this build, kept in memory for this session only" );
 		}
 
 		static int GetCurrentWeek()
