@@ -51,6 +51,13 @@ public sealed class GameRun : IDisposable
 		return parts.SelectMany(p => p is string s ? new[] { s } : (string[])p).Append("quit").ToArray();
 	}
 
+	// A save in which the first `levels` levels have 3 stars and the level at index `unlocked` is unlocked.
+	public static string[] Progress(int levels, int unlocked)
+	{
+		return Enumerable.Range(0, levels).Select(i => "Main.SaveDataPlayer.SetLevelStars " + i + " 3")
+			.Concat(new[] { "Main.SaveDataPlayer.SetLevelUnlockedIndex " + unlocked, "Main.SaveDataPlayer.CalculateTotalCollectedStars" }).ToArray();
+	}
+
 	// Each part is in the output, after the one before it.
 	public static void InOrder(string output, params string[] parts)
 	{

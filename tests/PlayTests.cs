@@ -152,8 +152,7 @@ public class PlayTests
 	public void NextShowsTheFinishedLevelsLeaderboardAndStoryNotTheNextOnes()
 	{
 		using GameRun run = new GameRun();
-		List<string> commands = Enumerable.Range(0, 21).Select(i => "Main.SaveDataPlayer.SetLevelStars " + i + " 3").ToList();
-		commands.AddRange(new[] { "Main.SaveDataPlayer.SetLevelUnlockedIndex 21", "Main.SaveDataPlayer.CalculateTotalCollectedStars" });
+		List<string> commands = Progress(21, 21).ToList();
 		foreach (int level in new[] { 9, 19, 20 })
 			commands.AddRange(ToMap.Concat(Start(level)).Concat(Win(9000)).Concat(new[] { "cEnergyManager.AddPips 5",
 				"cGameManager.OnResultsNextLevelPressed", "wait 1", "screen", "cGameManager.ContinueAfterLeaderboard", "wait 3" }));

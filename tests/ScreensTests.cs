@@ -24,13 +24,6 @@ public class ScreensTests
 		};
 	}
 
-	// A save in which the first `levels` levels have 3 stars and the one after them is unlocked.
-	static IEnumerable<string> Progress(int levels, int unlocked)
-	{
-		return Enumerable.Range(0, levels).Select(i => "Main.SaveDataPlayer.SetLevelStars " + i + " 3")
-			.Concat(new[] { "Main.SaveDataPlayer.SetLevelUnlockedIndex " + unlocked, "Main.SaveDataPlayer.CalculateTotalCollectedStars" });
-	}
-
 	static string Play(GameRun run, params IEnumerable<string>[] parts)
 	{
 		string output = run.Play(parts.SelectMany(p => p).Concat(new[] { "quit" }).ToArray());
@@ -91,7 +84,7 @@ public class ScreensTests
 	public void StarGateOpensAndTheLockMovesToTheNextGate()
 	{
 		using GameRun run = new GameRun();
-		string output = Play(run, Cmd(Accept, "wait 1"), Progress(10, 10), OpenMap, Cmd("screen", "cLevelScrollMap.OnStargatePressed 9", "wait 6",
+		string output = Play(run, Cmd(Accept, "wait 1"), GameRun.Progress(10, 10), OpenMap, Cmd("screen", "cLevelScrollMap.OnStargatePressed 9", "wait 6",
 			"pause", "resume", "cTopBarScreen.OnHomeButtonPressed", "wait 3"), OpenMap, Cmd("screen", "Main.SaveDataPlayer.GetLockedStarGateLevelIndex"));
 		List<string> screens = Screens(output);
 		Assert.DoesNotContain("ButtonDefault_Text: 11", screens[0]);
@@ -107,7 +100,7 @@ public class ScreensTests
 	public void StarGateWithTooFewStarsSaysHowManyAreMissing()
 	{
 		using GameRun run = new GameRun();
-		string output = Play(run, Cmd(Accept, "wait 1"), Progress(5, 9), OpenMap,
+		string output = Play(run, Cmd(Accept, "wait 1"), GameRun.Progress(5, 9), OpenMap,
 			Cmd("cLevelScrollMap.OnStargatePressed 9", "screen", "cGenericPopupScreen.OnOkPressed", "wait 1", "screen"));
 		List<string> screens = Screens(output);
 		Assert.Contains("m_ContentText: You require 5 more stars to progress.", screens[0]);
@@ -121,7 +114,7 @@ public class ScreensTests
 	public void LevelNeedingATraitTierOffersTheSkillScreen()
 	{
 		using GameRun run = new GameRun();
-		string output = Play(run, Cmd(Accept, "wait 1"), Progress(30, 30), Cmd("Main.SaveDataPlayer.SetLockedStarGateLevelIndex 39"), OpenMap,
+		string output = Play(run, Cmd(Accept, "wait 1"), GameRun.Progress(30, 30), Cmd("Main.SaveDataPlayer.SetLockedStarGateLevelIndex 39"), OpenMap,
 			Cmd("cLevelScrollMap.OnLevelButtonPressed 31", "screen", "cGenericPopupScreen.OnGoPressed", "wait 3", "screen",
 				"cTopBarScreen.OnHomeButtonPressed", "wait 3", "screen"));
 		List<string> screens = Screens(output);
@@ -141,7 +134,7 @@ public class ScreensTests
 	public void TruckTutorialStartsOnTheMapAndEndsAtTruckTier2()
 	{
 		using GameRun run = new GameRun();
-		string output = Play(run, Cmd(Accept, "wait 1", "Main.SaveDataPlayer.SetBeastPoints 20"), Progress(28, 28), OpenMap, WinLevel(29),
+		string output = Play(run, Cmd(Accept, "wait 1", "Main.SaveDataPlayer.SetBeastPoints 20"), GameRun.Progress(28, 28), OpenMap, WinLevel(29),
 			Cmd("screen", "cFtueDialogueScreen.OnNextPressed", "cFtueDialogueScreen.OnNextPressed", "wait 1", "cLevelSelectScreen.OnTraitsPressed", "wait 3",
 				"screen", "cTraitsScreen.UpgradeTruck", "cGenericPopupScreen.OnConfirmPressed", "wait 1", "screen", "Main.SaveDataPlayer.GetHasShownTruckTraitUpgrade"));
 		List<string> screens = Screens(output);
