@@ -62,7 +62,7 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void DamagedSaveFileStartsOnDefaults()
+	public void DamagedSaveFileStartsOnDefaultsAndIsKeptAside()
 	{
 		using GameRun run = new GameRun();
 		run.Play("cTopBarScreen.AddBeastPoints 120", "pause", "quit");
@@ -73,6 +73,9 @@ public class SaveTests
 		Assert.Contains("m_BeastPointsText: 0", output);
 		Assert.Contains("Boot Count: 1", output);
 		Assert.DoesNotContain("Exception", output);
+		// The unreadable file is reported and kept, not lost to the save of the defaults.
+		Assert.Contains("Save file ffsvg01_player.ffg could not be loaded", output);
+		Assert.Equal("not a save file", File.ReadAllText(Path.Combine(run.DataDir, "ffsvg01_player.ffg.corrupt")));
 	}
 
 	[Fact]

@@ -58,9 +58,9 @@ public class SocialTests
 		Assert.Contains("= False", failed);
 		Assert.Contains("= " + CrossPromo, failed);
 
-		// Without a URL the code refuses the download and (as written) stays marked as downloading.
+		// Without a URL the code refuses the download and is no longer downloading.
 		string noUrl = run.Play("wait 1", "cRemoteCrossPromoData.RequestDownload", "cRemoteCrossPromoData.IsDownloading", "quit");
-		Assert.Contains("[CrossPromo] Can't download data as no URL is provided\n= True\n= True", noUrl);
+		Assert.Contains("[CrossPromo] Can't download data as no URL is provided\n= True\n= False", noUrl);
 	}
 
 	[Fact]
@@ -188,6 +188,14 @@ public class SocialTests
 		Assert.Equal(0, player.GetScore("Weekly", 0));
 		Assert.Equal(500, player.GetScore("Weekly", 1));
 		Assert.Equal(500, player.GetHighscore("Weekly"));
+		// A rank given later replaces the best score's unset (-1) rank.
+		Assert.Equal(cSocialPlayerManager.eSetScoreResult.HIGHSCORE_UPDATED, player.SetHighscore(500, "Weekly", -1, 3));
+
+		// With a linked account, a Soomla UID goes to the account of its social ID alone.
+		player.AddSocialAccount(eSocialType.SOCIAL_SELF, "p2", "Ann", "Lee", null);
+		player.AddSoomlaUID("p1", "uid1");
+		Assert.Equal("uid1", player.GetPlayerDataForID("p1").SoomlaUID);
+		Assert.Equal(string.Empty, player.GetPlayerDataForID("p2").SoomlaUID);
 	}
 
 	[Fact]

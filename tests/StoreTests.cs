@@ -51,9 +51,9 @@ public class StoreTests
 		Assert.DoesNotContain("Exception", output);
 	}
 
-	// J23: the catalogue's only good priced in virtual currency (the character template, 0 of itself)
-	// is bought through the store manager; a lifetime good already owned is refused and the lock is
-	// released; it then equips and unequips. (No catalogue good costs coins.)
+	// J23: the character template (priced 0 of itself) is bought through the store manager; a
+	// lifetime good already owned is refused and the lock is released; it then equips and unequips.
+	// The door good is bought with a locker key, and not again without one. (No catalogue good costs coins.)
 	[Fact]
 	public void VirtualGoodIsBoughtOnceAndEquipped()
 	{
@@ -71,9 +71,15 @@ public class StoreTests
 			"cFatStoreManager.GetEquippedItem Characters",
 			"cFatStoreManager.UnEquipItem template_character",
 			"cFatStoreManager.IsEquipped template_character",
-			"cFatStoreManager.GetItemBalance currency_coins");
+			"cFatStoreManager.GetItemBalance currency_coins",
+			"cTapesDisplay.IncreaseLockerKeysCollected test 1",
+			"cFatStoreManager.StartPurchaseItem door_open_01 true",
+			"cFatStoreManager.StartPurchaseItem door_open_01 true",
+			"cFatStoreManager.GetItemBalance door_open_01",
+			"cFatStoreManager.GetItemBalance currency_lcoker_keys",
+			"cFatStoreManager.IsAnyPurchaseInProgress");
 
-		Assert.Equal(new[] { "1", "False", "1", "False", "2", "False", "template_character", "False", "5" }, Values(output));
+		Assert.Equal(new[] { "1", "False", "1", "False", "2", "False", "template_character", "False", "5", "1", "0", "False" }, Values(output));
 		Assert.DoesNotContain("Exception", output);
 	}
 

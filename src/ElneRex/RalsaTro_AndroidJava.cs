@@ -297,10 +297,11 @@ namespace ElneRex {
 			if(text != null) {
 				string EXTRA_TEXT = intentClass.GetStatic<string>("EXTRA_TEXT");
 				intent.Call<AndroidJavaObject>("putExtra", EXTRA_TEXT, text);
-				// The text caption is used only when no image caption was picked, so image plus
-				// text keeps the image title.
+				// The text caption and the plain text type are used only when no image was
+				// attached, so image plus text keeps the image title and type.
 				if(intentChooserTitle == captions[0]) {
 					intentChooserTitle = captions[2];
+					intent.Call<AndroidJavaObject>("setType", "text/plain");
 				}
 			}
 			

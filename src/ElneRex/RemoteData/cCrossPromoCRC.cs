@@ -120,10 +120,11 @@ namespace ElneRex.RemoteData
 		{
 			m_DownloadStatus = eDownloadStatus.DOWNLOADING;
 			string url = Main.RemoteDataManager.GetCRCCrossPromoPath();
-			// An empty URL exits before any status reset, so IsDownloading stays true.
+			// An empty URL ends the download at once, back to IDLE.
 			if (url.Length == 0)
 			{
 				DebugExtensions.LogCrossPromo("Can't download data as no URL is provided");
+				m_DownloadStatus = eDownloadStatus.IDLE;
 				yield break;
 			}
 
@@ -138,7 +139,7 @@ namespace ElneRex.RemoteData
 				url += suffix;
 			}
 
-			WWW request = new WWW(url);
+			using WWW request = new WWW(url);
 			yield return request;
 			// On a failed request the old data is kept and nothing is saved.
 			if (!request.isDone || !string.IsNullOrEmpty(request.error))
@@ -176,8 +177,8 @@ namespace ElneRex.RemoteData
 				{
 					try
 					{
-						// A corrupt or empty saved file is logged and skipped; it does not fall
-						// back to the embedded file.
+						// A corrupt or empty saved file is logged and skipped, and the embedded
+						// file is loaded instead.
 						using (BinaryReader binaryReaderFile = new BinaryReader(File.Open(dlFile, FileMode.Open)))
 						{
 							string result = binaryReaderFile.ReadString();
@@ -192,9 +193,9 @@ namespace ElneRex.RemoteData
 						DebugExtensions.LogCrossPromo("Error trying to load saved downloaded file");
 					}
 				}
-				else
+				if (string.IsNullOrEmpty(m_DownloadedCRCJson))
 				{
-					// No downloaded file found, so load the embedded version
+					// No downloaded data was loaded, so load the embedded version
 					string fullFileName = Application.streamingAssetsPath + "/EmbeddedRemoteData_" + m_SaveAsFileName;
 
 					// Load embedded file, decrypt and set data

@@ -161,9 +161,11 @@ namespace  ElneRex.SaveData
 					}
 				}
 			}
-			catch
+			catch (Exception e)
 			{
-
+				// The unreadable file is kept beside it, so the next save does not overwrite the only copy.
+				Debug.LogError("Save file " + fileName + " could not be loaded: " + e.Message);
+				File.Copy(Application.persistentDataPath + "/" + fileName, Application.persistentDataPath + "/" + fileName + ".corrupt", true);
 			}
 
 			AfterLoad();

@@ -235,9 +235,6 @@ namespace ElneRex.Store
                                                                                             )
                                                                                         );
 
-        /// <summary>
-        /// Lists the door good, which GetGoods does not return.
-        /// </summary>
         public static VirtualCategory DOORS_CATEGORY                        = new VirtualCategory(   "Doors"
                                                                                             , new System.Collections.Generic.List<string>(
                                                                                                 new string[]
@@ -297,7 +294,7 @@ namespace ElneRex.Store
         /// </summary>
         public int GetVersion()
         {
-            return( 13 );
+            return( 14 );
         }
 
         /// <summary>
@@ -319,6 +316,7 @@ namespace ElneRex.Store
         {
             return new VirtualGood[]
             {
+                FatStore.DOOR_OPEN_01_GOOD,
                 FatStore.REMOVE_ADVERTS_01_GOOD,
                 FatStore.DEAL_PACK_COIN_DOUBLER_GOOD,
                 FatStore.CHARACTER_TEMPLATE,

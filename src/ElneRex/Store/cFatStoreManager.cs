@@ -266,10 +266,11 @@ namespace ElneRex.Store
 			if (translate)
 			{
 				string translation = string.Empty;
-				// If the term has no translation, the result of TryGetTermTranslation is returned
-				// as it is, possibly empty, not the untranslated name.
-				I2.Loc.LocalizationManager.TryGetTermTranslation(vi.Name,out translation);
-				return translation;
+				// If the term has no translation, the untranslated name is returned.
+				if (I2.Loc.LocalizationManager.TryGetTermTranslation(vi.Name,out translation))
+				{
+					return translation;
+				}
 			}
 
 			return vi.Name;
@@ -292,8 +293,10 @@ namespace ElneRex.Store
 			if (translate)
 			{
 				string translation = string.Empty;
-				I2.Loc.LocalizationManager.TryGetTermTranslation(vi.Description, out translation);
-				return translation;
+				if (I2.Loc.LocalizationManager.TryGetTermTranslation(vi.Description, out translation))
+				{
+					return translation;
+				}
 			}
 			return vi.Description;
 		}

@@ -48,6 +48,7 @@ namespace ElneRex.ZendeNor
 
         protected eSocialType m_SocialType;
         protected Texture2D m_Texture;
+        protected Sprite m_AvatarSprite;
 
         [Tooltip("If the score is 0, display this object")]
         public GameObject m_NoScoreSetObject;
@@ -188,10 +189,15 @@ namespace ElneRex.ZendeNor
         {
             if (m_SocialPlayer != null && m_Avatar != null)
             {
-                // GetAvatar fills m_Texture by ref, and a new sprite is built on each success.
+                // GetAvatar fills m_Texture by ref, and a new sprite is built on each success in
+                // place of the one built before.
                 if (m_SocialPlayer.GetAvatar(socialType, ref m_Texture) == true)
                 {
-                    m_Avatar.sprite = Sprite.Create(m_Texture, new Rect(0, 0, m_Texture.width, m_Texture.height), new Vector2(0.5f, 0.5f));
+                    if (m_AvatarSprite != null)
+                    {
+                        Destroy(m_AvatarSprite);
+                    }
+                    m_Avatar.sprite = m_AvatarSprite = Sprite.Create(m_Texture, new Rect(0, 0, m_Texture.width, m_Texture.height), new Vector2(0.5f, 0.5f));
                 }
             }
         }

@@ -434,9 +434,8 @@ namespace ElneRex.ZendeNor
 		{
 			foreach( KeyValuePair<eSocialType,cSocialPlayerData> kP in m_PlayerData )
 			{
-				// The UID is set on every account whose ID differs from socialId. The account that
-				// matches socialId is the one left out.
-				if ( string.Compare( kP.Value.ID, socialId ) != 0 )
+				// The UID is set on the account whose ID matches socialId.
+				if ( string.Compare( kP.Value.ID, socialId ) == 0 )
 				{
 					kP.Value.AddSoomlaUID( soomlaUID );
 				}
@@ -889,15 +888,15 @@ namespace ElneRex.ZendeNor
 					replaceValue = true;
 				}
 
-				// Unlike the slot rules, additional data must also be above 0. For rank, a stored
-				// -1 is never replaced, because no valid rank is lower than -1.
+				// Unlike the slot rules, additional data must also be above 0. For rank, as in the
+				// slot rules, a stored -1 is unset and any valid rank replaces it.
 				if ( additionalData > currentAdditional  && additionalData > 0 )
 				{
 					m_PlayerHighscores[leaderboardName].AdditionalData = additionalData;
 					replaceValue = true;
 				}
 
-				if ( nativeRank < currentNativeRank  && nativeRank != -1 )
+				if ( ( nativeRank < currentNativeRank  && nativeRank != -1 ) || ( currentNativeRank == -1 && nativeRank != -1 ) )
 				{
 					m_PlayerHighscores[leaderboardName].NativeRank = nativeRank;
 					replaceValue = true;
