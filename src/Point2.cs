@@ -34,9 +34,8 @@ public struct Point2 {
             return false;
         
         if( obj is Point2 ) {
-            // This compares hash codes, so distinct points can compare equal; for example
-            // (10000,0) equals (0,1).
-            if(x + (y * 10000) == obj.GetHashCode())
+            // Compares the coordinates, not the hash codes, which distinct points can share.
+            if(Equals((Point2)obj))
                 return true;
         } 
         

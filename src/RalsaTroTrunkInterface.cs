@@ -20,7 +20,7 @@ public class RalsaTroTrunkInterface
 		// Post-increment: only the call taking the count from 0 to 1 starts the trunk.
 		if(gNumClients++ == 0)
 		{
-			AndroidJavaClass trunk = getTrunk();
+			using AndroidJavaClass trunk = getTrunk();
 			trunk.CallStatic("p"/*START_UNITY*/, RalsaTro_AndroidJava.GetUnityPlayerClass(), RalsaTro_AndroidJava.GetCurrentActivity());
 			gResumed = true;
 		}
@@ -33,7 +33,7 @@ public class RalsaTroTrunkInterface
 		if(gResumed == pauseStatus && gNumClients > 0)
 		{
 			gResumed = !pauseStatus;
-			AndroidJavaClass trunk = getTrunk();
+			using AndroidJavaClass trunk = getTrunk();
 			trunk.CallStatic("q"/*SET_PAUSED*/, pauseStatus);
 		}
 	}
@@ -44,7 +44,7 @@ public class RalsaTroTrunkInterface
 		// it below zero.
 		if(--gNumClients == 0)
 		{
-			AndroidJavaClass trunk = getTrunk();
+			using AndroidJavaClass trunk = getTrunk();
 			if(gResumed)
 			{
 				gResumed = false;

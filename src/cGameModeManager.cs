@@ -904,6 +904,11 @@ public class cGameModeManager : MonoBehaviour
 
     public void ShowAAAA()
     {
+        // The handles of the previous run are released before new ones are made.
+        if(GJO != null)
+            GJO.Dispose();
+        if(GJC != null)
+            GJC.Dispose();
         GJC = new AndroidJavaClass("com.elnerex.mlpf.RevmobEnter");
         GJO =  GJC.GetStatic<AndroidJavaObject>("currentActivity");
        

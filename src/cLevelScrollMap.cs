@@ -599,9 +599,9 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
         node.m_LineParticles.SetEmission(true);
         while(timer > 0f) {
             timer = Mathf.Max(0f, timer - Time.deltaTime);
-            // Progress is measured against the full reveal duration, so a half-length gate run
-            // stops at percent 0.5 while lerp reaches its limit.
-            float percent = 1f - timer / m_fLineRevealDuration;
+            // Progress is measured against this run's own duration (half of it for a locked gate,
+            // whose limit is 0.5), so the line fills smoothly from its start to its limit.
+            float percent = 1f - timer / (m_fLineRevealDuration * limit);
             float lerp = Mathf.SmoothStep(startPercent, limit, percent);
             node.SetLineProgress( lerp );
             // The particles follow the line up its local up axis. The 58 divisor scales the rect

@@ -55,12 +55,12 @@ public class cMaterialTimeProperty : MonoBehaviour {
         }
 
         if (m_MaterialInstance == null || bForceChange) {
-            if (m_MaterialInstance) {
+            if (m_MaterialInstance && m_MaterialInstance != m_Renderer.sharedMaterial) {
                 Destroy(m_MaterialInstance);
             }
 
             // Renderer.material returns a per-renderer instance; the previous one is destroyed to
-            // avoid leaking it.
+            // avoid leaking it, unless the renderer still holds it and hands it back here.
             m_MaterialInstance = m_Renderer.material;
         } else if (m_MaterialInstance) {
             m_Renderer.material = m_MaterialInstance;

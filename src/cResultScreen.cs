@@ -167,8 +167,10 @@ public class cResultScreen : MonoBehaviour, IAwake
 
         m_NewHighscoreObject.SetActive(newHighscore);
 
-        // Played every time, not just when newHighscore is true.
-        Main.AudioManager.TryPlaySound(cAudioManager.eSound.NEW_HIGH_SCORE);
+        if (newHighscore)
+        {
+            Main.AudioManager.TryPlaySound(cAudioManager.eSound.NEW_HIGH_SCORE);
+        }
 
         // Once set, the personal best flag stays true until something else clears it.
         Main.GameModeManager.m_bRateMeNewPersonalBest = Main.GameModeManager.m_bRateMeNewPersonalBest ? true : newHighscore;

@@ -264,6 +264,14 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 
             m_nLastDailyLoginDate = 0;
             m_nDailyCount = 0;
+            m_nSponsorChallenge_ExpireYear = -1;
+            m_nSponsorChallenge_ExpireMonth = -1;
+            m_nSponsorChallenge_ExpireDay = -1;
+            m_nSponsorChallenge_ExpireHour = -1;
+            m_nSponsorChallenge_ExpireMinute = -1;
+            m_nSponsorChallenge_ExpireSecond = -1;
+            m_SponsorChallenges = new Point3[3];
+            m_SponsorChallengesRewardCollected = false;
 
             m_nBeastPoints = 0;
 
@@ -302,6 +310,11 @@ public class cSaveDataComponent_Player : cSaveDataComponent
 
             // Combo Pack
             m_bComboPackContentGiven = false;
+            m_nComboPackPopupMenusCounter = 0;
+            m_nComboPackPopupMenusIndex = 0;
+            m_nComboPackPopupNoEnergyCounter = 0;
+            m_nComboPackPopupNoEnergyIndex = 0;
+            m_nGamesPlayedLastSession = 0;
 
 
             m_GyroCalibrationX = 0.0f;

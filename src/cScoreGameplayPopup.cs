@@ -152,9 +152,8 @@ public class cScoreGameplayPopup : MonoBehaviour, IAwake
                 {
                     SetRedScoreAnimation(true);
                 }
-                // Unlike RestartAnimation, the pulse adds nScorePoint undoubled even while the x2
-                // bonus is held; only the label shows the "x2" prefix.
-                m_nRedScore += nScorePoint;
+                // As in RestartAnimation, the points are doubled while the x2 bonus is held.
+                m_nRedScore += Main.GameModeManager.HasCollectedx2Bonus ? nScorePoint * 2 : nScorePoint;
                 m_RedScore.Play("GameplayScoreTransIn", -1,  0.0f);
                 Main.AudioManager.TryPlaySound(cAudioManager.eSound.SCORE_100, init: true);
 
@@ -203,6 +202,7 @@ public class cScoreGameplayPopup : MonoBehaviour, IAwake
     {
         switch (m_CurrentScoreType)
         {
+            case cGameModeManager.eScoreType.JUKE:
             case cGameModeManager.eScoreType.SPIN:
             case cGameModeManager.eScoreType.TRUCK:
             case cGameModeManager.eScoreType.JUMP:
@@ -265,8 +265,6 @@ public class cScoreGameplayPopup : MonoBehaviour, IAwake
                 }
                 break;
             }
-            // In this switch JUKE goes to the red popup, whereas PulseAnimation shows it in gold.
-            case cGameModeManager.eScoreType.JUKE:
             case cGameModeManager.eScoreType.TIME_BONUS:
             case cGameModeManager.eScoreType.OBSTACLE_SUCCESS:
             case cGameModeManager.eScoreType.TRUCK_OBSTACLE:

@@ -199,9 +199,8 @@ public class cScrollyBackground : MonoBehaviour, IAwake
             }
         }
 
-        // This runs every frame after the swap above, so the material actually left on the
-        // renderer is always m_Material.
-        m_MeshRenderer.material = m_Material;
+        // The material chosen above stays on the renderer.
+        m_MeshRenderer.material = m_CurrMtl;
 
         m_MeshRenderer.GetPropertyBlock(m_MeshPropBlock);
 

@@ -128,8 +128,7 @@ public class cSponsorsManager : MonoBehaviour
 
         DontDestroyOnLoad(gameObject);
 
-        // The count is taken before remote data can add entries, so the pick loops ignore
-        // challenges appended later.
+        // The count is taken again when remote data adds entries, so the pick loops offer them.
         m_nSponsorChallengeCount = m_SponsorChallenges.Count;
 
         // The saved challenges are read once the save data has loaded (cSaveDataManager.Start).
@@ -333,6 +332,7 @@ public class cSponsorsManager : MonoBehaviour
 
                     m_SponsorChallenges[index] = challenge;
                 }
+                m_nSponsorChallengeCount = m_SponsorChallenges.Count;
             }
         }
     }
@@ -440,12 +440,15 @@ public class cSponsorsManager : MonoBehaviour
 
         int index = 0;
         Point3[] day1Challenges = new Point3[3];
-        // The first three list entries are taken whatever their m_Day1Challenge flag is. Fewer
-        // than three entries leaves the rest at index 0.
+        // The first three challenges flagged as day 1 fill the slots in list order. Fewer than
+        // three leaves the rest at index 0.
         for (int i = 0; i < m_nSponsorChallengeCount; i++)
         {
-            day1Challenges[index] = new Point3(i, 0, 0);
-            index++;
+            if (m_SponsorChallenges[i].m_Day1Challenge)
+            {
+                day1Challenges[index] = new Point3(i, 0, 0);
+                index++;
+            }
 
             // BUGFIX: We wouldn't quit loop until all m_SponsorChallenges.Count so quit early.
             if (index == 3)

@@ -222,6 +222,8 @@ public class cTextureGenerationManager : MonoBehaviour
         int nLoopCount = Mathf.Min( m_CreationLookupAsset.m_KitNameTextures.Length, textureQueue.Count );
         for( int count = 0; count < nLoopCount; ++count )
         {
+          // The texture this slot held before is released as it is replaced.
+          Destroy( m_CreationLookupAsset.m_KitNameTextures[count] );
           m_CreationLookupAsset.m_KitNameTextures[count] = textureQueue.Dequeue();
         }
       }

@@ -28,9 +28,10 @@ public class cUIParticleSystem : MonoBehaviour, IAwake
                 m_ParticleSystems[i].emissionRate = m_fEmissions[i];
             else
             {
-                // The current rate is saved again before zeroing, so two false calls in a row save
-                // 0, and a later true call then leaves emission off.
-                m_fEmissions[i] = m_ParticleSystems[i].emissionRate;
+                // The current rate is saved before zeroing, unless it is already off, so a second
+                // false call keeps the rate that a true call restores.
+                if( m_ParticleSystems[i].emissionRate > 0.0f )
+                    m_fEmissions[i] = m_ParticleSystems[i].emissionRate;
                 m_ParticleSystems[i].emissionRate = 0.0f;
             }
         }

@@ -70,11 +70,28 @@ public class PlayTests
 		string output = run.Play(Commands(ToMap, Start(3), "wait 3", "cGameModeManager.AddScore JUKE 500",
 			"cGameModeManager.IncreaseScoreMultiplier", "cGameModeManager.AddScore ZONE 400", "cGameModeManager.AddScore COUNT 50",
 			"wait 1.5", "screen", "wait 33", "cGameOverScreen.OnSkipPressed", "wait 3", "screen"));
-		InOrder(output, "m_ScoreValueText: 950", "m_ScoreMultiplierText: x2", "m_TimeValueText: 00:2", "m_RedScoreText: +",
+		// The juke is a gold popup, the zone a red one, each with its own total.
+		InOrder(output, "m_ScoreValueText: 950", "m_ScoreMultiplierText: x2", "m_TimeValueText: 00:2", "m_RedScoreText: +400", "m_GoldScoreText: +500",
 			"Gameplay:Death:Stage_3:950:OutOfTime", "PLAYING -> LEVEL_COMPLETE", "page RESULTS_SCREEN",
 			"m_JukeScoreText: 500", "m_ZoneScoreText: 800", "m_TotalScoreText: 1300");
 		// A lost run gets no stars.
 		Assert.Contains("Gameplay:Success:Stage_3:1300:0", output);
+	}
+
+	// A touchdown pulsing the red popup while its animation plays counts double with the x2 bonus,
+	// as a restart does.
+	[Fact]
+	public void RedPopupPulseWithTheX2BonusDoublesThePoints()
+	{
+		using InProcessGame game = new InProcessGame();
+		Main.UIManager.ShowPage(cPage.ePage.EFFECTS_SCREEN);
+		Engine.Run(1);
+		cScoreGameplayPopup popup = Main.m_ScoreGameplayPopup;
+		Main.GameModeManager.HasCollectedx2Bonus = true;
+		popup.SetScoreType(cGameModeManager.eScoreType.TOUCHDOWN, 100);
+		popup.m_nNumberOfActiveAnimations = 1;
+		popup.SetScoreType(cGameModeManager.eScoreType.TOUCHDOWN, 100);
+		Assert.Equal("x2   +400", popup.m_RedScoreText.text);
 	}
 
 	[Fact]
@@ -97,9 +114,12 @@ public class PlayTests
 	public void ResultsSaveTheHighscoreStarsXpAndTheUnlock()
 	{
 		using GameRun run = new GameRun();
+		// The new-highscore sound plays for a new best only (not for the lower retry).
 		string first = run.Play(Commands(ToMap, Start(1), Tutorial1, "wait 3", "cGameModeManager.AddScore ZONE 1500",
-			"cGameModeManager.TriggerTouchdown", "wait 13", "screen", "cLevelUpScreen.OnContinuePressed"));
-		InOrder(first, "page RESULTS_SCREEN", "m_TotalScoreText: 2500", "page LEVEL_UP_SCREEN", "m_LevelText: LEVEL 2");
+			"cGameModeManager.TriggerTouchdown", "wait 7", "cAudioManager.IsSoundPlaying NEW_HIGH_SCORE", "wait 6", "screen",
+			"cLevelUpScreen.OnContinuePressed", "cGameManager.OnResultsRetryPressed", "wait 3", "touch", "wait 4",
+			"cGameModeManager.AddScore ZONE 100", "cGameModeManager.TriggerTouchdown", "wait 7", "cAudioManager.IsSoundPlaying NEW_HIGH_SCORE"));
+		InOrder(first, "= True", "page RESULTS_SCREEN", "m_TotalScoreText: 2500", "page LEVEL_UP_SCREEN", "m_LevelText: LEVEL 2", "= False");
 		Assert.Contains("Gameplay:Success:Stage_1:2500:2", first);
 
 		string second = run.Play(Commands("cLevelManager.GetCurrentSceneName", ToMap, "cLevelScrollMap.OnLevelButtonPressed 1", "screen"));

@@ -231,6 +231,8 @@ public class ScreensTests
 		string output = Play(run, Cmd("wait 5", "Main.m_TexGenManager.m_CreationLookupAsset.m_KitNameTextures.GetLength 0",
 			"Main.m_TexGenManager.m_CreationLookupAsset.m_KitNumberTextues.GetLength 0", "cTextureGenerationManager.get_m_bIsBusy"));
 		Assert.Equal(new[] { "6", "100", "False" }, Values(output));
+		// The render sizes' Point2 compares coordinates, not hash codes.
+		Assert.False(new Point2(10000, 0).Equals((object)new Point2(0, 1)));
 	}
 
 	// The sponsor manager reads its saved challenge set once the save has loaded, so a restart keeps
@@ -272,6 +274,10 @@ public class ScreensTests
 		backdrop.GetPropertyBlock(block);
 		Assert.True(block.GetVector(pan).x < pan0);
 		Assert.True(block.GetFloat(fade) > fade0);
+		// While its canvas fades, the backdrop keeps the alpha material.
+		backdrop.transform.parent.GetComponent<CanvasGroup>().alpha = 0.5f;
+		Engine.Frame();
+		Assert.Same(backdrop.GetComponent<cScrollyBackground>().m_AlphaMaterial, backdrop.sharedMaterial);
 
 		Transform stadium = GameObject.Find("Stadium").transform;
 		Assert.False(stadium.Find("Flags").gameObject.activeSelf);
