@@ -287,7 +287,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
     public void CanShowDialogue()
     {
         var lvl = Main.LevelManager.m_currentLevel;
-        cLevelMLBM prevLvl = null;
+        cLevelData prevLvl = null;
 
         // If we press "continue" on the results screen, the leaderboard and dialogue are those of
         // the level just finished.

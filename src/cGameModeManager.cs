@@ -552,7 +552,7 @@ public class cGameModeManager : MonoBehaviour
 
         Main.GameManager.BackFromGameScene();
 
-        cLevelMLBM levelData = Main.LevelManager.m_currentLevel;
+        cLevelData levelData = Main.LevelManager.m_currentLevel;
 
         Main.AudioManager.ChangeAmbient(cAudioManager.eAmbient.NOT_SET, 0f, cAudioManager.eAmbientTransitionType.FADE_IN_OUT);
         Main.GameManager.CheckIfGameHasBeenCompleted();
@@ -594,7 +594,7 @@ public class cGameModeManager : MonoBehaviour
         Main.GameManager.CheckIfGameHasBeenCompleted();
 
         // The level just finished: its leaderboard and story come before the next level loads.
-        cLevelMLBM levelData = Main.LevelManager.m_currentLevel;
+        cLevelData levelData = Main.LevelManager.m_currentLevel;
         Main.LevelManager.IncreamentLevelIndex();
 
         Main.AudioManager.ChangeAmbient(cAudioManager.eAmbient.NOT_SET, 0f, cAudioManager.eAmbientTransitionType.FADE_IN_OUT);

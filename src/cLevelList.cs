@@ -5,7 +5,7 @@
  *     "starsToProgress": 0, "rewardBeastPoints": 0, "minJumpTier": 0, "minBeastModeTier": 0,
  *     "minTruckTier": 0, "ftueDialogue": { "type": "TUTORIAL", "speaker": "Coach", "lines": [ ... ] },
  *     "resultDialogue": null, "showLeaderboard": false, "character": "Player" }, ... ] }
- * Keys left out keep the defaults of cLevelMLBM.
+ * Keys left out keep the defaults of cLevelData.
  */
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,7 @@ using UnityEngine;
 [Serializable]
 public class cLevelList
 {
-    public List<cLevelMLBM> m_Levels = new List<cLevelMLBM>();
+    public List<cLevelData> m_Levels = new List<cLevelData>();
 
     // 1-based number of the level after which the player creates their character.
     public int m_nCharacterSelectLevel = 0;
@@ -49,9 +49,9 @@ public class cLevelList
         return list;
     }
 
-    static cLevelMLBM ParseLevel(JsonElement json)
+    static cLevelData ParseLevel(JsonElement json)
     {
-        cLevelMLBM level = new cLevelMLBM();
+        cLevelData level = new cLevelData();
 
         level.m_SceneName = GetString(json, "scene", string.Empty);
         level.m_fTimeLimit = (float)GetDouble(json, "timeLimit", 0.0);

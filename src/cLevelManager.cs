@@ -15,7 +15,7 @@ public class cLevelManager : MonoBehaviour
     public cLevelList m_LevelList = new cLevelList();
     public int m_iLevelCount = 0;
     public int m_iCurrentLevelIndex = 0;
-    public cLevelMLBM m_currentLevel = null;
+    public cLevelData m_currentLevel = null;
 
     // 1-based number of the level after which the player creates their character.
     public int m_CharacterSelectLevel = 0;

@@ -64,12 +64,12 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
         m_Scroller.onValueChanged.AddListener((Vector2 vec) => { OnScrollValueChanged(vec); });
     }
     private void Start() {
-        List<cLevelMLBM> levelDatas = Main.LevelManager.m_LevelList.m_Levels;
+        List<cLevelData> levelDatas = Main.LevelManager.m_LevelList.m_Levels;
         int nDataLen = Mathf.Min(m_Nodes.Length, levelDatas.Count);
         for(int i = 0; i < nDataLen; i++) {
 
             cLevelNode node = m_Nodes[i];
-            cLevelMLBM data = levelDatas[i];
+            cLevelData data = levelDatas[i];
 
             if(data.m_nStarRequiredToProgress > 0) {
                 // Prefab slot 5 is the star gate line node, and slot 4 is the beast point node.
@@ -200,7 +200,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
     #region PRIVATE_METHODS 
     private void SetCallToAction() {
         int levelIndexUnlocked = Main.SaveDataPlayer.GetLevelUnlockedIndex();
-        List<cLevelMLBM> levelList = Main.LevelManager.m_LevelList.m_Levels;
+        List<cLevelData> levelList = Main.LevelManager.m_LevelList.m_Levels;
         int starsCollected = Main.SaveDataPlayer.GetStarsCollected();
 
         int nMaxLevelCount = m_Nodes.Length;
@@ -229,11 +229,11 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
         int nLevelUnlockedIndex = Main.SaveDataPlayer.GetLevelUnlockedIndex();
         int nCurrLevelStars = Main.SaveDataPlayer.GetLevelStars(nLevelUnlockedIndex);
 
-        List<cLevelMLBM> listMLBMs = Main.LevelManager.m_LevelList.m_Levels;
+        List<cLevelData> listLevelData = Main.LevelManager.m_LevelList.m_Levels;
         int nCurrIndex = nLevelUnlockedIndex-1;
         // Special case: a level whose star gate is cleared and already has stars is treated as the
         // current node, so its own line fills instead of the line of the node before it.
-        if ( nCurrLevelStars > 0 && listMLBMs[nLevelUnlockedIndex].m_nStarRequiredToProgress > 0 ) { // special case. 
+        if ( nCurrLevelStars > 0 && listLevelData[nLevelUnlockedIndex].m_nStarRequiredToProgress > 0 ) { // special case. 
             nCurrIndex = nLevelUnlockedIndex;
         }
         
@@ -248,8 +248,8 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
             cLevelNode node = i < len-1 ? m_Nodes[i + 1] : null;
             cLevelNode currNode = m_Nodes[i];
 
-            int levelIdx = Mathf.Clamp( i, 0, listMLBMs.Count-1 );
-            cLevelMLBM currMLBM = listMLBMs[levelIdx];
+            int levelIdx = Mathf.Clamp( i, 0, listLevelData.Count-1 );
+            cLevelData currLevelData = listLevelData[levelIdx];
 
             // enable or disable the unlocked/locked holder
             bool bUnlocked = i <= nLevelUnlockedIndex && !(i - 1 == m_nLockedStargateLevelIndex);
@@ -271,7 +271,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
             currNode.m_LockedHolder.gameObject.SetActive(!bAnimating);
 
             // turn on and off character icon if it's the sams character
-            currNode.m_MiniNodeHolder.SetActive( currMLBM.m_PlayerCharacterType == ePlayerCharacterType.Priberex );
+            currNode.m_MiniNodeHolder.SetActive( currLevelData.m_PlayerCharacterType == ePlayerCharacterType.Priberex );
 
             // enable/disable the stars and color icons
             if (bRefreshStars) {
@@ -283,7 +283,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
                 if ( i == nCurrIndex && !Main.SaveDataStats.GetHasCompletedTheGame() ) {
 
                     // Get the number of stars collected and required
-                    int nNumStarsRequired = currMLBM.m_nStarRequiredToProgress;
+                    int nNumStarsRequired = currLevelData.m_nStarRequiredToProgress;
                     int nNumStarsCollected = Main.SaveDataPlayer.GetStarsCollected();
                     bool bStargateActive = i == m_nLockedStargateLevelIndex;
                     bool bPassbyStargate = false;
@@ -418,12 +418,12 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
     }
     private void OnLevelButtonPressed(int levelNumber) {
         int nLevelIndex = levelNumber-1;
-        cLevelMLBM mlbm = Main.LevelManager.m_LevelList.m_Levels[nLevelIndex];
+        cLevelData levelData = Main.LevelManager.m_LevelList.m_Levels[nLevelIndex];
 
         int nReqTierOut = 0;
         eTrait traitTypeOut = eTrait.SPIN;
         string strErrorStringOut;
-        if(mlbm.GetPlayerLackingRequiredTrait(out nReqTierOut , out traitTypeOut)) {
+        if(levelData.GetPlayerLackingRequiredTrait(out nReqTierOut , out traitTypeOut)) {
             Main.AudioManager.TryPlaySoundPitched(cAudioManager.eSound.BUTTON_PRESS, 0.6f);
             strErrorStringOut = string.Format("You'll need tier {0} in your {1} skill!\nGo to the skill screen?", nReqTierOut, traitTypeOut.ToString().ToLower().Replace('_', ' '));
             Main.m_GenericPopupScreen.SetupRequireTraitLevelPopup(strErrorStringOut, traitTypeOut , OnGoToTraits );
@@ -502,7 +502,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
 
         // Stargate button press
         if(levelIndex == m_nLockedStargateLevelIndex && nStarsDiff <= 0 && nLevelStars > 0) {
-            List<cLevelMLBM> levels = Main.LevelManager.m_LevelList.m_Levels;
+            List<cLevelData> levels = Main.LevelManager.m_LevelList.m_Levels;
             int nLen = levels.Count;
 
             if(m_FillRoutine != null)

@@ -327,7 +327,7 @@ public class cResultScreen : MonoBehaviour, IAwake
         // Clamped so the last level maps to itself; then nCurrentLvlIndex < nextLvlIndex is false
         // only on the last level.
         int nextLvlIndex  = Mathf.Clamp(nCurrentLvlIndex + 1, 0, Main.LevelManager.m_iLevelCount - 1);
-        cLevelMLBM nextLvl = Main.LevelManager.m_LevelList.m_Levels[nextLvlIndex];
+        cLevelData nextLvl = Main.LevelManager.m_LevelList.m_Levels[nextLvlIndex];
 
         // check that it's not the last level
         bool isLastLevel = nCurrentLvlIndex < nextLvlIndex;
@@ -412,7 +412,7 @@ public class cResultScreen : MonoBehaviour, IAwake
             }
         }
 
-        cLevelMLBM nextLevel = Main.LevelManager.m_LevelList.m_Levels[nextLevelIndex];
+        cLevelData nextLevel = Main.LevelManager.m_LevelList.m_Levels[nextLevelIndex];
         cTraitsUpgradeData upgrades = Main.PlayerManager.m_TraitUpgradeData;
 
         // character upgrade conditions

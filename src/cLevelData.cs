@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 [Serializable]
-public class cLevelMLBM
+public class cLevelData
 {
     public string m_SceneName = string.Empty;
     public Vector3 m_vSpawnPosition = Vector3.zero;
