@@ -9,7 +9,7 @@ using ElneRex.UI;
 using ElneRex.Store;
 using ElneRex.SaveData;
 using ElneRex.RemoteData;
-using ElneRex.ZendeNor;
+using ElneRex.Social;
 
 public static class Main
 {

@@ -17,7 +17,7 @@ using ElneRex.RemoteData;
 using ElneRex.SaveData;
 using ElneRex.Store;
 using ElneRex.UI;
-using ElneRex.ZendeNor;
+using ElneRex.Social;
 
 public static class MainScene
 {

@@ -5,7 +5,7 @@ using ElneRex.Store;
 using System;
 using ElneRex.Events;
 using Soomla.Store;
-using ElneRex.ZendeNor;
+using ElneRex.Social;
 using ElneRex.Email;
 using System.Text;
 using GameAnalyticsSDK;

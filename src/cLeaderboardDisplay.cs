@@ -1,12 +1,12 @@
 /*
- * The leaderboard panel. Each time it opens it fills its rows (ElneRex.ZendeNor.cAvatarDisplay) for
+ * The leaderboard panel. Each time it opens it fills its rows (ElneRex.Social.cAvatarDisplay) for
  * its board: the top row shows the local player (cSocialPlayerManager.GetMe), the only player in
  * this build since no friends' scores are fetched; the other rows are cleared and hidden. The rows
  * are told which kind of score the board lists: the all-time highscore, or the score of one history
  * slot (a weekly tournament week).
  */
 using UnityEngine;
-using ElneRex.ZendeNor;
+using ElneRex.Social;
 
 public class cLeaderboardDisplay : MonoBehaviour
 {

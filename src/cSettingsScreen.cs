@@ -165,7 +165,7 @@ public class cSettingsScreen : MonoBehaviour, IAwake
 
     void RefreshGooglePlayLoginButton()
     {
-        bool bSignIn = ElneRex.ZendeNor.cNativeSocial.Agent.IsLoggedIn();
+        bool bSignIn = ElneRex.Social.cNativeSocial.Agent.IsLoggedIn();
 
         m_GooglePlayButtonText.SetText(bSignIn == false ? "Log In" : "Log Out");
     }

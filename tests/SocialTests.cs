@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using ElneRex.ZendeNor;
+using ElneRex.Social;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 
-using ElneRex.ZendeNor;
+using ElneRex.Social;
 
 
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using MiniJSON;
 using System;
 
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	/// <summary>
 	/// Base for the platform-specific social agents. Listeners subscribe to the static actions

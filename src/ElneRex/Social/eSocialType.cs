@@ -1,4 +1,4 @@
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	/// <summary>
 	/// The services a social player can have an account with. The names are used as keys in web

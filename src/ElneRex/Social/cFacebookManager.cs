@@ -2,7 +2,7 @@
 // and a login attempt fails at once.
 using UnityEngine;
 
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	public class cFacebookManager : MonoBehaviour
 	{

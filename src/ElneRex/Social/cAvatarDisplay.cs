@@ -1,4 +1,4 @@
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
     using UnityEngine;
     using UnityEngine.UI;

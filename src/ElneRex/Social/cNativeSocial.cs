@@ -1,4 +1,4 @@
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	/// <summary>
 	/// Holds the active native social agent: the cNativeSocialManager that called becomeAgent most

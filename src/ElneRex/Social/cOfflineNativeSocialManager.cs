@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	public class cOfflineNativeSocialManager : cNativeSocialManager
 	{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	/// <summary>
 	/// Owns the local player (GetMe), a cSocialPlayer with a SOCIAL_SELF account keyed by this

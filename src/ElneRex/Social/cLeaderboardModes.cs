@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	[System.Serializable]
 	public class cLeaderboardModes

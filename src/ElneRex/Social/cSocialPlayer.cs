@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 
-namespace ElneRex.ZendeNor
+namespace ElneRex.Social
 {
 	#region SUB CLASSES
 	
