@@ -478,8 +478,7 @@ public class cAnalyticsManager : MonoBehaviour, IPrivacyListener
 
 	public void LogTraitPurchase(eTrait trait, int cost)
 	{
-		string strTrait = trait.ToString();
-		LogEvent("Virtual Purchase - Beast Points", cost, "Type", "Trait", "Trait", strTrait, "Time", GetTimePlayedCategory());
+		LogEvent("Virtual Purchase - Beast Points", cost, "Type", "Trait", "Trait", trait.ToString(), "Time", GetTimePlayedCategory());
 	}
 
 	public void LogKitPurchase(string strKit, int cost)

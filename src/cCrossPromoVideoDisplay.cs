@@ -75,8 +75,7 @@ public partial class cCrossPromoVideoDisplay : MonoBehaviour
 
 	void UpdateDisplay()
 	{
-		Texture tex = Main.CrossPromoVideoPlayer.GetVideoTexture();
-		m_VideoImage.texture = tex;
+		m_VideoImage.texture = Main.CrossPromoVideoPlayer.GetVideoTexture();
 	}
 
 	public void Hide(bool instant)
