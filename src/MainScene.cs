@@ -144,9 +144,9 @@ public static class MainScene
         background.AddComponent<CanvasGroup>();
         Node("Backdrop", background.transform).AddComponent<cScrollyBackground>();
         GameObject video = Node("Video", background.transform);
-        UnityEngine.Video.VideoPlayer videoClip = video.AddComponent<UnityEngine.Video.VideoPlayer>();
+        UnityEngine.Video.VideoPlayer player = video.AddComponent<UnityEngine.Video.VideoPlayer>();
         cVideoPlayer videoPlayer = video.AddComponent<cVideoPlayer>();
-        Set(videoPlayer, "m_Player", videoClip);
+        Set(videoPlayer, "m_Player", player);
         Set(videoPlayer, "m_ClipFileName", "MenuBackground.mp4");
 
         GameObject title = Page(uiManager, cPage.ePage.TITLE_SCREEN, "[clear]");
