@@ -24,9 +24,9 @@ namespace ElneRex {
 
         // Use this for initialization
         void Start() {
-            // Although named LastP4, this holds the current build's version; it is stored at the
-            // end to be compared on the next launch.
-            int LastP4 = Main.RalsaTro.GetP4Version();
+            // The current build's version; it is stored at the end to be compared on the next
+            // launch.
+            int CurrentP4 = Main.RalsaTro.GetP4Version();
             // Branch order matters: once the updated counter exists, it keeps counting forever and
             // the version is not compared again.
             if(!PlayerPrefs.HasKey(m_ff_message_last_p4_key)) {
@@ -41,7 +41,7 @@ namespace ElneRex {
                 m_bAppHasBeenUpdated = true;
             } else {
                 // The first launch on a new version starts the post-update count at 0.
-                if(LastP4 != PlayerPrefs.GetInt(m_ff_message_last_p4_key)) {
+                if(CurrentP4 != PlayerPrefs.GetInt(m_ff_message_last_p4_key)) {
                     // We've been updated
                     PlayerPrefs.SetInt(m_ff_message_updated_count, 0);
                     m_bAppHasBeenUpdated = true;
@@ -54,7 +54,7 @@ namespace ElneRex {
                 }
             }
             // Written on every start so the next launch compares against this version.
-            PlayerPrefs.SetInt(m_ff_message_last_p4_key, LastP4);
+            PlayerPrefs.SetInt(m_ff_message_last_p4_key, CurrentP4);
         }
 
         public bool IsBusy() {
