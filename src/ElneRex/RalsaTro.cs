@@ -404,8 +404,8 @@ namespace ElneRex
                 // identifier always gives the same 32 bytes. Changing the hash, the encoding, the
                 // byte count or the shift below changes the key, and existing saves would then be
                 // read with a different key.
-                int pageSeed = (int)crc.ComputeChecksum(Encoding.ASCII.GetBytes(identifer));
-                cRandomNumberGenerator random = new cRandomNumberGenerator(pageSeed);
+                int seed = (int)crc.ComputeChecksum(Encoding.ASCII.GetBytes(identifer));
+                cRandomNumberGenerator random = new cRandomNumberGenerator(seed);
                 byte[] byteArray = new byte[32];
                 for (int i = 0; i < 32; ++i) {
                     byteArray[i] = (byte)((random.Random() >> 5) & 0xFF);
