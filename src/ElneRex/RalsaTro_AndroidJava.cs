@@ -78,14 +78,12 @@ namespace ElneRex {
 		}
 		
 		public static AndroidJavaClass GetUnityPlayerClass() {
-			AndroidJavaClass retClass = NewAndroidJavaClass("com.unity3d.player.UnityPlayer");
-			return retClass;
+			return NewAndroidJavaClass("com.unity3d.player.UnityPlayer");
 		}
 
 		public static AndroidJavaObject GetCurrentActivity() {
 			AndroidJavaClass player = GetUnityPlayerClass();
-			AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity");
-			return activity;
+			return player.GetStatic<AndroidJavaObject>("currentActivity");
 		}
 		
 		/// <summary>

@@ -21,8 +21,7 @@ namespace ElneRex {
         /// Produces a market: scheme URL, which needs a store app that handles it.
         /// </summary>
         public static string GetAppInStoreURL(string identifier) {
-            string format = app_format_android;
-            return string.Format(format, identifier);
+            return string.Format(app_format_android, identifier);
         }
 
         public static string GetShareAppURL(RalsaTro ralsaTro) {

@@ -92,8 +92,7 @@ namespace ElneRex
 		{
 			System.DateTime nowTime = DateTime.UtcNow;
 			System.DateTime epochTime = new System.DateTime (1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-			int iTimeNow = (int)(nowTime - epochTime).TotalSeconds;
-			m_RateMeLastAsked = iTimeNow;
+			m_RateMeLastAsked = (int)(nowTime - epochTime).TotalSeconds;
 
 			PlayerPrefs.SetInt(m_RateMeLastAskedKey, m_RateMeLastAsked);
 		}
@@ -101,8 +100,7 @@ namespace ElneRex
 		//======================================================================================================
 		void UpdateVersionAsked()
 		{
-			int iPlistVersion = Main.RalsaTro.GetP4Version();
-			m_RateMeVersion = iPlistVersion;
+			m_RateMeVersion = Main.RalsaTro.GetP4Version();
 			PlayerPrefs.SetInt(m_RateMeVersionKey, m_RateMeVersion);
 		}
     

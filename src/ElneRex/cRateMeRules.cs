@@ -149,9 +149,7 @@ namespace ElneRex
 				return false;
 			}
         
-			bool bPasses = HasPassedRulesForFirstRequest();
-
-			return bPasses;
+			return HasPassedRulesForFirstRequest();
 		}
     
 		//======================================================================================================

@@ -135,8 +135,7 @@ namespace ElneRex.RemoteData
 			{
 				// A random query value makes the URL unique, so caches serve a fresh copy.
 				int rnd = UnityEngine.Random.Range(10000000, 999999999);
-				string suffix = "?rnd=" + rnd.ToString();
-				url += suffix;
+				url += "?rnd=" + rnd.ToString();
 			}
 
 			using WWW request = new WWW(url);
