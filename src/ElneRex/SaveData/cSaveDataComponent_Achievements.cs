@@ -79,7 +79,7 @@ namespace ElneRex.SaveData
 			}
 		}
 
-		bool [] m_bAchievementChanged = new bool[14];
+		bool [] m_bAchievementChanged = new bool[(int)cAchievements.eAchievements.ACHIEVEMENT_COUNT];
 		
 		public override void ObjectToSaveData(object obj)
 		{
