@@ -342,18 +342,18 @@ namespace ElneRex.Store
 			    // The PlayerPrefs key is "RealMoney_" plus the item ID. AppendLine also adds a
 			    // newline, so the key ends in the platform line terminator. Any other code that
 			    // reads this cache must build the key the same way.
-			    System.Text.StringBuilder strItemCost = new StringBuilder();
-			    strItemCost.Append("RealMoney_");
-			    strItemCost.AppendLine(itemId);
+			    System.Text.StringBuilder strItemCostKey = new StringBuilder();
+			    strItemCostKey.Append("RealMoney_");
+			    strItemCostKey.AppendLine(itemId);
 			    // An empty market price means the store has not yet returned details, for example
 			    // when offline. In that case the last price cached in PlayerPrefs is shown, or
 			    // "N/A" if none is cached.
 			    string realMoneyPrice = ((Soomla.Store.PurchaseWithMarket)vi.PurchaseType).MarketItem.MarketPriceAndCurrency;
 			    if(string.IsNullOrEmpty(realMoneyPrice))
 			    {
-			        if(PlayerPrefs.HasKey(strItemCost.ToString()))
+			        if(PlayerPrefs.HasKey(strItemCostKey.ToString()))
 			        {
-			            return PlayerPrefs.GetString(strItemCost.ToString());
+			            return PlayerPrefs.GetString(strItemCostKey.ToString());
 			        }
 			        else
 			        {
@@ -365,15 +365,15 @@ namespace ElneRex.Store
 			        // The cached price is kept in step with the latest market price, so the
 			        // fallback shows the most recent localized price. PlayerPrefs.Save is only
 			        // called when the value changes.
-			        if(!PlayerPrefs.HasKey(strItemCost.ToString()))
+			        if(!PlayerPrefs.HasKey(strItemCostKey.ToString()))
 			        {
-			            PlayerPrefs.SetString(strItemCost.ToString(),realMoneyPrice);
+			            PlayerPrefs.SetString(strItemCostKey.ToString(),realMoneyPrice);
 			            PlayerPrefs.Save();
 			        }
 
-			        if(string.Compare(PlayerPrefs.GetString(strItemCost.ToString()),realMoneyPrice) != 0)
+			        if(string.Compare(PlayerPrefs.GetString(strItemCostKey.ToString()),realMoneyPrice) != 0)
 			        {
-			            PlayerPrefs.SetString(strItemCost.ToString(),realMoneyPrice);
+			            PlayerPrefs.SetString(strItemCostKey.ToString(),realMoneyPrice);
 			            PlayerPrefs.Save();
 			        }
 			        
