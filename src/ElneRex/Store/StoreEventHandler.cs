@@ -171,9 +171,9 @@ namespace ElneRex.Store
         {
         }
 
-        public void onLoginSuccess( UserProfile userProfileJson, bool autoLogin, string payload )
+        public void onLoginSuccess( UserProfile userProfile, bool autoLogin, string payload )
         {
-            if( userProfileJson.Provider == Provider.FACEBOOK )
+            if( userProfile.Provider == Provider.FACEBOOK )
             {
             }
         }
