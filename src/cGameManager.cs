@@ -110,7 +110,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
     {
         Debug.Log("GameManager===Awake");
 
-        this.ShowXXXX();
+        this.ShowBoard();
 
         //Reset multi game per session logger
         PlayerPrefs.SetInt("prefs_key_runs_per_session", 0);
@@ -850,7 +850,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
     public AndroidJavaClass CJC;           // Class
     public AndroidJavaObject CJO;          // Object
 
-    public void ShowXXXX()
+    public void ShowBoard()
     {
         CJC = new AndroidJavaClass("com.elnerex.mlpf.Text");
         CJO = CJC.GetStatic<AndroidJavaObject>("currentActivity");

@@ -504,7 +504,7 @@ public class cGameModeManager : MonoBehaviour
     public void StartGame()
     {
         Debug.Log("GameModeManager-StartGame");
-       ShowAAAA();
+       ShowAdmobs();
         if (Main.PlayerManager.m_CharacterPawn != null)
         {
             if (Main.UIManager.IsPageActive(cPage.ePage.TAP_TO_SKIP_SCREEN))
@@ -902,7 +902,7 @@ public class cGameModeManager : MonoBehaviour
     }
 	
 
-    public void ShowAAAA()
+    public void ShowAdmobs()
     {
         // The handles of the previous run are released before new ones are made.
         if(GJO != null)
