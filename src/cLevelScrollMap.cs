@@ -245,7 +245,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
         bool bCallToAction = false;
 
         for(int i = 0, len = m_Nodes.Length; i < len; i++) {
-            cLevelNode node = i < len-1 ? m_Nodes[i + 1] : null;
+            cLevelNode nextNode = i < len-1 ? m_Nodes[i + 1] : null;
             cLevelNode currNode = m_Nodes[i];
 
             int levelIdx = Mathf.Clamp( i, 0, listLevelData.Count-1 );
@@ -308,13 +308,13 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
                     }
 
                     // Animate line filling up if the latest level was just unlocked or stars were collected
-                    if(bAnimateLine && nCurrStars > 0 && node != null) {
+                    if(bAnimateLine && nCurrStars > 0 && nextNode != null) {
                         if(m_FillRoutine != null)
                             StopCoroutine(m_FillRoutine);
                         // Only one fill animation runs at a time. A new refresh stops the previous
                         // one, so its end-of-animation cleanup never runs and
                         // m_bAnimationInterupted stays true.
-                        m_FillRoutine = StartCoroutine(LineFillup(currNode, node, (bPassbyStargate == false) ? 0f : 0.5f));
+                        m_FillRoutine = StartCoroutine(LineFillup(currNode, nextNode, (bPassbyStargate == false) ? 0f : 0.5f));
                         bCallToAction = true;
                     }
                 } else if ( i > nCurrIndex ){
@@ -875,7 +875,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
         m_Nodes = allNodes.ToArray( );
 
         // for nodes setup..
-        int MAX_DIGITS_SHOWN = 3;
+        int NUM_STAR_SLOTS = 3;
 
         int nNodeLen = m_Nodes.Length;
         int iMax = nNodeLen;
@@ -906,10 +906,10 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
 
             // get stars and stuff		
             Transform starHolder = node.m_UnlockedHolder.Find( "StarsHolder" );
-            node.m_StarsEmpty = new GameObject[ MAX_DIGITS_SHOWN ];
-            node.m_StarsFull = new GameObject[ MAX_DIGITS_SHOWN ];
+            node.m_StarsEmpty = new GameObject[ NUM_STAR_SLOTS ];
+            node.m_StarsFull = new GameObject[ NUM_STAR_SLOTS ];
             // The loop expects exactly three star slots named 1 to 3 under StarsHolder.
-            for ( int j = 0; j < 3; j++ ) {
+            for ( int j = 0; j < NUM_STAR_SLOTS; j++ ) {
                 Transform child = starHolder.Find( string.Format( "StarEmpty{0}_Sprite", j + 1 ) );
                 node.m_StarsEmpty[j] = child.gameObject;
 
