@@ -201,12 +201,10 @@ public partial class cGameManager : MonoBehaviour, ITweakable
     {
         if (Main.SaveDataStats.GetHasCompletedTheGame()) return;
 
-        int i = Main.LevelManager.m_iCurrentLevelIndex;
-
         // Only the last level counts: with NUM_LEVELS = 80, index 79 plus a win sets the flag.
         // Once the game is saved as completed, the early return keeps the flag from being set
         // again.
-        if (i + 1 >= cSaveDataComponent_Player.cSaveDataPlayer.NUM_LEVELS && Main.GameModeManager.m_bWon)
+        if (Main.LevelManager.m_iCurrentLevelIndex + 1 >= cSaveDataComponent_Player.cSaveDataPlayer.NUM_LEVELS && Main.GameModeManager.m_bWon)
         {   
             m_GameBeaten = true;
         }
@@ -643,8 +641,7 @@ public partial class cGameManager : MonoBehaviour, ITweakable
         // above 0, so later tweakable updates don't pay again.
         if (Main.TweakablesManager.m_nInitialCoins > 0 && !Main.SaveDataPlayer.GetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_COINS))
         {
-            int initialCoinAmmount = Main.TweakablesManager.m_nInitialCoins;
-            Main.FatStoreManager.GiveItemForFree(FatStore.COINS_CURRENCY, initialCoinAmmount, "Initial coins");
+            Main.FatStoreManager.GiveItemForFree(FatStore.COINS_CURRENCY, Main.TweakablesManager.m_nInitialCoins, "Initial coins");
             Main.SaveDataPlayer.SetPlayerSetting(cSaveDataComponent_Player.ePlayerSettings.PLAYER_HAS_RECEIVED_INITIAL_COINS, true);
             Main.UIManager.RefreshCoinsDisplayAfterPurchase();
         }

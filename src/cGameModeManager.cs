@@ -417,9 +417,7 @@ public class cGameModeManager : MonoBehaviour
 
         Destroy(Main.PlayerManager.m_CharacterHolder);
 
-        GameObject[] RemoveOnLevelStart = GameObject.FindGameObjectsWithTag("RemoveOnLevelStart");
-
-        foreach( GameObject destroyGo in RemoveOnLevelStart )
+        foreach( GameObject destroyGo in GameObject.FindGameObjectsWithTag("RemoveOnLevelStart") )
 		{
 			Destroy( destroyGo );
 		}

@@ -877,8 +877,7 @@ public class cLevelScrollMap : MonoBehaviour , IAwake {
         // for nodes setup..
         int NUM_STAR_SLOTS = 3;
 
-        int nNodeLen = m_Nodes.Length;
-        int iMax = nNodeLen;
+        int iMax = m_Nodes.Length;
         for ( int i = 0; i < iMax; i++ ) {
             cLevelNode node = m_Nodes[i];
 
