@@ -479,7 +479,7 @@ public class cSponsorsManager : MonoBehaviour
 
         //A new challenge must be generated for an empty slot.
         Point3[] newChallenges = new Point3[3];
-        int n = 0;
+        int selectedTypeFlags = 0;
         int numSelected = 0;
         int randomIndex = -1;
         int flagCodeSelected = -1;
@@ -519,9 +519,9 @@ public class cSponsorsManager : MonoBehaviour
 
                 // Check Not Already Used
                 int codeFlag = 1 << (int)m_SponsorChallenges[i].m_ChallengeType;
-                // n holds the type bits picked by earlier difficulty passes of this reset, so no
-                // type fills two slots in one set.
-                if ((n & codeFlag) != 0)
+                // Types picked by earlier difficulty passes of this reset are skipped, so no type
+                // fills two slots in one set.
+                if ((selectedTypeFlags & codeFlag) != 0)
                     continue;
 
                 // Select from the current inner code difficulty loop type
@@ -585,7 +585,7 @@ public class cSponsorsManager : MonoBehaviour
                     if (!easySelected)
                     {
                         newChallenges[0] = new Point3(randomIndex, 0, 0);
-                        n = n | flagCodeSelected;
+                        selectedTypeFlags = selectedTypeFlags | flagCodeSelected;
                         easySelected = true;
                         numSelected++;
                     }
@@ -595,7 +595,7 @@ public class cSponsorsManager : MonoBehaviour
                     if (!mediumSelected)
                     {
                         newChallenges[1] = new Point3(randomIndex, 0, 0);
-                        n = n | flagCodeSelected;
+                        selectedTypeFlags = selectedTypeFlags | flagCodeSelected;
                         mediumSelected = true;
                         numSelected++;
                     }
@@ -605,7 +605,7 @@ public class cSponsorsManager : MonoBehaviour
                     if (!hardSelected)
                     {
                         newChallenges[2] = new Point3(randomIndex, 0, 0);
-                        n = n | flagCodeSelected;
+                        selectedTypeFlags = selectedTypeFlags | flagCodeSelected;
                         hardSelected = true;
                         numSelected++;
                     }
@@ -614,7 +614,7 @@ public class cSponsorsManager : MonoBehaviour
         }
 
         m_CurrentSponsorChallenges = newChallenges;
-        m_CurrentSponsorChallengesFlags = n;
+        m_CurrentSponsorChallengesFlags = selectedTypeFlags;
 
         System.DateTime now = System.DateTime.Now;
         System.DateTime newExpireTime = now.AddMinutes(Main.TweakablesManager.m_nSponsorChallengeRefreshTimeMinutes);
