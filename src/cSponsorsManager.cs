@@ -897,15 +897,15 @@ public class cSponsorsManager : MonoBehaviour
         // gives 75.
         challengeProgresses[0] =
             m_CurrentSponsorChallenges[0].y < m_SponsorChallenges[m_CurrentSponsorChallenges[0].x].m_Quantity
-            ? Mathf.FloorToInt((float)m_CurrentSponsorChallenges[0].y / (float)m_SponsorChallenges[m_CurrentSponsorChallenges[0].x].m_Quantity * 100)
+            ? Mathf.FloorToInt((float)m_CurrentSponsorChallenges[0].y / m_SponsorChallenges[m_CurrentSponsorChallenges[0].x].m_Quantity * 100)
             : -1;
         challengeProgresses[1] =
             m_CurrentSponsorChallenges[1].y < m_SponsorChallenges[m_CurrentSponsorChallenges[1].x].m_Quantity
-            ? Mathf.FloorToInt((float)m_CurrentSponsorChallenges[1].y / (float)m_SponsorChallenges[m_CurrentSponsorChallenges[1].x].m_Quantity * 100)
+            ? Mathf.FloorToInt((float)m_CurrentSponsorChallenges[1].y / m_SponsorChallenges[m_CurrentSponsorChallenges[1].x].m_Quantity * 100)
             : -1;
         challengeProgresses[2] =
             m_CurrentSponsorChallenges[2].y < m_SponsorChallenges[m_CurrentSponsorChallenges[2].x].m_Quantity
-            ? Mathf.FloorToInt((float)m_CurrentSponsorChallenges[2].y / (float)m_SponsorChallenges[m_CurrentSponsorChallenges[2].x].m_Quantity * 100)
+            ? Mathf.FloorToInt((float)m_CurrentSponsorChallenges[2].y / m_SponsorChallenges[m_CurrentSponsorChallenges[2].x].m_Quantity * 100)
             : -1;
 
         // Ties go to the lowest slot. The random fallback cannot be reached, because the maximum
