@@ -108,8 +108,7 @@ public class cVideoAdsManager : MonoBehaviour
             Main.GameManager.RetryLevel( true, Main.UIManager.IsPageActive( cPage.ePage.GAME_OVER_SCREEN ) );
             Main.GameManager.StartState( cGameManager.eState.LEVEL_STARTING, false );
             // Design: Level Completed (From continue)
-            string level = string.Format( "Gameplay:Success:Stage_{0}", Main.LevelManager.m_iCurrentLevelIndex + 1 );
-            Main.AnalyticsManager.NewDesignEvent( level );
+            Main.AnalyticsManager.NewDesignEvent( string.Format( "Gameplay:Success:Stage_{0}", Main.LevelManager.m_iCurrentLevelIndex + 1 ) );
             break;
         }
 
