@@ -48,8 +48,8 @@ public class cUniformSelector : MonoBehaviour
 
     private void Update()
     {
-        // m_nPressedState is the step added to the index, and 0 means no button is held.
-        if (m_nPressedState != 0)
+        // m_nHoldDirection is the step added to the index, and 0 means no button is held.
+        if (m_nHoldDirection != 0)
         {
             m_fIntervalTimer -= Time.deltaTime;
             if (m_fIntervalTimer <= 0.0f)
@@ -59,7 +59,7 @@ public class cUniformSelector : MonoBehaviour
                 // then every 0.2 seconds, because the timer starts at 0.
                 m_fIntervalTimer = m_nHoldCount <= 2 ? m_fShortHoldInterval : m_fLongHoldInterval;
 
-                int nNewTeamID = m_nSelectedTeamIndex + m_nPressedState;
+                int nNewTeamID = m_nSelectedTeamIndex + m_nHoldDirection;
 
                 // Wraps around at both ends: with 5 teams, stepping back from 0 gives 4, and
                 // stepping forward from 4 gives 0.
@@ -83,14 +83,14 @@ public class cUniformSelector : MonoBehaviour
 
     public void OnHoldDownStarted(int dir)
     {
-        m_nPressedState = dir;
+        m_nHoldDirection = dir;
         m_fIntervalTimer = 0.0f;
         m_nHoldCount = 0;
     }
 
     public void OnHoldDownEnded()
     {
-        m_nPressedState = 0;
+        m_nHoldDirection = 0;
         RefreshModel();
         RefreshUI();
     }
@@ -188,7 +188,7 @@ public class cUniformSelector : MonoBehaviour
 
     float m_fIntervalTimer = 0.0f;
     int m_nHoldCount = 0;
-    int m_nPressedState = 0;
+    int m_nHoldDirection = 0;
 
     [SerializeField]
     private cCharacterCreationReferences m_Character = null;
