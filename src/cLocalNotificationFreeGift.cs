@@ -41,14 +41,14 @@ public class cLocalNotificationFreeGift : MonoBehaviour
                     }
                     // Stays -1 when the first reminder is skipped, so the follow-up pick has
                     // nothing to avoid.
-                    int probability = -1;
+                    int firstOptionIndex = -1;
                     // A ready gift gets no first reminder, only the follow-up, at 0 + 10800
                     // seconds with the default.
                     if (!isFreeGiftReady && seconds != 0)
                     {
                         // Pick a random message and schedule the notification with the available time
-                        probability = Random.Range(0, m_NotificationOptions.Length);
-                        Main.UserNotificationManager.ScheduleNotification(I2.Loc.ScriptLocalization.Notification.FreeGift, Main.UserNotificationManager.GetTranslatedMessage(m_NotificationOptions[probability]), seconds);
+                        firstOptionIndex = Random.Range(0, m_NotificationOptions.Length);
+                        Main.UserNotificationManager.ScheduleNotification(I2.Loc.ScriptLocalization.Notification.FreeGift, Main.UserNotificationManager.GetTranslatedMessage(m_NotificationOptions[firstOptionIndex]), seconds);
                     }
 
                     // Always send a follow-up notification after the second request time
@@ -57,18 +57,18 @@ public class cLocalNotificationFreeGift : MonoBehaviour
                     {
                         // Pick a random message and schedule the notification with the available time
 
-                        int mNotificationOptionNumber = Random.Range(0, m_NotificationOptions.Length);
+                        int secondOptionIndex = Random.Range(0, m_NotificationOptions.Length);
                         // Steps past the first reminder's message and wraps to 0; with a single
                         // option, both reminders still share it.
-                        if (mNotificationOptionNumber == probability)
+                        if (secondOptionIndex == firstOptionIndex)
                         {
-                            mNotificationOptionNumber++;
+                            secondOptionIndex++;
                         }
-                        if (mNotificationOptionNumber >= m_NotificationOptions.Length)
+                        if (secondOptionIndex >= m_NotificationOptions.Length)
                         {
-                            mNotificationOptionNumber = 0;
+                            secondOptionIndex = 0;
                         }
-                        Main.UserNotificationManager.ScheduleNotification(I2.Loc.ScriptLocalization.Notification.FreeGift, Main.UserNotificationManager.GetTranslatedMessage(m_NotificationOptions[mNotificationOptionNumber]), seconds);
+                        Main.UserNotificationManager.ScheduleNotification(I2.Loc.ScriptLocalization.Notification.FreeGift, Main.UserNotificationManager.GetTranslatedMessage(m_NotificationOptions[secondOptionIndex]), seconds);
                     }
                 }
             }

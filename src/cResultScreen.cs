@@ -274,10 +274,10 @@ public class cResultScreen : MonoBehaviour, IAwake
             int nextLevel = nCurrentLevelIndex + 1;
             if (nextLevel >= unlockedIndex)
             {
-                int lockerIndex = Main.SaveDataPlayer.GetLevelUnlockedIndex();
+                int lockedLevelIndex = Main.SaveDataPlayer.GetLevelUnlockedIndex();
                 // Star requirement comes from the currently locked level, compared against all
                 // stars collected, which already include the ones just saved.
-                int starsNeeded = Main.LevelManager.m_LevelList.m_Levels[lockerIndex].m_nStarRequiredToProgress;
+                int starsNeeded = Main.LevelManager.m_LevelList.m_Levels[lockedLevelIndex].m_nStarRequiredToProgress;
                 int starsCollected = Main.SaveDataPlayer.GetStarsCollected();
 
                 if (starsNeeded > 0 && starsNeeded <= starsCollected)
@@ -330,10 +330,10 @@ public class cResultScreen : MonoBehaviour, IAwake
         cLevelData nextLvl = Main.LevelManager.m_LevelList.m_Levels[nextLvlIndex];
 
         // check that it's not the last level
-        bool isLastLevel = nCurrentLvlIndex < nextLvlIndex;
+        bool hasNextLevel = nCurrentLvlIndex < nextLvlIndex;
 
         // hide the button if the map screen has to be shown
-        bool showNextLevel = isLastLevel && isEssential == false;
+        bool showNextLevel = hasNextLevel && isEssential == false;
 
         // The center continue and next level buttons appear together; otherwise only the right
         // continue is shown.

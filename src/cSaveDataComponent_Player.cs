@@ -807,9 +807,9 @@ public class cSaveDataComponent_Player : cSaveDataComponent
             return m_nPlayerSkinColour;
         }
 
-        public void SetPlayerSkinColour(int race)
+        public void SetPlayerSkinColour(int colour)
         {
-            m_nPlayerSkinColour = race;
+            m_nPlayerSkinColour = colour;
         }
 
         /// <summary>

@@ -137,9 +137,9 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
             return m_nLastAllowNotificationPopupStage;
         }
 
-        public void SetLastAllowNotificationsPopupStage(int day)
+        public void SetLastAllowNotificationsPopupStage(int stage)
         {
-            m_nLastAllowNotificationPopupStage = day;
+            m_nLastAllowNotificationPopupStage = stage;
         }
 
         public int GetLastAllowNotificationsPopupDay()

@@ -34,9 +34,9 @@ public class cScaleAnimation : MonoBehaviour, IAwake
         // curve at 1, which the curve must keep at the original scale.
         m_fTimer = Mathf.Max(0.0f, m_fTimer - Time.unscaledDeltaTime);
         float percent = 1 - (m_fTimer / m_fDuration);
-        float percent2 = m_Curve.Evaluate(percent);
+        float curveValue = m_Curve.Evaluate(percent);
 
-        m_ScaleObject.localScale = Vector3.one * Mathf.Lerp(m_OriginalScale, m_TopScale, percent2);
+        m_ScaleObject.localScale = Vector3.one * Mathf.Lerp(m_OriginalScale, m_TopScale, curveValue);
     }
 
     public void PlayScaleAnimation() 

@@ -178,11 +178,11 @@ public class cScrollyBackground : MonoBehaviour, IAwake
             UpdateMeshBasedOnQuality();
         }
 
-        var scale = m_ParentCanvas.alpha;
+        var canvasAlpha = m_ParentCanvas.alpha;
 
         // The alpha material is used only while the parent canvas group is fading. A fully opaque
         // canvas gets m_Material.
-        if (scale < 1.0f)
+        if (canvasAlpha < 1.0f)
         {
             if (m_CurrMtl != m_AlphaMaterial)
             {
@@ -327,9 +327,9 @@ public class cScrollyBackground : MonoBehaviour, IAwake
 
         // _ScreenFade is only written while the canvas is partly transparent. An opaque canvas
         // leaves it at whatever value the block held before.
-        if (scale < 1.0f)
+        if (canvasAlpha < 1.0f)
         {
-            m_MeshPropBlock.SetFloat(m_ScreenFadeID, scale);
+            m_MeshPropBlock.SetFloat(m_ScreenFadeID, canvasAlpha);
         }
 
         m_MeshRenderer.SetPropertyBlock(m_MeshPropBlock);
