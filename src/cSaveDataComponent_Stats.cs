@@ -233,11 +233,11 @@ public class cSaveDataComponent_Stats : cSaveDataComponent
             switch (statType)
             {
                 case eStatType.TEMP_STAT:
-                    return (float)m_TempStats[(int)stat];
+                    return m_TempStats[(int)stat];
                 case eStatType.SAVE_STAT:
-                    return (float)m_SaveStats[(int)stat];
+                    return m_SaveStats[(int)stat];
                 case eStatType.PREVIOUS_TEMP_STAT:
-                    return (float)m_PreviousTempStats[(int)stat];
+                    return m_PreviousTempStats[(int)stat];
                 default:
                     Debug.LogError("Trying to access an undefined stat: " + (int)stat);
                     return 0;

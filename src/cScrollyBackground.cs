@@ -90,7 +90,7 @@ public class cScrollyBackground : MonoBehaviour, IAwake
         //Two pixel buffer between the edges of the uv coordinates, to stop stupid samploing errors.
         float pxBufferSize = (1.0f / 1024f) * 1.0f;
 
-        float aspect = (float)Main.QualityManager.m_NativeResolution.width / (float)Main.QualityManager.m_NativeResolution.height;
+        float aspect = (float)Main.QualityManager.m_NativeResolution.width / Main.QualityManager.m_NativeResolution.height;
 
         // The visible window keeps the screen's aspect on a strip a quarter of the texture tall.
         // At 16:9, aspect is about 1.78, so m_UWidth is about 0.44 and m_UMax about 0.56.
