@@ -143,9 +143,7 @@ public class cResultScreen : MonoBehaviour, IAwake
 
         // sum up the scores of all types
         cGameModeManager.sScoreTracker tracker = Main.GameModeManager.m_ScoreCountTracker;
-        // Loops over the first 14 eScoreType values by index; a new score type past that range is
-        // never added to the total.
-        for (int i = 0; i < 14; i++)
+        for (int i = 0; i < (int)cGameModeManager.eScoreType.COUNT; i++)
         {
             cGameModeManager.eScoreType scoreType = (cGameModeManager.eScoreType)i;
             if (scoreType == cGameModeManager.eScoreType.ZONE) 
