@@ -8,7 +8,7 @@ public class cRunData
     public int m_nTotalTruckedUnderBarCount = 0;
     public int m_nTotalObstaclesJumpedCount = 0;
     public int m_nTotalScore = 0;
-    public float m_nTotalRushedDistance = 0.0f;
+    public float m_fTotalRushedDistance = 0.0f;
     public int m_nTotalKnockedOutDefenderCount = 0;
     public int m_nTotalStarCount = 0;
     public int m_nTotalSpinDodgeTackleCount = 0;
@@ -67,7 +67,7 @@ public class cRunData
         m_nTotalTruckedUnderBarCount = 0;
         m_nTotalObstaclesJumpedCount = 0;
         m_nTotalScore = 0;
-        m_nTotalRushedDistance = 0.0f;
+        m_fTotalRushedDistance = 0.0f;
         m_nTotalKnockedOutDefenderCount = 0;
         m_nTotalStarCount = 0;
         m_nTotalSpinDodgeTackleCount = 0;

@@ -775,7 +775,7 @@ public class cSponsorsManager : MonoBehaviour
                     m_CurrentSponsorChallenges[i].y = Mathf.Min(m_CurrentSponsorChallenges[i].y + Main.GameManager.m_RunData.m_nTotalScore, m_SponsorChallenges[m_CurrentSponsorChallenges[i].x].m_Quantity);
                     break;
                 case eChallengeTypes.RUSH_YARDS:
-                    m_CurrentSponsorChallenges[i].y = Mathf.Min(m_CurrentSponsorChallenges[i].y + (int)Main.GameManager.m_RunData.m_nTotalRushedDistance, m_SponsorChallenges[m_CurrentSponsorChallenges[i].x].m_Quantity);
+                    m_CurrentSponsorChallenges[i].y = Mathf.Min(m_CurrentSponsorChallenges[i].y + (int)Main.GameManager.m_RunData.m_fTotalRushedDistance, m_SponsorChallenges[m_CurrentSponsorChallenges[i].x].m_Quantity);
                     break;
                 case eChallengeTypes.KNOCKOUT_DEFENDERS:
                     m_CurrentSponsorChallenges[i].y = Mathf.Min(m_CurrentSponsorChallenges[i].y + Main.GameManager.m_RunData.m_nTotalKnockedOutDefenderCount, m_SponsorChallenges[m_CurrentSponsorChallenges[i].x].m_Quantity);
